@@ -1,0 +1,721 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Text;
+
+namespace EvteNix
+{
+	internal class Code128F
+	{
+		private BarcodeData theBarcode;
+		private const char C128_START_SYM_A = 'g';
+		private const char C128_START_SYM_B = 'h';
+		private const char C128_START_SYM_C = 'i';
+		private const char C128_STOP_SYM = 'j';
+
+		private enum Subset
+		{
+			A,
+			B,
+			C
+		}
+
+		private Code128Subset theSubset;
+		public string Encode(string input, Code128Subset subset)
+		{
+			theBarcode = new BarcodeData(input);
+			theSubset = subset;
+
+			if (CheckValid())
+			{
+				return BuildPattern();
+			}
+			else
+			{
+				return "";
+			}
+		}
+
+		private static int EncodeValueIntoFont(int value)
+		{
+			//Default is unspecified
+			if (value == 0)
+			{
+				return 0xE8;
+			}
+			//Encode values of 1 - 94
+			if (value > 0 && value <= 94)
+			{
+				return value + 32;
+			}
+			//Encode values of 95 - 99
+			if (value >= 95 && value <= 99)
+			{
+				return value + 132;
+			}
+			//Encode special functions
+			switch (value)
+			{
+				case 100:
+					return 0xC8;
+				case 101:
+					return 0xC9;
+				case 102:
+					return 0xCA;
+				case 103:
+					return 0xCB;
+				case 104:
+					return 0xCC;
+				case 105:
+					return 0xCD;
+				case 106:
+					return 0xCE;
+				default:
+					return -1;
+			}
+		}
+
+		private bool CheckValid()
+		{
+			if (theBarcode.TheInts.Count == 0)
+			{
+				return false;
+			}
+			switch (theSubset)
+			{
+				case Code128Subset.Auto:
+					return IsValidAuto(theBarcode.TheInts);
+				case Code128Subset.A:
+					return IsValidA(theBarcode.TheInts);
+				case Code128Subset.B:
+					return IsValidB(theBarcode.TheInts);
+				case Code128Subset.C:
+					return IsValidC(theBarcode.TheInts);
+				default:
+					throw new InvalidEnumArgumentException("Specified Subset was an invalid value");
+			}
+		}
+
+		private string BuildPattern()
+		{
+			switch (theSubset)
+			{
+				case Code128Subset.Auto:
+					return Code128Auto(theBarcode.TheInts);
+				case Code128Subset.A:
+					return Code128A(theBarcode.TheInts);
+				case Code128Subset.B:
+					return Code128B(theBarcode.TheInts);
+				case Code128Subset.C:
+					return Code128C(theBarcode.TheInts);
+				default:
+					throw new InvalidEnumArgumentException("Specified Subset was an invalid value");
+			}
+		}
+
+		private static bool IsValidAuto(IEnumerable<int> input)
+		{
+			foreach (int currAscii in input)
+			{
+				if (true == (currAscii >= 0 && currAscii <= 127))
+				{
+					continue; //Char is either in A or B subset 
+				}
+				else if (currAscii == 1001 || //FNC1 
+									currAscii == 1002 || //FNC2 
+									currAscii == 1003 || //FNC3 
+									currAscii == 1004) //FNC4
+				{
+					continue; //Char is either in A or B subset 
+				}
+				else
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		private static bool IsValidA(IEnumerable<int> input)
+		{
+			foreach (int currAscii in input)
+			{
+				if (true == (currAscii >= 0 && currAscii <= 95))
+				{
+					continue; //Char is in A subset 
+				}
+				else if (currAscii == 1001 || //FNC1 
+									currAscii == 1002 || //FNC2 
+									currAscii == 1003 || //FNC3 
+									currAscii == 1004) //FNC4
+				{
+					continue; //Char is in A subset 
+				}
+				else
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+		private static bool IsValidB(IEnumerable<int> input)
+		{
+			foreach (int currAscii in input)
+			{
+				if (true == (currAscii >= 0 && currAscii <= 127))
+				{
+					continue; //Char is either in A or B subset 
+				}
+				else if (currAscii == 1001 || //FNC1 
+									currAscii == 1002 || //FNC2 
+									currAscii == 1003 || //FNC3 
+									currAscii == 1004) //FNC4
+				{
+					continue; //Char is either in A or B subset 
+				}
+				else
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+		private static bool IsValidC(IEnumerable<int> input)
+		{
+			int consecCount = 0;
+			foreach (int currAscii in input)
+			{
+				if (currAscii >= '0' && currAscii <= '9')
+				{
+					consecCount++;
+				}
+				else if (currAscii == 1001) //FNC1 
+				{
+					if (MyMath.IsOdd(consecCount))
+					{
+						return false;
+					}
+					consecCount = 0;
+				}
+				else
+				{
+					return false;
+				}
+			}
+			return MyMath.IsEven(consecCount);
+		}
+		private string Code128B(IEnumerable<int> input)
+		{
+			int theSum = C128_START_SYM_B;
+			StringBuilder theData = new StringBuilder();
+			theData.Append((char)EncodeValueIntoFont(C128_START_SYM_B));
+			int count = 1;
+			foreach (int currVal in input)
+			{
+				int theVal = currVal;
+				if (IsSubsetAExclusive(theVal))
+				{
+					theData.Append((char)EncodeValueIntoFont(0x62));
+					theSum += 0x62 * (count);
+					count++;
+					int encodedCharInA = EncodeCharInA(theVal);
+					theData.Append(C128ToBars((char)encodedCharInA));
+					theSum += encodedCharInA * (count);
+					count++;
+				}
+				else
+				{
+					int encodedVal = EncodeCharInB(theVal);
+
+					theData.Append((char)EncodeValueIntoFont((char)encodedVal));
+					theSum += encodedVal * (count);
+					count++;
+				}
+			}
+			theSum %= 103;
+			theData.Append(C128ToBars((char)theSum));
+			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
+			return theData.ToString();
+		}
+		private static string Code128A(IEnumerable<int> input)
+		{
+			int theSum = C128_START_SYM_A;
+			StringBuilder theData = new StringBuilder();
+			theData.Append((char)EncodeValueIntoFont(C128_START_SYM_A));
+			int count = 1;
+			foreach (int currVal in input)
+			{
+				int encodedVal = EncodeCharInA(currVal);
+				theData.Append((char)EncodeValueIntoFont((char)encodedVal));
+				theSum += encodedVal * (count);
+				count++;
+			}
+			theSum %= 103;
+			theData.Append(C128ToBars((char)theSum));
+			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
+			return theData.ToString();
+		}
+		private static string Code128C(List<int> input)
+		{
+			int theSum = C128_START_SYM_C;
+			StringBuilder theData = new StringBuilder();
+			theData.Append((char)EncodeValueIntoFont(C128_START_SYM_C));
+			int count = input.Count;
+			int theCount = 1;
+			int theValue = 0;
+			bool isFirst = true;
+			bool isValid = false;
+			for (int i = 0; i < count; i++)
+			{
+				if (isFirst)
+				{
+					if (input[i] == 1001)
+					{
+						theValue = 1001;
+						isValid = true;
+					}
+					else
+					{
+						theValue = MyMath.ToDigit((char)input[i]) * 10;
+					}
+					isFirst = false;
+				}
+				else
+				{
+					theValue += MyMath.ToDigit((char)input[i]);
+					isValid = true;
+				}
+
+				if (isValid)
+				{
+					int encodedVal = EncodeTwoCharsInC(theValue);
+					theData.Append((char)EncodeValueIntoFont((char) encodedVal));
+					theSum += encodedVal*(theCount);
+					theCount++;
+					isValid = false;
+					isFirst = true;
+				}
+			}
+			theSum %= 103;
+			theData.Append(C128ToBars((char)theSum));
+			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
+			return theData.ToString();
+		}
+
+		private static string Code128Auto(List<int> input)
+		{
+			StringBuilder theData = new StringBuilder();
+			var currSubset = DetermineStartSubset(input);
+			switch (currSubset)
+			{
+				case Subset.A:
+					theData.Append(C128_START_SYM_A);
+					break;
+				case Subset.B:
+					theData.Append(C128_START_SYM_B);
+					break;
+				case Subset.C:
+					theData.Append(C128_START_SYM_C);
+					break;
+			}
+			int processedChars = 0;
+
+			while (processedChars < input.Count)
+			{
+				var inputRemainingChars = input.GetRange(processedChars, input.Count - processedChars);
+
+				if (currSubset == Subset.C)
+				{
+					var digitsCount = CountConsecutiveDigitsOrFnc1AsOneDigit(inputRemainingChars);
+
+					int digitsCounter = 0;
+					for (int i = 0; i < digitsCount; i++)
+					{
+						var digit = inputRemainingChars[i];
+						if (digit == 1001) // FNC1
+						{
+							theData.Append(EncodeTwoCharsInC(1001));
+							digitsCounter += 1;
+						}
+						else
+						{
+							if (i + 1 < digitsCount) // check if we can access next element
+							{
+								int encodedVal = ((inputRemainingChars[i] - 48)*10) + (inputRemainingChars[i + 1] - 48);
+								theData.Append(EncodeTwoCharsInC(encodedVal));
+								i += 1; // loop will add 1 so performs effectively +2
+								digitsCounter += 2;
+							}
+
+						}
+					}
+
+					processedChars += digitsCounter;
+
+					if (digitsCounter != digitsCount && processedChars < input.Count)
+					{
+						// non digit character follows
+						var digit = inputRemainingChars[digitsCounter];
+						// we choose code set for this character
+						currSubset = DetermineStartSubset(new List<int> { digit });
+						theData.Append(GetSubsetSwitchChar(currSubset));
+					}
+					else if (processedChars < input.Count && digitsCount == 0)
+					{
+						// pick another subset
+						currSubset = DetermineStartSubset(input.GetRange(processedChars, input.Count - processedChars));
+						theData.Append(GetSubsetSwitchChar(currSubset));
+
+					}
+				}
+				else if (currSubset == Subset.A)
+				{
+					if (CountConsecutiveDigitsOrFnc1(inputRemainingChars) >= 4)
+					{
+						currSubset = Subset.C;
+						theData.Append(GetSubsetSwitchChar(currSubset));
+					}
+					else if (CountSubsetBExclusiveChars(inputRemainingChars) == 1)
+					{
+						theData.Append('b');
+						theData.Append(EncodeCharInB(inputRemainingChars[0]));
+						processedChars += 1;
+					}
+					else if (CountSubsetBExclusiveChars(inputRemainingChars) > 1)
+					{
+						currSubset = Subset.B;
+						theData.Append(GetSubsetSwitchChar(currSubset));
+					}
+					else
+					{
+						theData.Append(EncodeCharInA(inputRemainingChars[0]));
+						processedChars += 1;
+					}
+
+				}
+				else if (currSubset == Subset.B)
+				{
+					if (CountConsecutiveDigitsOrFnc1(inputRemainingChars) >= 4)
+					{
+						currSubset = Subset.C;
+						theData.Append(GetSubsetSwitchChar(currSubset));
+					}
+					else if (CountSubsetAExclusiveChars(inputRemainingChars) == 1)
+					{
+						theData.Append('b');
+						theData.Append(EncodeCharInA(inputRemainingChars[0]));
+						processedChars += 1;
+					}
+					else if (CountSubsetAExclusiveChars(inputRemainingChars) > 1)
+					{
+						currSubset = Subset.A;
+						theData.Append(GetSubsetSwitchChar(currSubset));
+					}
+					else
+					{
+						theData.Append(EncodeCharInB(inputRemainingChars[0]));
+						processedChars += 1;
+					}
+				}
+			}
+
+			int theSum = 0;
+			for (int i = 0; i < theData.Length; i++)
+			{
+				theSum += theData[i] * (i == 0 ? 1 : i);
+			}
+			theSum %= 103;
+			theData.Append((char)(theSum));
+			theData.Append(C128_STOP_SYM);
+			string output = theData.ToString();
+
+			string theResult = "";
+			foreach (char value in output)
+			{
+				theResult += ((char)EncodeValueIntoFont(value));
+			}
+			return theResult;
+		}
+
+		private static int CountConsecutiveDigitsOrFnc1(List<int> input)
+		{
+			int counter = 0;
+			foreach (int currValue in input)
+			{
+				if (currValue >= '0' && currValue <= '9')
+				{
+					counter++;
+				}
+				else if (currValue == 1001) //FNC1 
+				{
+					if (MyMath.IsEven(counter))
+					{
+						//Value is allowed within digit string
+						counter += 2;
+						continue;
+					}
+					return counter;
+				}
+				else
+				{
+					return counter; //Current value breaks consecutiveness
+				}
+			}
+			return counter;
+		}
+
+		private static int CountConsecutiveDigitsOrFnc1AsOneDigit(List<int> input)
+		{
+			int counter = 0;
+			int digitCounter = 0;
+			foreach (int currValue in input)
+			{
+				switch (currValue)
+				{
+					case var value when value >= '0' && value <= '9':
+						{
+							counter++;
+							digitCounter++;
+							continue;
+						}
+
+					case 1001: //FNC1 
+						{
+							if (MyMath.IsEven(digitCounter))
+							{
+								counter++;
+							}
+							else
+							{
+								return counter;
+							}
+							break;
+						}
+					default:
+						{
+							return counter; //Current value breaks consecutiveness
+						}
+				}
+				digitCounter = 0;
+			}
+			return counter;
+		}
+
+		private static Subset DetermineStartSubset(List<int> input)
+		{
+			int theCount = CountConsecutiveDigitsOrFnc1(input);
+			if (theCount == 2)
+			{
+				return Subset.C;
+			}
+			else if (theCount >= 4)
+			{
+				return Subset.C;
+			}
+			bool seenBExclusive = false;
+			foreach (int currCh in input)
+			{
+				if (IsSubsetBExclusive(currCh))
+				{
+					seenBExclusive = true;
+				}
+				if (seenBExclusive)
+				{
+					continue; //Keep looking 
+				}
+				if (IsSubsetAExclusive(currCh))
+				{
+					return Subset.A;
+				}
+				else
+				{
+					continue; //Keep looking 
+				}
+			}
+			return Subset.B;
+		}
+
+		private static char GetSubsetSwitchChar(Subset subset)
+		{
+			switch (subset)
+			{
+				case Subset.A:
+					return 'e';
+				case Subset.B:
+					return 'd';
+				case Subset.C:
+					return 'c';
+				default:
+					throw new ArgumentException("Not a valid subset");
+			}
+		}
+		private static char EncodeCharInA(int charAsAscii)
+		{
+			//Space(0x20 hex) - _(0x5F hex) maps at ASCII 0 - 63
+			if (charAsAscii >= (char)0x20 && charAsAscii <= 0x5F)
+			{
+				return (char)(charAsAscii - 32);
+			}
+			//NUL(0 dec) - US(0x1F hex) maps at ASCII 64 - 95
+			if (charAsAscii >= (char)0 && charAsAscii <= 0x1F)
+			{
+				return (char)(charAsAscii + 64);
+			}
+			if (charAsAscii == 1001) //FNC1 
+			{
+				return 'f';
+			}
+			if (charAsAscii == 1002) //FNC2 
+			{
+				return 'a';
+			}
+			if (charAsAscii == 1003) //FNC3 
+			{
+				return '`';
+			}
+			if (charAsAscii == 1004) //FNC4 
+			{
+				return 'e';
+			}
+			throw new ArgumentException("Char was outside of valid range");
+		}
+		private static char EncodeCharInB(int charAsAscii)
+		{
+			//Space(0x20 hex) - DEL(0x7F hex) maps at ASCII 0 - 95
+			if (charAsAscii >= (char)0x20 && charAsAscii <= 0x7F)
+			{
+				return (char)(charAsAscii - 32);
+			}
+			if (charAsAscii == 1001) //FNC1 
+			{
+				return 'f';
+			}
+			if (charAsAscii == 1002) //FNC2 
+			{
+				return 'a';
+			}
+			if (charAsAscii == 1003) //FNC3 
+			{
+				return '`';
+			}
+			if (charAsAscii == 1004) //FNC4 
+			{
+				return 'd';
+			}
+			throw new ArgumentException("Char was outside of valid range");
+		}
+
+		private static char EncodeTwoCharsInC(int twoDigits)
+		{
+			//All digits are in ASCII subset C
+			if (twoDigits >= 0 && twoDigits <= 99)
+			{
+				return (char)twoDigits;
+			}
+			if (twoDigits == 1001) //FNC1 
+			{
+				return 'f';
+			}
+			throw new ArgumentException("int was outside of valid range");
+		}
+		private static int CountSubsetAExclusiveChars(IEnumerable<int> input)
+		{
+			int count = 0;
+			foreach (int currValue in input)
+			{
+				if (IsSubsetAExclusive(currValue))
+				{
+					count++;
+					continue; //Keep looking 
+				}
+				else
+				{
+					return count; //Non-exclusive char found 
+				}
+			}
+			return count;
+		}
+		private static int CountSubsetBExclusiveChars(IEnumerable<int> input)
+		{
+			int count = 0;
+			foreach (int currValue in input)
+			{
+				if (IsSubsetBExclusive(currValue))
+				{
+					count++;
+					continue; //Keep looking 
+				}
+				else
+				{
+					return count; //Non-exclusive char found 
+				}
+			}
+			return count;
+		}
+		private static int CountConsecutiveDigits(IEnumerable<int> input)
+		{
+			int count = 0;
+			foreach (int currValue in input)
+			{
+				if (currValue >= '0' && currValue <= '9')
+				{
+					count++;
+				}
+				else
+				{
+					return count; //Non-digit char found 
+				}
+			}
+			return count;
+		}
+		private static bool IsSubsetAExclusive(int charAsAscii)
+		{
+			return (charAsAscii >= 0 && charAsAscii <= 31);
+		}
+		private static bool IsSubsetBExclusive(int charAsAscii)
+		{
+			return (charAsAscii >= 96 && charAsAscii <= 127);
+		}
+
+		private static string C128ToBars(char value)
+		{
+			int barpos = value * 6;
+			string C128Widths = "212222" + "222122" + "222221" + "121223" + "121322" +
+					"131222" + "122213" + "122312" + "132212" + "221213" + "221312" +
+					"231212" + "112232" + "122132" + "122231" + "113222" + "123122" +
+					"123221" + "223211" + "221132" + "221231" + "213212" + "223112" +
+					"312131" + "311222" + "321122" + "321221" + "312212" + "322112" +
+					"322211" + "212123" + "212321" + "232121" + "111323" + "131123" +
+					"131321" + "112313" + "132113" + "132311" + "211313" + "231113" +
+					"231311" + "112133" + "112331" + "132131" + "113123" + "113321" +
+					"133121" + "313121" + "211331" + "231131" + "213113" + "213311" +
+					"213131" + "311123" + "311321" + "331121" + "312113" + "312311" +
+					"332111" + "314111" + "221411" + "431111" + "111224" + "111422" +
+					"121124" + "121421" + "141122" + "141221" + "112214" + "112412" +
+					"122114" + "122411" + "142112" + "142211" + "241211" + "221114" +
+					"413111" + "241112" + "134111" + "111242" + "121142" + "121241" +
+					"114212" + "124112" + "124211" + "411212" + "421112" + "421211" +
+					"212141" + "214121" + "412121" + "111143" + "111341" + "131141" +
+					"114113" + "114311" + "411113" + "411311" + "113141" + "114131" +
+					"311141" + "411131" + "211412" + "211214" + "211232" + "0";
+
+			string theResult = "";
+			for (int i = 0; i < 6; i++)
+			{
+				//Bars
+				int theValue = C128Widths[barpos + i] - '0' - 1;
+				if (i % 2 == 0)
+				{
+					//Black
+					theResult += ((char)(theValue + BarcodeNameNames.TheFontStartCharValue)).ToString();
+				}
+				else
+				{
+					//White
+					theResult += ((char)(theValue + BarcodeNameNames.TheFontStartSpaceValue)).ToString();
+				}
+			}
+			return theResult;
+		}
+	}
+}

@@ -1,0 +1,341 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+namespace EvteNix
+{
+    enum Gs1AiTextFormat
+    {
+        NoParenthesisNoSpaces,
+        Parentheses,
+        ParenthesesAndSpaces,
+        GroupByFour
+    }
+
+    class Gs1128
+    {
+        #region "Structure"
+        // Internal use only
+        private struct AiWithValue
+        {
+            private string _ai;
+            private string _value;
+
+            public AiWithValue(string ai, string val)
+            {
+                Ai = ai;
+                Value = val;
+            }
+
+            public string Ai { get { return _ai; } private set { _ai = value; } }
+            public string Value { get { return _value; } private set { _value = value; } }
+        }
+        #endregion
+
+        #region "Public Functions"
+
+        public string GetAsCode128InputString(string input)
+        {
+            if (string.IsNullOrEmpty(input))
+                return "";
+
+            return ConvertToCode128InputString(AddCheckDigits(input));
+        }
+
+        public string EncodeText(string input, Gs1AiTextFormat textFormat, bool multiLine = false)
+        {
+            if (string.IsNullOrEmpty(input))
+                return "";
+
+            var aiWithValues = AddCheckDigits(input);
+
+            if (aiWithValues == null)
+                return "";
+
+            string inputkk = ConvertToCode128InputString(aiWithValues);
+
+            // Get a new formatted value for the display text
+            string format = GetFormatNew(aiWithValues, textFormat, multiLine);
+
+            return SetDisplayTextFormat(inputkk, format);
+        }
+
+        public string EncodeText(string input, string customFormat)
+        {
+            if (string.IsNullOrEmpty(input))
+                return "";
+
+            var aiWithValues = AddCheckDigits(input);
+
+            if (aiWithValues == null)
+                return "";
+
+            string inputkk = ConvertToCode128InputString(aiWithValues);
+
+            return SetDisplayTextFormat(inputkk, customFormat);
+        }
+
+        #endregion
+
+        #region "Private Functions"
+
+        private List<AiWithValue> AddCheckDigits(string input)
+        {
+            var aiWithValues = (input.StartsWith("(")) ? ConvertFromParenths(input) : ConvertFromNormalInput(input);
+
+            // Sanity check
+            if (aiWithValues == null)
+                return null;
+            int aiCount = aiWithValues.Count;
+            if (aiCount == 0)
+                return null;
+            // Check check digits
+            for (int i = 0; i < aiCount; i++)
+            {
+                var aiWithValue = aiWithValues[i];
+                // Do we know this AI?
+                AiNumber? myAiNum = Gs1AppIdentifiers.FindAi(System.Convert.ToInt32(aiWithValue.Ai));
+                if (myAiNum.HasValue)
+                {
+                    AiNumber myAi = myAiNum.Value;
+                    // Does this AI require a check digit?
+                    string valueWithCheckDigit;
+                    if (myAi.RequiresCheckDigit)
+                    {
+                        if (aiWithValue.Value.Length < (myAi.CheckDigitPosition - 1))
+                            return null;
+                        string openValue = aiWithValue.Value.Substring(0, myAi.CheckDigitPosition - 1);
+                        string closeValue = "";
+                        if (aiWithValue.Value.Length >= myAi.CheckDigitPosition)
+                            closeValue = aiWithValue.Value.Substring(myAi.CheckDigitPosition);
+                        string checkDigit = Mod10(openValue);
+                        if (checkDigit == "")
+                            return null;
+                        valueWithCheckDigit = openValue + checkDigit + closeValue;
+                    }
+                    else
+                    {
+                        valueWithCheckDigit = aiWithValue.Value;
+                    }
+
+                    // Length check
+                    int minLength = myAi.MinLengthNumeric + myAi.MinLengthText;
+                    int maxLength = myAi.MaxLengthNumeric + myAi.MaxLengthText;
+                    int actLength = valueWithCheckDigit.Length;
+                    if (actLength < minLength || actLength > maxLength)
+                        return null;
+                    // Replace with the new value
+                    aiWithValues[i] = new AiWithValue(myAi.AiAsText, valueWithCheckDigit);
+                }
+                else
+                    return null;
+            }
+
+            return aiWithValues;
+        }
+
+        private string ConvertToCode128InputString(List<AiWithValue> aiWithValues)
+        {
+            if (aiWithValues == null)
+                return "";
+
+            // First, add start character and FNC1
+            string inputString = "&";
+            // Next concatenate all AI and values, with FNC1 between as necessary
+            int aiCount = aiWithValues.Count;
+            for (int i = 0; i < aiCount; i++)
+            {
+                AiNumber? myAi = Gs1AppIdentifiers.FindAi(System.Convert.ToInt32(aiWithValues[i].Ai));
+                if (!myAi.HasValue)
+                    return "";
+                inputString += myAi.Value.AiAsText + aiWithValues[i].Value;
+                if (myAi.Value.MustUseFnc1 && i < aiCount - 1)
+                    inputString += "&";
+            }
+            return inputString;
+        }
+
+        private static string Mod10(string input)
+        {
+            if (string.IsNullOrEmpty(input))
+                return "";
+
+            // Returns the check digit according to the MOD10 algorithm
+            int len = input.Length;
+            int total = 0;
+            for (int i = len - 1; i >= 0; i--)
+            {
+                int thenum = input[i] - '0';
+                if (thenum < 0 || thenum > 9)
+                    return "";
+                if ((len - i) % 2 == 0)
+                    total += thenum;
+                else
+                    total += 3 * thenum;
+                total %= 10;
+            }
+            int checkDigit = 10 - total;
+            if (checkDigit == 10)
+                checkDigit = 0;
+            return checkDigit.ToString();
+        }
+
+        private List<AiWithValue> ConvertFromParenths(string input)
+        {
+            var ret = new List<AiWithValue>();
+            MatchCollection matches = Regex.Matches(input, @"\((?<ai>[0-9]+)\)(?<value>[^\(]+)");
+            int totalLen = 0;
+            foreach (Match m in matches)
+            {
+                // Sanity check
+                if (string.IsNullOrEmpty(m.Value))
+                    continue;
+
+                totalLen += m.Value.Length;
+                string ai = m.Groups["ai"].Captures[0].Value;
+                string val = m.Groups["value"].Captures[0].Value;
+                ret.Add(new AiWithValue(ai, val));
+            }
+            if (totalLen != input.Length)
+                return null;
+
+            return ret;
+        }
+
+        private List<AiWithValue> ConvertFromNormalInput(string input)
+        {
+            if (input.StartsWith("&", StringComparison.InvariantCultureIgnoreCase))
+                input = input.Substring(3);
+
+            var ret = new List<AiWithValue>();
+            BarcodeData a = new BarcodeData(input, null);
+
+            int inputLength = a.TheInts.Count;
+            int pos = 0;
+
+            while (pos < inputLength)
+            {
+                int p2 = pos + 2;
+                int p3 = inputLength;
+                if (p2 >= p3)
+                    return null;
+
+                int ai = (a.TheInts[pos++] - '0') * 10 + a.TheInts[pos++] - '0';
+                AiNumber? theAi = Gs1AppIdentifiers.FindAi(ai);
+                if (!theAi.HasValue && pos + 1 < inputLength)
+                {
+                    ai = ai * 10 + a.TheInts[pos++] - '0';
+                    theAi = Gs1AppIdentifiers.FindAi(ai);
+                }
+                if (!theAi.HasValue && pos + 1 < inputLength)
+                {
+                    ai = ai * 10 + a.TheInts[pos++] - '0';
+                    theAi = Gs1AppIdentifiers.FindAi(ai);
+                }
+
+                if (!theAi.HasValue)
+                    return null;
+
+                string value = "";
+                int thisMax = 0;
+                int indexCopy = pos;
+                if (theAi.Value.MustUseFnc1)
+                {
+                    while (pos < inputLength && a.TheInts[pos++] != 1001)
+                        thisMax++;
+                }
+                else
+                {
+                    thisMax = theAi.Value.MaxLengthNumeric + theAi.Value.MaxLengthText;
+                    pos += thisMax;
+                }
+
+                for (int indx = indexCopy; indx < indexCopy + thisMax; indx++)
+                {
+                    if (indexCopy + thisMax > inputLength)
+                        return null;
+                    value += ((char)a.TheInts[indx]).ToString();
+                }
+
+                AiWithValue newAi = new AiWithValue(theAi.Value.AiAsText, value);
+                ret.Add(newAi);
+            }
+
+            return ret;
+        }
+
+        private string SetDisplayTextFormat(string inputkk, string format)
+        {
+            BarcodeData iNomData = new BarcodeData(inputkk, null);
+
+            string cas = iNomData.DisplayText;
+            int casLength = cas.Length;
+
+            // Fill each '?' in the format with the next display character
+            int pos = 0;
+            string result = "";
+            for (int i = 0; i < format.Length; i++)
+            {
+                char formatChar = format[i];
+                if (pos >= casLength)
+                    break;
+                if (formatChar == '?')
+                    result += cas[pos++].ToString();
+                else
+                    result += formatChar.ToString();
+            }
+
+            // Append whatever the format had no room for
+            if (pos < casLength)
+                result += cas.Substring(pos);
+
+            return result;
+        }
+
+        private string GetFormatNew(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat, bool multiLine = false)
+        {
+            string sep = "";
+            switch (textFormat)
+            {
+                case Gs1AiTextFormat.NoParenthesisNoSpaces:
+                    sep = "";
+                    break;
+                case Gs1AiTextFormat.Parentheses:
+                    sep = "";
+                    break;
+                case Gs1AiTextFormat.ParenthesesAndSpaces:
+                    sep = " ";
+                    break;
+                case Gs1AiTextFormat.GroupByFour:
+                    return "????-????-????-????-????-????-????-????-????-????";
+            }
+
+            // Make the format string (max 200 chars == 50 AIs)
+            string questions = new string('?', 200);
+            string ret = "";
+
+            for (int i = 0; i < aiWithValues.Count; i++)
+            {
+                var aiWithValue = aiWithValues[i];
+                if (!string.IsNullOrEmpty(ret) && !multiLine)
+                    ret += sep;
+
+                if (textFormat == Gs1AiTextFormat.NoParenthesisNoSpaces)
+                    ret += new string('?', aiWithValue.Ai.Length + aiWithValue.Value.Length);
+                else if (textFormat == Gs1AiTextFormat.ParenthesesAndSpaces && aiWithValue.Ai == "01")
+                    ret += "&GTIN-14 ";
+                else if (textFormat == Gs1AiTextFormat.ParenthesesAndSpaces && aiWithValue.Ai == "00")
+                    ret += "&SSCC ";
+                else
+                    ret = ret + "(" + questions.Substring(0, aiWithValue.Ai.Length) + ")" + sep + questions.Substring(0, aiWithValue.Value.Length);
+
+                if (multiLine && i != aiWithValues.Count - 1)
+                    ret += Environment.NewLine;
+            }
+
+            return ret;
+        }
+
+        #endregion
+    }
+}

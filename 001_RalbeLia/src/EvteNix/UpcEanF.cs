@@ -1,0 +1,550 @@
+using System;
+
+namespace EvteNix
+{
+    internal static class UpcEanF
+    {
+        enum UpcEanBarcodeType
+        {
+            UpcEanBarcodeTypeUpca = 1,
+            UpcEanBarcodeTypeUpce,
+            UpcEanBarcodeTypeEan13,
+            UpcEanBarcodeTypeEan8,
+        } ;
+
+        const string UPC_EaddlEncodadd = "ABCDEFGHIJ";
+        const string UPC_EaddlEncodcd = "abcdefghij";
+        const string UPC_Ean_ENCODING = "0123456789";
+        const string UPC_Ean_STARTSTOP = "!\"#$%&'()*";
+        const string UPC_Ean_SEPERATOR = "QRSTUVWXYZ";
+        const string UPC_Ean_SEPERATOR_CE = "qrstuvwxyz";
+        const string UPC_Ean_LEFT_QUIET_ZONE = "|";
+        const string UPC_Ean_RIGHT_QUIET_ZONE_UPCA = "{";
+        const string UPC_Ean_RIGHT_QUIET_ZONE_EAN13 = "{{{";
+        const string UPC_Ean_RIGHT_QUIET_ZONE_EAN8 = "}";
+        const string UPC_Ean_RIGHT_QUIET_ZONE_UPCE = "~";
+        const string UPC_Ean_CHECK = "+,./:;=?@K";
+        const string UPC_Ean_CHECK_CE = "LMNOP[\\]^_";
+        const string UPC_Ean_ADDON_SEPERATOR = "m";
+        const string UPC_Ean_ADDON_SEPERATOR_CE = "n";
+
+        public static string BCW_UPCA(string bc, bool bTrimSpaces)
+        {
+            if (!IsNumeric(bc))
+            {
+                return "";
+            }
+
+            if (bTrimSpaces)
+            {
+                string nowTrimmed = bc.Trim();
+                bc = nowTrimmed;
+            }
+
+            string ean12 = "";
+            string sAddOn = "";
+
+            int length = bc.Length;
+            switch (length)
+            {
+                case 11:
+                case 12:
+                    // Accept UPCA minus checkdigit
+                    ean12 = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
+                    sAddOn = "";
+                    break;
+                case 7:
+                case 8:
+                    // Convert to UPCA
+                    ean12 = UPCEtoUPCA(bc.Substring(0, 7));
+                    ean12 += CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, ean12);
+                    break;
+                case 13:
+                case 14:
+                    ean12 = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
+
+                    // Account for 2-Digit Add-on
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
+                    break;
+                case 16:
+                case 17:
+                    ean12 = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
+
+                    // Account for 5-Digit Add-on
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
+                    break;
+                default:
+                    return "";
+            }
+
+            // Starting quiet zone
+            string ret = (GetChar(UPC_Ean_ENCODING, ean12.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP +
+                                  GetChar(UPC_EaddlEncodadd, ean12.Substring(0, 1)));
+            for (int i = 1; i < 6; i++)
+            {
+                // UPC-A left character encoding
+                ret += GetChar(UPC_EaddlEncodadd, ean12.Substring(i, 1));
+            }
+
+            // UPC-A seperator
+            ret += UPC_Ean_SEPERATOR;
+            for (int i = 6; i < 11; i++)
+            {
+                // Right character encoding
+                ret += GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+            }
+            ret += GetChar(UPC_Ean_CHECK, ean12.Substring(11, 1));
+            ret += UPC_Ean_STARTSTOP;
+            ret += UPC_Ean_LEFT_QUIET_ZONE;
+            ret += GetChar(UPC_Ean_ENCODING, ean12.Substring(11, 1));
+
+            //end quiet zone
+            if (sAddOn.Length > 0)
+            {
+                ret = ret + UPC_Ean_LEFT_QUIET_ZONE + sAddOn;
+            }
+            return ret;
+        }
+
+        public static string BCW_EAN13(string bc, bool bTrimSpaces)
+        {
+            if (!IsNumeric(bc))
+            {
+                return "";
+            }
+
+            if (bTrimSpaces)
+            {
+                string nowTrimmed = bc.Trim();
+                bc = nowTrimmed;
+            }
+
+            string ean12 = "";
+            string sAddOn = "";
+
+            int length = bc.Length;
+            switch (length)
+            {
+                case 12:
+                case 13:
+                    // Accept EAN13 minus checkdigit
+                    ean12 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
+                    sAddOn = "";
+                    break;
+                case 14:
+                case 15:
+                    // Account for 2-Digit Add-on
+                    ean12 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
+                    break;
+                case 17:
+                case 18:
+                    // Account for 5-Digit Add-on
+                    ean12 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
+                    break;
+                default:
+                    return "";
+            }
+
+            // Starting quiet zone
+            string ret = GetChar(UPC_Ean_ENCODING, ean12.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
+            int d = Convert.ToInt32(ean12.Substring(0, 1));
+            for (int i = 1; i <= 6; i++)
+            {
+                // EAN-13 left character encoding
+                if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, i, d) == "0")
+                {
+                    ret += GetChar(UPC_EaddlEncodadd, ean12.Substring(i, 1));
+                }
+                else
+                {
+                    ret += GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+                }
+            }
+
+            // EAN-13 seperator
+            ret += UPC_Ean_SEPERATOR;
+            for (int i = 7; i < 13; i++)
+            {
+                // Right character encoding
+                ret = ret + GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+            }
+            ret += UPC_Ean_STARTSTOP;
+
+            //end quiet zone
+            if (sAddOn.Length > 0)
+            {
+                ret = ret + UPC_Ean_RIGHT_QUIET_ZONE_EAN13 + sAddOn;
+            }
+            return ret;
+        }
+
+        public static string BCW_UPCE(string bc, bool bTrimSpaces)
+        {
+            if (!IsNumeric(bc))
+            {
+                return "";
+            }
+
+            if (bTrimSpaces)
+            {
+                string nowTrimmed = bc.Trim();
+                bc = nowTrimmed;
+            }
+
+            string ean7 = "";
+            string sAddOn = "";
+
+            int length = bc.Length;
+            switch (length)
+            {
+                case 6: // Accept UPC-E minus checkdigit
+                    ean7 = "0" + bc + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc);
+                    break;
+                case 7:
+                case 8:
+                    if (bc.Substring(0, 1) == "0")
+                    {
+                        ean7 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
+                    }
+                    else
+                    {
+                        return "";
+                    }
+                    break;
+                case 9:
+                case 10:
+                    if (bc.Substring(0, 1) == "0")
+                    {
+                        ean7 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
+                    }
+                    else
+                    {
+                        return "";
+                    }
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
+                    break;
+                case 12:
+                case 13:
+                    if (bc.Substring(0, 1) == "0")
+                    {
+                        ean7 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
+                    }
+                    else
+                    {
+                        return "";
+                    }
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
+                    break;
+                default:
+                    return "";
+            }
+
+            // Starting quiet zone
+            string ret = GetChar(UPC_Ean_ENCODING, ean7.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
+            int d = Convert.ToInt32(ean7.Substring(7, 1));
+            for (int i = 1; i <= 6; i++)
+            {
+                // UPC-E left character encoding
+                if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, i, d) == "0")
+                {
+                    ret += GetChar(UPC_EaddlEncodadd, ean7.Substring(i, 1));
+                }
+                else
+                {
+                    ret += GetChar(UPC_EaddlEncodcd, ean7.Substring(i, 1));
+                }
+            }
+
+            // UPC-E stop
+            ret = ret + UPC_Ean_CHECK + UPC_Ean_LEFT_QUIET_ZONE + GetChar(UPC_Ean_ENCODING, ean7.Substring(7, 1));
+
+            //end quiet zone
+            if (sAddOn.Length > 0)
+            {
+                ret = ret + UPC_Ean_LEFT_QUIET_ZONE + sAddOn;
+            }
+
+            return ret;
+        }
+
+        public static string BCW_EAN8(string bc, bool bTrimSpaces)
+        {
+            if (!IsNumeric(bc))
+            {
+                return "";
+            }
+
+            if (bTrimSpaces)
+            {
+                string nowTrimmed = bc.Trim();
+                bc = nowTrimmed;
+            }
+
+            string ean12 = "";
+            string sAddOn = "";
+
+            int length = bc.Length;
+            switch (length)
+            {
+                case 7:
+                case 8:
+                    // Accept EAN8 minus checkdigit
+                    ean12 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
+                    break;
+                case 9:
+                case 10:
+                    ean12 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
+
+                    // Account for 2-Digit Add-on
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
+                    break;
+                case 12:
+                case 13:
+                    ean12 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
+
+                    //Account for 5-Digit Add-on
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
+                    break;
+                default:
+                    return "";
+            }
+
+            // Starting quiet zone
+            string ret = UPC_Ean_STARTSTOP;
+            for (int i = 0; i < 4; i++)
+            {
+                // EAN-8 left character encoding
+                ret += GetChar(UPC_EaddlEncodadd, ean12.Substring(i, 1));
+            }
+
+            // EAN-8 seperator
+            ret += UPC_Ean_SEPERATOR;
+            for (int i = 4; i < 8; i++)
+            {
+                ret += GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+            } 
+            ret += UPC_Ean_STARTSTOP;
+
+            //end quiet zone
+            if (sAddOn.Length > 0)
+            {
+                ret = ret + UPC_Ean_RIGHT_QUIET_ZONE_EAN8 + sAddOn;
+            }
+            return ret;
+        }
+
+        private static string UPCEtoUPCA(string s)
+        {
+            if (!IsNumeric(s))
+            {
+                return "";
+            }
+            string ret = "0";
+            int length = s.Length;
+            switch (length)
+            {
+                case 6:
+                    s = "0" + s;
+                    break;
+                case 7:
+                case 8:
+                    break;
+                default:
+                    return "";
+            }
+            var i = Convert.ToInt32(s.Substring(6, 1));
+            string ret2;
+            if (i >= 0 && i <= 2)
+            {
+                ret2 = ret + s.Substring(1, 2) + i + "0000" + s.Substring(3, 3);
+            }
+            else if (i == 3)
+            {
+                ret2 = ret + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
+            }
+            else if (i == 4)
+            {
+                ret2 = ret + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
+            }
+            else if (i >= 5 && i <= 9)
+            {
+                ret2 = ret + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
+            }
+            else
+            {
+                return "";
+            }
+            return ret2;
+        }
+
+        private static string AddOn(string bc)
+        {
+            if (!IsNumeric(bc))
+            {
+                return "";
+            }
+
+            int length = bc.Length;
+            string map;
+            switch (length)
+            {
+                case 2:
+                    map = "011001101001110011";
+                    int d = Convert.ToInt32(bc)%4;
+                    map = map.Substring(d*2, 2);
+                    break;
+                case 5:
+                    map = "000110110001101000111110000100001000110010";
+                    int sum = 0;
+                    for (int i = 1; i <= 5; i++)
+                    {
+                        int weightFactor = 3;
+                        if (i%2 == 0)
+                        {
+                            weightFactor = 9;
+                        }
+                        sum = sum + weightFactor*Convert.ToInt32(bc.Substring(i - 1, 1));
+                    }
+                    int d2 = sum%10*5;
+                    map = map.Substring(d2, 5);
+                    break;
+                default:
+                    return "";
+            }
+            string ret = UPC_Ean_STARTSTOP;
+            int length2 = map.Length;
+            int num3 = 0;
+            while (num3 < length2)
+            {
+                ret += map.Substring(num3, 1) == "1"
+                    ? GetChar(UPC_EaddlEncodadd, bc.Substring(num3, 1))
+                    : GetChar(UPC_EaddlEncodcd, bc.Substring(num3, 1));
+
+                ret += "0";
+                num3++;
+            }
+            return ret;
+        }
+
+        private static string EAN13ToISBN(string c)
+        {
+            if (!IsNumeric(c))
+            {
+                return "";
+            }
+            int length = c.Length;
+            switch (length)
+            {
+                case 13:
+                    c = c.Substring(3, 9);
+                    break;
+                default:
+                    return "";
+            }
+            long sum = 0L;
+            for (int i = 1; i <= 9; i++)
+            {
+                sum += i*Convert.ToInt32(c.Substring(i - 1, 1));
+            }
+            long num3 = sum%11L;
+            return num3 == 10L ? c + "X" : c + num3;
+        }
+
+        private static string CheckDigit(UpcEanBarcodeType symbology, string c)
+        {
+            if (!IsNumeric(c))
+            {
+                return "";
+            }
+
+            int types;
+
+            switch (symbology)
+            {
+                case UpcEanBarcodeType.UpcEanBarcodeTypeUpca:
+                    types = 11;
+                    break;
+                case UpcEanBarcodeType.UpcEanBarcodeTypeUpce:
+                    c = UPCEtoUPCA(c);
+                    types = 11;
+                    break;
+                case UpcEanBarcodeType.UpcEanBarcodeTypeEan13:
+                    types = 12;
+                    break;
+                case UpcEanBarcodeType.UpcEanBarcodeTypeEan8:
+                    types = 7;
+                    break;
+                default:
+                    types = 0;
+                    break;
+            }
+            long sum = 0;
+            for (int i = types - 1; i >= 0; i--)
+            {
+                if ((types - i)%2 == 0)
+                {
+                    sum += Convert.ToInt64(c.Substring(i, 1));
+                }
+                else
+                {
+                    sum += 3*Convert.ToInt64(c.Substring(i, 1));
+                }
+            }
+            long checksum = 10 - (sum%10);
+            if (checksum == 10)
+            {
+                checksum = 0;
+            }
+            return checksum.ToString();
+        }
+
+        private static string GetParity(UpcEanBarcodeType symbology, int position, int codeVal)
+        {
+            string parityString = "";
+            switch (symbology)
+            {
+                case UpcEanBarcodeType.UpcEanBarcodeTypeEan13:
+                    parityString = "010111" +
+                                   "011011" + "011101" + "011110" + "011101" + "011011" + "011110" + "011101" + "011011" +
+                                   "011110" + "010111" +
+                                   "010101" + "010011" + "010011" + "010101" + "010011" + "010101";
+                    break;
+                case UpcEanBarcodeType.UpcEanBarcodeTypeUpce:
+                    parityString = "101010" + "101100" + "101110" + "101001" + "100011" + "110001" + "111000" + "100101" +
+                                   "110010" +
+                                   "110100";
+                    break;
+                default:
+                    return "";
+            }
+            string parity = parityString.Substring(codeVal*6, 6);
+            return parity.Substring(position - 1, 1);
+        }
+
+        private static string GetChar(string c, string digit)
+        {
+            var v = Convert.ToInt32(digit);
+            return c.Substring(v, 1);
+        }
+
+        private static Boolean IsNumeric(string str)
+        {
+            if (string.IsNullOrEmpty(str))
+            {
+                return false;
+            }
+            int len = str.Length;
+            for (int i = 0; i < len; i ++)
+            {
+                int result;
+                if (!int.TryParse(str.Substring(i, 1), out result))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace RalbeLia
+{
+	public class Code39Fonts
+	{
+		/// <summary>
+		/// Code39 only checks and frames the data; Code39Check also adds a check character.
+		/// </summary>
+		public String Code39(String strBarcode)
+		{
+			return Code93Encoder.ValidateAndFrame(strBarcode);
+		}
+
+		public String Code39Check(String strBarcode)
+		{
+			return Code93Encoder.EncodeWithChecksum(strBarcode);
+		}
+	}
+}

@@ -1,0 +1,736 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace CRUFLRalbeLia
+{
+    using EvteNix;
+
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("00FD2FCF-7608-45CD-9A2A-DCCBC85D762F")]
+    public class Code128Fonts : ICode128Fonts
+    {
+        public bool UFPrefixFunctions
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        readonly Code128F g = new Code128F();
+        readonly Gs1128Barcode h = new Gs1128Barcode();
+
+        public string Code128Auto(string strBarcode)
+        {
+            return g.Encode(strBarcode, Code128Subset.Auto);
+        }
+
+        public string Code128A(string strBarcode)
+        {
+            return g.Encode(strBarcode, Code128Subset.ASubset);
+        }
+
+        public string Code128B(string strBarcode)
+        {
+            return g.Encode(strBarcode, Code128Subset.BSubset);
+        }
+
+        public string Code128C(string strBarcode)
+        {
+            return g.Encode(strBarcode, Code128Subset.CSubset);
+        }
+
+        public string GS1128(string str)
+        {
+            string input = h.GetAsCode128InputString(str);
+            return g.Encode(input, Code128Subset.Auto);
+        }
+
+        public string GS1128FormatText(string strBarcode)
+        {
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces, false);
+        }
+
+        public string GS1128FormatText2(string strBarcode)
+        {
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses, false);
+        }
+
+        public string GS1128FormatText3(string strBarcode)
+        {
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour, false);
+        }
+
+        public string GS1128FormatText4(string strBarcode)
+        {
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.None, false);
+        }
+
+        public string GS1128FormatTextCustom(string strBarcode, string stringFormat)
+        {
+            return h.EncodeText(strBarcode, stringFormat);
+        }
+
+        public string Mod10(string strBarcode)
+        {
+            return global::EvteNix.MyMath.Mod10(strBarcode);
+        }
+    }
+
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("00667783-9A4E-4B20-BA31-A0936E7592B1")]
+    public class UpcEanFonts : IUpcEanFonts
+    {
+        public bool UFPrefixFunctions
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public string UPCA(string strBarcode)
+        {
+            return UpcEanBarcodes.ZALRONOR_UPCA(strBarcode, true);
+        }
+
+        public string UPCE(string strBarcode)
+        {
+            return UpcEanBarcodes.ZALRONOR_UPCE(strBarcode, true);
+        }
+
+        public string EAN13(string strBarcode)
+        {
+            return UpcEanBarcodes.ZALRONOR_EAN13(strBarcode, true);
+        }
+
+        public string EAN8(string strBarcode)
+        {
+            return UpcEanBarcodes.ZALRONOR_EAN8(strBarcode, true);
+        }
+
+        public string Mod10(string strBarcode)
+        {
+            return global::EvteNix.MyMath.Mod10(strBarcode);
+        }
+    }
+
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("00A5CF81-CABF-4544-B7A2-C700026B3492")]
+    public class Code39Fonts : ICode39Fonts
+    {
+        public bool UFPrefixFunctions
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public string Code39(string strBarcode)
+        {
+            return Code39F.Code39(strBarcode);
+        }
+
+        public string Code39Check(string strBarcode)
+        {
+            return Code39F.Code39check(strBarcode);
+        }
+    }
+
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("00B86950-4CA5-4A33-95EB-C7E6CD195042")]
+    public class ITFFonts : IitfFonts
+    {
+        public bool UFPrefixFunctions
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public string ITF(string strBarcode)
+        {
+            var itf = new ITFF();
+            return itf.Encode(strBarcode);
+        }
+
+        public string ITFCheck(string strBarcode)
+        {
+            var itf = new ITFF();
+            strBarcode += MyMath.Mod10(strBarcode);
+            return itf.Encode(strBarcode);
+        }
+    }
+}
+
+namespace EvteNix
+{
+    internal struct AiNumber
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int aiCode;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly string dataContent;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly string dataTitle;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int minLengthNumeric;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int maxLengthNumeric;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int minLengthText;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int maxLengthText;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly bool addDigitToAi;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly bool mustUseFnc1;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly bool requiresCheckDigit;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private readonly int checkDigitPosition;
+
+        public int Ai
+        {
+            get
+            {
+                return aiCode;
+            }
+        }
+
+        public string AiAsText
+        {
+            get
+            {
+                int ai = Ai;
+
+                string result;
+                if (ai <= 9)
+                {
+                     result = "0" + Ai;
+                }
+                else
+                {
+                    int ai1 = Ai;
+                    result = ai1.ToString();
+                }
+                return result;
+            }
+        }
+
+        public string DataContent
+        {
+            get
+            {
+                return dataContent;
+            }
+        }
+
+        public string DataTitle
+        {
+            get
+            {
+                return dataTitle;
+            }
+        }
+
+        public int MinLengthNumeric
+        {
+            get
+            {
+                return minLengthNumeric;
+            }
+        }
+
+        public int MaxLengthNumeric
+        {
+            get
+            {
+                return maxLengthNumeric;
+            }
+        }
+
+        public int MinLengthText
+        {
+            get
+            {
+                return minLengthText;
+            }
+        }
+
+        public int MaxLengthText
+        {
+            get
+            {
+                return maxLengthText;
+            }
+        }
+
+        public bool AddDigitToAi
+        {
+            get
+            {
+                return addDigitToAi;
+            }
+        }
+
+        public bool MustUseFnc1
+        {
+            get
+            {
+                return mustUseFnc1;
+            }
+        }
+
+        public bool RequiresCheckDigit
+        {
+            get
+            {
+                return requiresCheckDigit;
+            }
+        }
+
+        public int CheckDigitPosition
+        {
+            get
+            {
+                return checkDigitPosition;
+            }
+        }
+
+        public AiNumber(int ai, int minLengthNumeric, int maxLengthNumeric, int minLengthText, int maxLengthText,
+            string dataContent, string dataTitle) : this(ai, minLengthNumeric, maxLengthNumeric, minLengthText, maxLengthText, dataContent, dataTitle, false, 0)
+        {
+        }
+
+        public AiNumber(int ai, int minLengthNumeric, int maxLengthNumeric, int minLengthText, int maxLengthText, string dataContent, string dataTitle, bool addDigitToAi) : this(ai, minLengthNumeric, maxLengthNumeric, minLengthText, maxLengthText, dataContent, dataTitle, addDigitToAi, 0)
+        {
+        }
+
+        public AiNumber(int ai, int minLengthNumeric, int maxLengthNumeric, int minLengthText, int maxLengthText, string dataContent, string dataTitle, int checkDigitPos) : this(ai, minLengthNumeric, maxLengthNumeric, minLengthText, maxLengthText, dataContent, dataTitle, false, checkDigitPos)
+        {
+        }
+
+        public AiNumber(int ai, int minLengthNumeric, int maxLengthNumeric, int minLengthText, int maxLengthText, string dataContent, string dataTitle, bool addDigitToAi, int checkDigitPos)
+        {
+            this.aiCode = ai;
+            this.minLengthNumeric = minLengthNumeric;
+            this.maxLengthNumeric = maxLengthNumeric;
+            this.minLengthText = minLengthText;
+            this.maxLengthText = maxLengthText;
+            this.dataContent = dataContent;
+            this.dataTitle = dataTitle;
+            this.addDigitToAi = addDigitToAi;
+            int normalizedAi = ai;
+            if (ai > 999)
+                normalizedAi = ai / 100;
+            else if (ai > 99)
+                normalizedAi = ai / 10;
+            bool matchFound = false;
+            int[] array = Gs1AppIdentifiers.bi;
+            for (int index = 0; index < array.Length; ++index)
+            {
+                int supportedCode = array[index];
+                if (supportedCode == normalizedAi)
+                {
+                    matchFound = true;
+                    break;
+                }
+            }
+            this.mustUseFnc1 = !matchFound;
+            this.checkDigitPosition = checkDigitPos;
+            this.requiresCheckDigit = checkDigitPos > 0;
+        }
+    }
+
+    internal class BarcodeData
+    {
+        public const int Fnc1 = 1001;
+
+        public const int Fnc2 = 1002;
+
+        public const int Fnc3 = 1003;
+
+        public const int Fnc4 = 1004;
+
+        public const int EciMarker = 2001;
+
+        public const int StructuredAppendMarker = 2002;
+
+        public const int ReaderProgrammingMarker = 2003;
+
+        public const int Macro05Marker = 2005;
+
+        public const int Macro06Marker = 2006;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool containsEci;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool containsStructuredAppend;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool containsMacroChar;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool containsReaderProgrammingChar;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private List<int> theInts;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private List<int> theIntsWithOptionalCheckDigit;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string displayText;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string inputText;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private Encoding characterEncoding;
+
+        public bool ContainsEci
+        {
+            get
+            {
+                return containsEci;
+            }
+            private set
+            {
+                containsEci = value;
+            }
+        }
+
+        public bool ContainsStructuredAppend
+        {
+            get
+            {
+                return containsStructuredAppend;
+            }
+            private set
+            {
+                containsStructuredAppend = value;
+            }
+        }
+
+        public bool ContainsMacroChar
+        {
+            get
+            {
+                return containsMacroChar;
+            }
+            private set
+            {
+                containsMacroChar = value;
+            }
+        }
+
+        public bool ContainsReaderProgrammingChar
+        {
+            get
+            {
+                return containsReaderProgrammingChar;
+            }
+            private set
+            {
+                containsReaderProgrammingChar = value;
+            }
+        }
+
+        public List<int> TheInts
+        {
+            get
+            {
+                return theInts;
+            }
+            private set
+            {
+                theInts = value;
+            }
+        }
+
+        public List<int> TheIntsWithOptionalCheckDigit
+        {
+            get
+            {
+                return theIntsWithOptionalCheckDigit;
+            }
+            private set
+            {
+                theIntsWithOptionalCheckDigit = value;
+            }
+        }
+
+        public string DisplayText
+        {
+            get
+            {
+                return displayText;
+            }
+            private set
+            {
+                displayText = value;
+            }
+        }
+
+        public string InputText
+        {
+            get
+            {
+                return inputText;
+            }
+            private set
+            {
+                inputText = value;
+            }
+        }
+
+        public Encoding CharacterEncoding
+        {
+            get
+            {
+                return characterEncoding;
+            }
+            set
+            {
+                characterEncoding = value;
+            }
+        }
+
+        private BarcodeData()
+        {
+        }
+
+        public BarcodeData(BarcodeData copyFrom)
+        {
+            TheInts = new List<int>(copyFrom.TheInts);
+            DisplayText = copyFrom.DisplayText;
+            InputText = copyFrom.InputText;
+        }
+
+        public BarcodeData(string defaultBarcode, Encoding characterEncoding = null)
+        {
+            Set(defaultBarcode, true, characterEncoding);
+        }
+
+        private void Set(string input, bool updateInputText, Encoding characterEncoding = null)
+        {
+            if (updateInputText)
+                InputText = input;
+
+            CharacterEncoding = characterEncoding;
+            if (CharacterEncoding != null)
+            {
+                var bytes = CharacterEncoding.GetBytes(input);
+                string output = "";
+                foreach (var bytesOfB in bytes)
+                {
+                    if (bytesOfB < 32 || bytesOfB > 126)
+                        output += "^x" + bytesOfB.ToString().PadLeft(3, '0');
+                    else
+                    {
+                        output += ((char) bytesOfB).ToString();
+                    }
+                }
+
+                input = output;
+            }
+
+            TheInts = ReplaceSpecialChars(input);
+            DisplayText = GetReadableCharsOnly(TheInts);
+        }
+
+        public int this[int i]
+        {
+            get
+            {
+                return TheInts[i];
+            }
+        }
+
+        public char GetAtAsChar(int position)
+        {
+            return (char)TheInts[position];
+        }
+
+        public int GetAtAsDigit(int position)
+        {
+            int ai = TheInts[position] - 48;
+            return ai;
+        }
+
+        public int GetLength()
+        {
+            return TheInts.Count;
+        }
+
+        public void SetTheIntsWithOptionalCheckDigit(bool addCheckDigit, char checkChar, bool showDigitInText)
+        {
+            if (addCheckDigit)
+            {
+                TheIntsWithOptionalCheckDigit = ReplaceSpecialChars(InputText + checkChar);
+                DisplayText = GetReadableCharsOnly(showDigitInText ? TheIntsWithOptionalCheckDigit : TheInts);
+                return;
+            }
+
+            DisplayText = GetReadableCharsOnly(TheInts);
+        }
+
+        public void SetTheIntsWithOptionalCheckDigit(bool addCheckDigit, string checkChars, bool showDigitsInText)
+        {
+            if (addCheckDigit)
+            {
+                TheIntsWithOptionalCheckDigit = ReplaceSpecialChars(InputText + checkChars);
+                DisplayText = GetReadableCharsOnly(showDigitsInText ? TheIntsWithOptionalCheckDigit : TheInts);
+                return;
+            }
+
+            DisplayText = GetReadableCharsOnly(TheInts);
+        }
+
+        private List<int> ReplaceSpecialChars(string inputText)
+        {
+            var obj = new List<int>();
+            var matches = Regex.Matches(inputText, "\\^\\d\\d\\d|\\^~|\\^`|\\^x|\\^c|\\^t|\\^q|\\^d|\\^\\^",
+                RegexOptions.IgnoreCase);
+
+            foreach (Match match in matches)
+            {
+                if (string.IsNullOrEmpty(match.Value)) continue;
+                if (match.Value.StartsWith("^c", true, CultureInfo.InvariantCulture))
+                {
+                    int a;
+                    if (int.TryParse(match.Value.Substring(2, 6), out a))
+                    {
+                        obj.Add(2001);
+                        obj.Add(a);
+                        ContainsEci = true;
+                    }
+
+                    continue;
+                }
+
+                if (match.Value.StartsWith("^q", true, CultureInfo.InvariantCulture))
+                {
+                    ContainsStructuredAppend = true;
+                    obj.Add(2002);
+                    int a;
+                    if (int.TryParse(match.Value.Substring(2, 2), out a))
+                    {
+                        obj.Add(a);
+                    }
+
+                    int a2;
+                    if (int.TryParse(match.Value.Substring(4, 2), out a2))
+                    {
+                        obj.Add(a2);
+                    }
+
+                    int a3;
+                    if (int.TryParse(match.Value.Substring(6, 5), out a3))
+                    {
+                        obj.Add(a3);
+                    }
+
+                    continue;
+                }
+
+                if (match.Value.Equals("^d", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    obj.Add(2005);
+                    ContainsMacroChar = true;
+                    continue;
+                }
+
+                if (match.Value.Equals("^t", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    obj.Add(2006);
+                    ContainsMacroChar = true;
+                    continue;
+                }
+
+                if (match.Value.Equals("^`", StringComparison.InvariantCultureIgnoreCase))
+                {
+                    obj.Add(2003);
+                    ContainsReaderProgrammingChar = true;
+                    continue;
+                }
+
+                obj.Add(SpecialCharToInt(match.Value));
+            }
+
+            return obj;
+        }
+
+        private string GetReadableCharsOnly(IEnumerable<int> input)
+        {
+            StringBuilder stringBuilder = new StringBuilder();
+            foreach (int num in input)
+            {
+                if (num >= 32 && num <= 126) stringBuilder.Append((char) num);
+            }
+
+            return stringBuilder.ToString();
+        }
+
+        private static int SpecialCharToInt(string chars)
+        {
+            if (chars[0] != '^')
+                return chars[0];
+
+            int code;
+            switch (chars)
+            {
+                case "^^":
+                case "^~":
+                    code = 94;
+                    break;
+                case "^f1":
+                case "^F1":
+                    code = 1001;
+                    break;
+                case "^f2":
+                case "^F2":
+                    code = 1002;
+                    break;
+                case "^f3":
+                case "^F3":
+                    code = 1003;
+                    break;
+                case "^f4":
+                case "^F4":
+                    code = 1004;
+                    break;
+                default:
+                    if (!int.TryParse(chars.Substring(1, 3), out code))
+                        code = -1;
+                    break;
+            }
+
+            return code;
+        }
+
+        public void SetTo(string theData, bool updateInputText)
+        {
+            Set(theData, updateInputText, null);
+        }
+    }
+}

@@ -1,0 +1,614 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Text;
+
+namespace EvteNix
+{
+  internal class Code128F
+  {
+    private BarcodeData mBarcodeData;
+    private Code128Subset mSubset;
+
+    private const char AUTO_FONT_CHAR = 'g';
+    private const char A_FONT_CHAR = 'h';
+    private const char B_FONT_CHAR = 'i';
+    private const char STOP_FONT_CHAR = 'j';
+
+    private enum Subset
+    {
+      Auto,
+      SubsetA,
+      SubsetB
+    }
+
+    public string Encode(string input, Code128Subset subset)
+    {
+      mBarcodeData = new BarcodeData(input);
+      mSubset = subset;
+      if (!CheckValid())
+        return "";
+
+      return BuildPattern();
+    }
+
+    private string BuildPattern()
+    {
+      switch (mSubset)
+      {
+        case Code128Subset.Auto:
+          return Code128Auto(mBarcodeData.TheInts);
+
+        case Code128Subset.A:
+          return Code128A(mBarcodeData.TheInts);
+
+        case Code128Subset.B:
+          return Code128B(mBarcodeData.TheInts);
+
+        case Code128Subset.C:
+          return Code128C(mBarcodeData.TheInts);
+
+        default:
+          throw new InvalidEnumArgumentException(@"codeOption");
+      }
+    }
+
+    private static int EncodeValueIntoFont(int value)
+    {
+      if (value >= 1 && value <= 94)
+        return value + 32;
+
+      if (value >= 95 && value <= 99)
+        return value + 132;
+
+      switch (value)
+      {
+        case 0:
+          return 232;
+        case 100:
+          return 200;
+        case 101:
+          return 201;
+        case 102:
+          return 202;
+        case 103:
+          return 203;
+        case 104:
+          return 204;
+        case 105:
+          return 205;
+        case 106:
+          return 206;
+      }
+
+      return -1;
+    }
+
+    #region CheckValid and helper methods
+
+    private bool CheckValid()
+    {
+      if (mBarcodeData.TheInts.Count == 0)
+        return false;
+
+      switch (mSubset)
+      {
+        case Code128Subset.Auto:
+          return IsValidAuto(mBarcodeData.TheInts);
+
+        case Code128Subset.A:
+          return IsValidA(mBarcodeData.TheInts);
+
+        case Code128Subset.B:
+          return IsValidB(mBarcodeData.TheInts);
+
+        case Code128Subset.C:
+          return IsValidC(mBarcodeData.TheInts);
+
+        default:
+          throw new InvalidEnumArgumentException("codeOption");
+      }
+    }
+
+    private static bool IsValidAuto(IEnumerable<int> input)
+    {
+      foreach (int num in input)
+        if (num < 0 || num > 127 && (num != 1001 && num != 1002 && num != 1003 && num != 1004))
+          return false;
+
+      return true;
+    }
+
+    private static bool IsValidA(IEnumerable<int> input)
+    {
+      foreach (int num in input)
+        if (num < 0 || num > 95 && (num != 1001 && num != 1002 && num != 1003 && num != 1004))
+          return false;
+
+      return true;
+    }
+
+    private static bool IsValidB(IEnumerable<int> input)
+    {
+      foreach (int num in input)
+        if (num < 0 || num > 127 && (num != 1001 && num != 1002 && num != 1003 && num != 1004))
+          return false;
+
+      return true;
+    }
+
+    private static bool IsValidC(IEnumerable<int> input)
+    {
+      int digitCount = 0;
+      foreach (int num in input)
+      {
+        if (num >= 48 && num <= 57)
+          digitCount++;
+        else if (num == 1001)
+        {
+          if (MyMath.IsOdd(digitCount))
+            return false;
+          digitCount = 0;
+        }
+        else
+          return false;
+      }
+
+      return MyMath.IsEven(digitCount);
+    }
+
+    #endregion CheckValid and helper methods
+
+    #region Code128 methods
+
+    // mixing B and C sets is not allowed
+    private string Code128B(IEnumerable<int> input)
+    {
+      const int startB = 104;
+
+      int dataCount = startB;
+
+      var sb = new StringBuilder();
+      sb.Append((char)EncodeValueIntoFont(startB));
+
+      int dataPlace = 1;
+      foreach (int cAscii in input)
+      {
+        if (IsSubsetAExclusive(cAscii))
+        {
+          sb.Append((char)EncodeValueIntoFont(98));
+          dataCount += 98 * dataPlace++;
+
+          int val = EncodeCharInA(cAscii);
+          sb.Append(C128ToBars((char)(val)));
+          dataCount += val * dataPlace;
+          dataPlace++;
+        }
+        else
+        {
+          int val = EncodeCharInB(cAscii);
+          sb.Append((char)EncodeValueIntoFont((ushort)val));
+          dataCount += val * dataPlace;
+          dataPlace++;
+        }
+      }
+
+      dataCount %= 103;
+      sb.Append(C128ToBars((char)(dataCount)));
+
+      sb.Append((char)EncodeValueIntoFont(106));
+
+      return sb.ToString();
+    }
+
+    // C and B sets are mutually exclusive
+    private static string Code128A(IEnumerable<int> input)
+    {
+      const int startA = 103;
+
+      int dataCount = startA;
+
+      var sb = new StringBuilder();
+      sb.Append((char)EncodeValueIntoFont(startA));
+
+      int dataPlace = 1;
+      foreach (int cAscii in input)
+      {
+        int val = EncodeCharInA(cAscii);
+        sb.Append((char)EncodeValueIntoFont((ushort)val));
+        dataCount += val * dataPlace;
+        dataPlace++;
+      }
+
+      dataCount %= 103;
+      sb.Append(C128ToBars((char)(dataCount)));
+
+      sb.Append((char)EncodeValueIntoFont(106));
+
+      return sb.ToString();
+    }
+
+    // mixing B and C sets is not allowed
+    private static string Code128C(List<int> input)
+    {
+      const int startC = 105;
+      int dataCount = startC;
+
+      var sb = new StringBuilder();
+      sb.Append((char)EncodeValueIntoFont(startC));
+
+      int cycle = 1;
+      int sum = 0;
+      bool lookingForFirstChar = true;
+      bool hasCharForEncoding = false;
+      for (int i = 0; i < input.Count; i++)
+      {
+        if (lookingForFirstChar)
+        {
+          if (input[i] == 1001)
+          {
+            sum = 1001;
+            hasCharForEncoding = true;
+          }
+          else
+            sum = MyMath.ToDigit((char)input[i]) * 10;
+
+          lookingForFirstChar = false;
+        }
+        else
+        {
+          sum += MyMath.ToDigit((char)input[i]);
+          hasCharForEncoding = true;
+        }
+
+        if (hasCharForEncoding)
+        {
+          int val = EncodeTwoCharsInC(sum);
+          sb.Append((char)EncodeValueIntoFont((ushort)val));
+          dataCount += val * cycle;
+          cycle++;
+
+          hasCharForEncoding = false;
+          lookingForFirstChar = true;
+        }
+      }
+      dataCount %= 103;
+
+      sb.Append(C128ToBars((char)(dataCount)));
+
+      sb.Append((char)EncodeValueIntoFont(106));
+
+      return sb.ToString();
+    }
+
+    private static string Code128Auto(List<int> input)
+    {
+      var pattern = new StringBuilder();
+      Subset subset = DetermineStartSubset(input);
+      switch (subset)
+      {
+        case Subset.Auto:
+          pattern.Append(AUTO_FONT_CHAR);
+          break;
+        case Subset.SubsetA:
+          pattern.Append(A_FONT_CHAR);
+          break;
+        case Subset.SubsetB:
+          pattern.Append(B_FONT_CHAR);
+          break;
+      }
+
+      int count = 0;
+      while (count < input.Count)
+      {
+        List<int> contents = input.GetRange(count, input.Count - count);
+        if (subset == Subset.SubsetB)
+        {
+          int consecutiveDigitCount = CountConsecutiveDigitsOrFnc1AsOneDigit(contents);
+          int processed = 0;
+          for (int i = 0; i < consecutiveDigitCount; i++)
+          {
+            if (contents[i] == 1001)
+            {
+              pattern.Append(EncodeTwoCharsInC(1001));
+              processed++;
+            }
+            else if (i + 1 < consecutiveDigitCount)
+            {
+              int twoDigits = (contents[i] - 48) * 10 + (contents[i + 1] - 48);
+              pattern.Append(EncodeTwoCharsInC(twoDigits));
+              i++;
+              processed += 2;
+            }
+          }
+          count += processed;
+          if (processed != consecutiveDigitCount && count < input.Count)
+          {
+            int val = contents[processed];
+            var nextInput = new List<int>();
+            nextInput.Add(val);
+            subset = DetermineStartSubset(nextInput);
+            pattern.Append(GetSubsetSwitchChar(subset));
+          }
+          else if (count < input.Count && consecutiveDigitCount == 0)
+          {
+            subset = DetermineStartSubset(input.GetRange(count, input.Count - count));
+            pattern.Append(GetSubsetSwitchChar(subset));
+          }
+        }
+        else if (subset == Subset.Auto)
+        {
+          if (CountConsecutiveDigitsOrFnc1(contents) >= 4)
+          {
+            subset = Subset.SubsetB;
+            pattern.Append(GetSubsetSwitchChar(subset));
+          }
+          else if (CountSubsetBExclusiveChars(contents) == 1)
+          {
+            pattern.Append('b');
+            pattern.Append(EncodeCharInB(contents[0]));
+            count++;
+          }
+          else if (CountSubsetBExclusiveChars(contents) > 1)
+          {
+            subset = Subset.SubsetA;
+            pattern.Append(GetSubsetSwitchChar(subset));
+          }
+          else
+          {
+            pattern.Append(EncodeCharInA(contents[0]));
+            count++;
+          }
+        }
+        else if (subset == Subset.SubsetA)
+        {
+          int consecutiveDigitCount = CountConsecutiveDigitsOrFnc1(contents);
+          if (consecutiveDigitCount >= 4)
+          {
+            subset = Subset.SubsetB;
+            pattern.Append(GetSubsetSwitchChar(subset));
+          }
+          else if (CountSubsetAExclusiveChars(contents) == 1)
+          {
+            pattern.Append('b');
+            pattern.Append(EncodeCharInA(contents[0]));
+            count++;
+          }
+          else if (CountSubsetAExclusiveChars(contents) > 1)
+          {
+            subset = Subset.Auto;
+            pattern.Append(GetSubsetSwitchChar(subset));
+          }
+          else
+          {
+            pattern.Append(EncodeCharInB(contents[0]));
+            count++;
+          }
+        }
+      }
+
+      int checksum = 0;
+      for (int j = 0; j < pattern.Length; j++)
+      {
+        int weight = (j != 0) ? j : 1;
+        checksum += pattern[j] * weight;
+      }
+      checksum %= 103;
+      pattern.Append((char)checksum);
+      pattern.Append(STOP_FONT_CHAR);
+
+      string result = "";
+      foreach (char patternChar in pattern.ToString())
+        result += ((char)EncodeValueIntoFont(patternChar)).ToString();
+
+      return result;
+    }
+
+    private static int CountConsecutiveDigitsOrFnc1(List<int> input)
+    {
+      int count = 0;
+      foreach (int num in input)
+      {
+        if (num >= 48 && num <= 57)
+          count++;
+        else if (num == 1001)
+        {
+          if (MyMath.IsEven(count))
+            count += 2;
+          else
+            return count;
+        }
+        else
+          return count;
+      }
+      return count;
+    }
+
+    // like above, but counts each FNC1 as a single digit
+    private static int CountConsecutiveDigitsOrFnc1AsOneDigit(List<int> input)
+    {
+      int count = 0;
+      int oddDigitCount = 0;
+      foreach (int num in input)
+      {
+        if (num >= 48 && num <= 57)
+        {
+          count++;
+          oddDigitCount++;
+        }
+        else if (num == 1001)
+        {
+          if (MyMath.IsEven(oddDigitCount))
+          {
+            count++;
+            oddDigitCount = 0;
+          }
+          else
+            return count;
+        }
+        else
+          return count;
+      }
+      return count;
+    }
+
+    private static Subset DetermineStartSubset(List<int> input)
+    {
+      int digitsAndFnc1 = CountConsecutiveDigitsOrFnc1(input);
+
+      switch (digitsAndFnc1)
+      {
+        case 2:
+          return Subset.SubsetB;
+
+        default:
+          if (digitsAndFnc1 >= 4)
+            return Subset.SubsetB;
+
+          bool subsetBAppears = false;
+          foreach (int charsAscii in input)
+          {
+            if (IsSubsetBExclusive(charsAscii))
+              subsetBAppears = true;
+
+            if (!subsetBAppears && IsSubsetAExclusive(charsAscii))
+              return Subset.Auto;
+          }
+
+          return Subset.SubsetA;
+      }
+    }
+
+    private static char GetSubsetSwitchChar(Subset subset)
+    {
+      switch (subset)
+      {
+        case Subset.Auto:
+          return 'e';
+        case Subset.SubsetA:
+          return 'd';
+        case Subset.SubsetB:
+          return 'c';
+        default:
+          throw new ArgumentException("subset");
+      }
+    }
+
+    #endregion Code128 methods
+
+    #region EncodeChar methods: EncodeCharInA, EncodeCharInB, EncodeTwoCharsInC
+
+    private static char EncodeCharInA(int charAsAscii)
+    {
+      if (charAsAscii >= 32 && charAsAscii <= 95)
+        return (char)(charAsAscii - 32);
+
+      if (charAsAscii >= 0 && charAsAscii <= 31) 
+        return (char)(charAsAscii + 64);
+
+      if (charAsAscii == 1001) return 'f';
+      if (charAsAscii == 1002) return 'a';
+      if (charAsAscii == 1003) return '`';
+      if (charAsAscii == 1004) return 'e';
+      
+      throw new ArgumentException("trying to encode a char that should have been covered already");
+    }
+
+    private static char EncodeCharInB(int charAsAscii)
+    {
+      if (charAsAscii >= 32 && charAsAscii <= 127)
+        return (char)(charAsAscii - 32);
+
+      if (charAsAscii == 1001) return 'f';
+      if (charAsAscii == 1002) return 'a';
+      if (charAsAscii == 1003) return '`';
+      if (charAsAscii == 1004) return 'd';
+
+      throw new ArgumentException("trying to encode a char that should have been covered already");
+    }
+
+    private static char EncodeTwoCharsInC(int twoDigits)
+    {
+      if (twoDigits >= 0 && twoDigits <= 99) return (char)twoDigits;
+      if (twoDigits == 1001) return 'f';
+
+      throw new ArgumentException("should pass FNC1 or a two digit number");
+    }
+
+    #endregion EncodeChar methods: EncodeCharInA, EncodeCharInB, EncodeTwoCharsInC
+
+    #region smaller helper methods
+
+    private static int CountSubsetAExclusiveChars(IEnumerable<int> input)
+    {
+      int count = 0;
+      foreach (int charsAscii in input)
+      {
+        if (IsSubsetAExclusive(charsAscii))
+          count++;
+        else
+          break;
+      }
+      return count;
+    }
+
+    private static int CountSubsetBExclusiveChars(IEnumerable<int> input)
+    {
+      int count = 0;
+      foreach (int charsAscii in input)
+      {
+        if (IsSubsetBExclusive(charsAscii))
+          count++;
+        else
+          break;
+      }
+      return count;
+    }
+
+    private static int CountConsecutiveDigits(IEnumerable<int> input)
+    {
+      int count = 0;
+      foreach (int charsAscii in input)
+      {
+        if (charsAscii >= 48 && charsAscii <= 57)
+          count++;
+        else
+          break;
+      }
+      return count;
+    }
+
+    private static bool IsSubsetAExclusive(int charAsAscii)
+    {
+      return charAsAscii >= 0 && charAsAscii <= 31;
+    }
+
+    private static bool IsSubsetBExclusive(int charAsAscii)
+    {
+      return charAsAscii >= 96 && charAsAscii <= 127;
+    }
+
+    private static string C128ToBars(char value)
+    {
+      int dataLoc = (value) * 6;
+      string tempPat = "";
+      const string DATA_STR = "212222233222232112111111221121211212211211121121111212";
+
+      for (int j = 0; j < 6; j++)
+      {
+        int num;
+
+        if (j % 2 == 0)
+          num = (DATA_STR[dataLoc + j] - '0' - 1) + 180;
+        else
+          num = (DATA_STR[dataLoc + j] - '0' - 1) + 184;
+
+        tempPat = tempPat + Convert.ToChar(num);
+      }
+      return tempPat;
+    }
+
+    #endregion smaller helper methods
+  }
+}
