@@ -3,7 +3,7 @@ using System.Text;
 
 namespace RalbeLia
 {
-    public class Code128Fonts
+    public class Code128Fonts : ICode128Fonts
     {
         /// <summary>
         /// Each call uses a new encoder, so calls share no state. An empty result means the data is
@@ -11,20 +11,20 @@ namespace RalbeLia
         /// </summary>
         public String Code128Auto(String strBarcode)
         {
-            Code128Encoder code128 = new Code128Encoder();
-            return code128.Encode(strBarcode, Algorithm.Auto);
+            Code128F code128 = new Code128F();
+            return code128.Encode(strBarcode, Code128Subset.Auto);
         }
 
         public String Code128A(String strBarcode)
         {
-            Code128Encoder code128 = new Code128Encoder();
-            return code128.Encode(strBarcode, Algorithm.A);
+            Code128F code128 = new Code128F();
+            return code128.Encode(strBarcode, Code128Subset.SubsetA);
         }
 
         public String Code128B(String strBarcode)
         {
-            Code128Encoder code128 = new Code128Encoder();
-            return code128.Encode(strBarcode, Algorithm.B);
+            Code128F code128 = new Code128F();
+            return code128.Encode(strBarcode, Code128Subset.SubsetB);
         }
 
         /// <summary>
@@ -33,8 +33,8 @@ namespace RalbeLia
         /// </summary>
         public String Code128C(String strBarcode)
         {
-            Code128Encoder code128 = new Code128Encoder();
-            return code128.Encode(strBarcode, Algorithm.C);
+            Code128F code128 = new Code128F();
+            return code128.Encode(strBarcode, Code128Subset.SubsetC);
         }
 
         /// <summary>
@@ -42,36 +42,36 @@ namespace RalbeLia
         /// </summary>
         public String GS1128(String str)
         {
-            Code128FNC code128 = new Code128FNC();
-            return code128.CreateSourceText(str);
+            Gs1128 code128 = new Gs1128();
+            return code128.EncodeBarcode(str);
         }
 
         /// <summary>
-        /// The four numbered variants differ only in the FontFormat passed: parentheses or shift
-        /// style, each with or without the check digit.
+        /// The four numbered variants differ only in the Gs1AiTextFormat passed: parentheses with
+        /// or without spaces, groups of four, or the plain text.
         /// </summary>
         public String GS1128FormatText(String strBarcode)
         {
-            Code128FNC code128 = new Code128FNC();
-            return code128.CreateHumanText(strBarcode, FontFormat.ParenthesisHumanCheck);
+            Gs1128 code128 = new Gs1128();
+            return code128.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces);
         }
 
         public String GS1128FormatText2(String strBarcode)
         {
-            Code128FNC code128 = new Code128FNC();
-            return code128.CreateHumanText(strBarcode, FontFormat.ParenthesisHuman);
+            Gs1128 code128 = new Gs1128();
+            return code128.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses);
         }
 
         public String GS1128FormatText3(String strBarcode)
         {
-            Code128FNC code128 = new Code128FNC();
-            return code128.CreateHumanText(strBarcode, FontFormat.ShiftHumanCheck);
+            Gs1128 code128 = new Gs1128();
+            return code128.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour);
         }
 
         public String GS1128FormatText4(String strBarcode)
         {
-            Code128FNC code128 = new Code128FNC();
-            return code128.CreateHumanText(strBarcode, FontFormat.ShiftHuman);
+            Gs1128 code128 = new Gs1128();
+            return code128.EncodeText(strBarcode, Gs1AiTextFormat.None);
         }
 
         /// <summary>
@@ -79,8 +79,8 @@ namespace RalbeLia
         /// </summary>
         public String GS1128FormatTextCustom(String strBarcode, String stringFormat)
         {
-            Code128FNC code128 = new Code128FNC();
-            return code128.CreateHumanText(strBarcode, stringFormat);
+            Gs1128 code128 = new Gs1128();
+            return code128.EncodeText(strBarcode, stringFormat);
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace RalbeLia
         /// </summary>
         public String Mod10(String strBarcode)
         {
-            return ModuloTen.Convert(strBarcode);
+            return MyMath.Mod10(strBarcode);
         }
     }
 }

@@ -2,19 +2,19 @@ using System;
 
 namespace RalbeLia
 {
-	public class Code39Fonts
+	public class Code39Fonts : ICode39Fonts
 	{
 		/// <summary>
 		/// Code39 only checks and frames the data; Code39Check also adds a check character.
 		/// </summary>
 		public String Code39(String strBarcode)
 		{
-			return Code93Encoder.ValidateAndFrame(strBarcode);
+			return EvteNix.Code39F.Code39(strBarcode);
 		}
 
 		public String Code39Check(String strBarcode)
 		{
-			return Code93Encoder.EncodeWithChecksum(strBarcode);
+			return EvteNix.Code39F.Code39check(strBarcode);
 		}
 	}
 }

@@ -3,12 +3,12 @@ using System.Text;
 
 namespace RalbeLia
 {
-	public class ITFFonts
+	public class ITFFonts : IitfFonts
 	{
 		public String ITF(String strBarcode)
 		{
-            TwoOfFiveCore core = new TwoOfFiveCore();
-            return core.GenerateString(strBarcode);
+            ITFF core = new ITFF();
+            return core.Encode(strBarcode);
 		}
 
 		/// <summary>
@@ -17,14 +17,14 @@ namespace RalbeLia
 		/// </summary>
 		public String ITFCheck(String strBarcode)
 		{
-            TwoOfFiveCore core = new TwoOfFiveCore();
-		    strBarcode += ModuloTen.Convert(strBarcode);
-            return core.GenerateString(strBarcode);
+            ITFF core = new ITFF();
+		    strBarcode += MyMath.Mod10(strBarcode);
+            return core.Encode(strBarcode);
 		}
 
 		public String Mod10(String strBarcode)
 		{
-			return ModuloTen.Convert(strBarcode);
+			return MyMath.Mod10(strBarcode);
 		}
 	}
 }

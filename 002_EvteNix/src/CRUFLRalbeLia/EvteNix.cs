@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace CRUFLRalbeLia
 {
-    using EvteNix;
+    using RalbeLia;
 
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("00FD2FCF-7608-45CD-9A2A-DCCBC85D762F")]
@@ -23,7 +23,7 @@ namespace CRUFLRalbeLia
         }
 
         readonly Code128F g = new Code128F();
-        readonly Gs1128Barcode h = new Gs1128Barcode();
+        readonly Gs1128 h = new Gs1128();
 
         public string Code128Auto(string strBarcode)
         {
@@ -32,43 +32,42 @@ namespace CRUFLRalbeLia
 
         public string Code128A(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.ASubset);
+            return g.Encode(strBarcode, Code128Subset.SubsetA);
         }
 
         public string Code128B(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.BSubset);
+            return g.Encode(strBarcode, Code128Subset.SubsetB);
         }
 
         public string Code128C(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.CSubset);
+            return g.Encode(strBarcode, Code128Subset.SubsetC);
         }
 
         public string GS1128(string str)
         {
-            string input = h.GetAsCode128InputString(str);
-            return g.Encode(input, Code128Subset.Auto);
+            return h.EncodeBarcode(str);
         }
 
         public string GS1128FormatText(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces, false);
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces);
         }
 
         public string GS1128FormatText2(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses, false);
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses);
         }
 
         public string GS1128FormatText3(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour, false);
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour);
         }
 
         public string GS1128FormatText4(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.None, false);
+            return h.EncodeText(strBarcode, Gs1AiTextFormat.None);
         }
 
         public string GS1128FormatTextCustom(string strBarcode, string stringFormat)
@@ -96,22 +95,22 @@ namespace CRUFLRalbeLia
 
         public string UPCA(string strBarcode)
         {
-            return UpcEanBarcodes.ZALRONOR_UPCA(strBarcode, true);
+            return UpcEanF.BCW_UPCA(strBarcode, true);
         }
 
         public string UPCE(string strBarcode)
         {
-            return UpcEanBarcodes.ZALRONOR_UPCE(strBarcode, true);
+            return UpcEanF.BCW_UPCE(strBarcode, true);
         }
 
         public string EAN13(string strBarcode)
         {
-            return UpcEanBarcodes.ZALRONOR_EAN13(strBarcode, true);
+            return UpcEanF.BCW_EAN13(strBarcode, true);
         }
 
         public string EAN8(string strBarcode)
         {
-            return UpcEanBarcodes.ZALRONOR_EAN8(strBarcode, true);
+            return UpcEanF.BCW_EAN8(strBarcode, true);
         }
 
         public string Mod10(string strBarcode)
@@ -134,12 +133,12 @@ namespace CRUFLRalbeLia
 
         public string Code39(string strBarcode)
         {
-            return Code39F.Code39(strBarcode);
+            return global::EvteNix.Code39F.Code39(strBarcode);
         }
 
         public string Code39Check(string strBarcode)
         {
-            return Code39F.Code39check(strBarcode);
+            return global::EvteNix.Code39F.Code39check(strBarcode);
         }
     }
 
@@ -344,7 +343,7 @@ namespace EvteNix
             else if (ai > 99)
                 normalizedAi = ai / 10;
             bool matchFound = false;
-            int[] array = Gs1AppIdentifiers.bi;
+            int[] array = RalbeLia.Gs1AppIdentifiers.PredefinedLengthIdentifiers;
             for (int index = 0; index < array.Length; ++index)
             {
                 int supportedCode = array[index];
