@@ -8,6 +8,10 @@ namespace RalbeLia
     /// </summary>
     static class Gs1AppIdentifiers
     {
+        // The FND1 character separates fields when there are two or more variable length fields.
+        // In Code 128 this character is FNC 1.
+        public static readonly int[] PredefinedLengthIdentifiers = { 0, 1, 2, 3, 4, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 31, 32, 33, 34, 35, 36, 41 };
+
         static AiNumber[] AiList =
         {
             new AiNumber(     0, 18, 18,  0,  0, "SSCC (Serial Shipping Container Code)",         "SSCC", 18),  // ai00
@@ -153,10 +157,6 @@ namespace RalbeLia
         /// </summary>
         public static string ValidCharsSet82 = "!\"%&'()*+,-./0123456789:;<=>?ABCDEFGHIJKLMNOPQRSTUVWXYZ_abcdefghijklmnopqrstuvwxyz";
         public static string ValidCharsSet39 = "#-/0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
-
-        // The FND1 character separates fields when there are two or more variable length fields.
-        // In Code 128 this character is FNC 1.
-        public static readonly int[] PredefinedLengthIdentifiers = { 0, 1, 2, 3, 4, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 31, 32, 33, 34, 35, 36, 41 };
 
         /// <summary>
         /// Looks up an AI number. Entries flagged AddDigitToAi, such as 310x, match any four-digit
