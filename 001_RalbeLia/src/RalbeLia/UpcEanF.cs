@@ -38,13 +38,11 @@ namespace RalbeLia
         /// </summary>
         public static string BCW_UPCA(string bc, bool bTrimSpaces)
         {
-            // Numeric check runs before trimming, so a padded string is already rejected here and
-            // the trim never changes the outcome.
+            if (bTrimSpaces && bc != null)
+                bc = bc.Trim();
+
             if (!IsNumeric(bc))
                 return "";
-
-            if (bTrimSpaces)
-                bc = bc.Trim();
 
             string c = "";
             string e = "";
@@ -109,11 +107,11 @@ namespace RalbeLia
 
         public static string BCW_EAN13(string bc, bool bTrimSpaces)
         {
+            if (bTrimSpaces && bc != null)
+                bc = bc.Trim();
+
             if (!IsNumeric(bc))
                 return "";
-
-            if (bTrimSpaces)
-                bc = bc.Trim();
 
             string c = "";
             string e = "";
@@ -177,11 +175,11 @@ namespace RalbeLia
         /// </summary>
         public static string BCW_UPCE(string bc, bool bTrimSpaces)
         {
+            if (bTrimSpaces && bc != null)
+                bc = bc.Trim();
+
             if (!IsNumeric(bc))
                 return "";
-
-            if (bTrimSpaces)
-                bc = bc.Trim();
 
             string c = "";
             string e = "";
@@ -250,11 +248,11 @@ namespace RalbeLia
 
         public static string BCW_EAN8(string bc, bool bTrimSpaces)
         {
+            if (bTrimSpaces && bc != null)
+                bc = bc.Trim();
+
             if (!IsNumeric(bc))
                 return "";
-
-            if (bTrimSpaces)
-                bc = bc.Trim();
 
             string c = "";
             string e = "";
@@ -342,7 +340,7 @@ namespace RalbeLia
 
         /// <summary>
         /// Encodes a 2- or 5-digit supplement, opened with the left guard and with a separator
-        /// after every digit.
+        /// between its digits.
         /// </summary>
         private static string AddOn(string bc)
         {
@@ -387,9 +385,7 @@ namespace RalbeLia
                     bc1 += GetChar(charsetASupp, bc.Substring(j, 1));
                 else
                     bc1 += GetChar(charsetBSupp, bc.Substring(j, 1));
-                // j is always below len inside the loop, so the separator is also appended after
-                // the last digit.
-                if (j < len)
+                if (j < len - 1)
                     bc1 += SEPARATOR;
             }
 
