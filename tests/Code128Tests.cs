@@ -5,8 +5,7 @@ namespace RalbeLia.Tests
     public class Code128Tests
     {
         // Font characters: values 1..94 are value + 32, 95..99 are value + 132, 100..106 are
-        // value + 100. Code128A/B/C draw the check value as six width glyphs from the width
-        // table (spaces 179 + d, bars 183 + d).
+        // value + 100, and 0 is 232. The check value is one font character like any other.
 
         [Theory]
         [InlineData("RalbeLia")]
@@ -26,8 +25,8 @@ namespace RalbeLia.Tests
         public void Code128AEncodesUpperCaseAndRejectsLowerCase(string face)
         {
             var fonts = Faces.Create(face, "Code128Fonts");
-            // Start A (203), check (103 + 33 + 34*2 + 35*3) % 103 = 0 -> widths 212222.
-            Assert.Equal("\u00CBABC\u00B5\u00B8\u00B5\u00B9\u00B5\u00B9\u00CE", fonts.Code128A("ABC"));
+            // Start A (203), check (103 + 33 + 34*2 + 35*3) % 103 = 0 -> 232.
+            Assert.Equal("\u00CBABC\u00E8\u00CE", fonts.Code128A("ABC"));
             Assert.Equal("", fonts.Code128A("abc"));
         }
 
@@ -37,8 +36,11 @@ namespace RalbeLia.Tests
         public void Code128BEncodesLowerCaseAndRejectsNonAscii(string face)
         {
             var fonts = Faces.Create(face, "Code128Fonts");
-            // Start B, check (104 + 65 + 66*2 + 67*3) % 103 = 90 -> widths 214121.
-            Assert.Equal("\u00CCabc\u00B5\u00B8\u00B7\u00B8\u00B5\u00B8\u00CE", fonts.Code128B("abc"));
+            // Start B, check (104 + 65 + 66*2 + 67*3) % 103 = 90 -> 'z'.
+            Assert.Equal("\u00CCabcz\u00CE", fonts.Code128B("abc"));
+            // A tab goes out as Shift (98 -> 230) and its subset A value 73 ('i'); check
+            // (104 + 33 + 98*2 + 73*3 + 34*4) % 103 = 70 -> 'f'.
+            Assert.Equal("\u00CCA\u00E6iBf\u00CE", fonts.Code128B("A\tB"));
             Assert.Equal("", fonts.Code128B("\u00E9"));
         }
 
@@ -48,8 +50,8 @@ namespace RalbeLia.Tests
         public void Code128CPairsDigitsAndRejectsAnOddRun(string face)
         {
             var fonts = Faces.Create(face, "Code128Fonts");
-            // Start C (205), 12 34, check (105 + 12 + 34*2) % 103 = 82 -> widths 121241.
-            Assert.Equal("\u00CD,B\u00B4\u00B9\u00B4\u00B9\u00B7\u00B8\u00CE", fonts.Code128C("1234"));
+            // Start C (205), 12 34, check (105 + 12 + 34*2) % 103 = 82 -> 'r'.
+            Assert.Equal("\u00CD,Br\u00CE", fonts.Code128C("1234"));
             Assert.Equal("", fonts.Code128C("123"));
         }
 

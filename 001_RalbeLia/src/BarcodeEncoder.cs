@@ -6,12 +6,10 @@ internal static class BarcodeEncoder
 {
     public static string EncodeEan13WithAddOn(string data, bool trim)
     {
-        // The numeric test runs before trimming, so the trim step only ever sees input that has
-        // already passed that test.
+        if (trim && data != null)
+            data = data.Trim();
         if (!IsNumeric(data))
             return "";
-        if (trim)
-            data = data.Trim();
         string digits = "";
         string addOn = "";
         // Each length pair covers the data with or without a check digit. A supplied check digit
@@ -65,10 +63,10 @@ internal static class BarcodeEncoder
 
     public static string EncodeUpcAWithAddOn(string data, bool trim)
     {
+        if (trim && data != null)
+            data = data.Trim();
         if (!IsNumeric(data))
             return "";
-        if (trim)
-            data = data.Trim();
         string digits = "";
         string addOn = "";
         switch (data.Length)
@@ -112,10 +110,10 @@ internal static class BarcodeEncoder
 
     public static string EncodeUpcEWithAddOn(string data, bool trim)
     {
+        if (trim && data != null)
+            data = data.Trim();
         if (!IsNumeric(data))
             return "";
-        if (trim)
-            data = data.Trim();
         string digits = "";
         string addOn = "";
         switch (data.Length)
@@ -168,10 +166,10 @@ internal static class BarcodeEncoder
 
     public static string EncodeEan8WithAddOn(string data, bool trim)
     {
+        if (trim && data != null)
+            data = data.Trim();
         if (!IsNumeric(data))
             return "";
-        if (trim)
-            data = data.Trim();
         string digits = "";
         string addOn = "";
         switch (data.Length)

@@ -232,7 +232,7 @@ internal class Code128Encoder
                 checksum += 98 * i;
                 i += 1;
                 int shiftVal = ToCodeA(value);
-                encodedString.Append(GetPattern((char)shiftVal));
+                encodedString.Append((char)ConvertValue(shiftVal));
                 checksum += shiftVal * i;
                 i += 1;
                 continue;
@@ -244,9 +244,8 @@ internal class Code128Encoder
         }
         checksum %= 103;
 
-        // The check value goes through GetPattern, which builds it from width characters instead
-        // of the single-character mapping.
-        encodedString.Append(GetPattern((char)checksum));
+        // The check value, like every other symbol, is one font character.
+        encodedString.Append((char)ConvertValue(checksum));
         encodedString.Append((char)ConvertValue(106));
 
         return encodedString.ToString();
@@ -268,7 +267,7 @@ internal class Code128Encoder
         }
         checksum %= 103;
 
-        encodedString.Append(GetPattern((char)checksum));
+        encodedString.Append((char)ConvertValue(checksum));
         encodedString.Append((char)ConvertValue(106));
 
         return encodedString.ToString();
@@ -322,7 +321,7 @@ internal class Code128Encoder
         }
         checksum %= 103;
 
-        encodedString.Append(GetPattern((char)checksum));
+        encodedString.Append((char)ConvertValue(checksum));
         encodedString.Append((char)ConvertValue(106));
 
         return encodedString.ToString();

@@ -219,7 +219,7 @@ namespace EvteNix
 					theSum += 0x62 * (count);
 					count++;
 					int encodedCharInA = EncodeCharInA(theVal);
-					theData.Append(C128ToBars((char)encodedCharInA));
+					theData.Append((char)EncodeValueIntoFont(encodedCharInA));
 					theSum += encodedCharInA * (count);
 					count++;
 				}
@@ -233,7 +233,7 @@ namespace EvteNix
 				}
 			}
 			theSum %= 103;
-			theData.Append(C128ToBars((char)theSum));
+			theData.Append((char)EncodeValueIntoFont(theSum));
 			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
 			return theData.ToString();
 		}
@@ -251,7 +251,7 @@ namespace EvteNix
 				count++;
 			}
 			theSum %= 103;
-			theData.Append(C128ToBars((char)theSum));
+			theData.Append((char)EncodeValueIntoFont(theSum));
 			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
 			return theData.ToString();
 		}
@@ -297,7 +297,7 @@ namespace EvteNix
 				}
 			}
 			theSum %= 103;
-			theData.Append(C128ToBars((char)theSum));
+			theData.Append((char)EncodeValueIntoFont(theSum));
 			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
 			return theData.ToString();
 		}

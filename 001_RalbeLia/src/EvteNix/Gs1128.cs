@@ -205,7 +205,7 @@ namespace EvteNix
         private List<AiWithValue> ConvertFromNormalInput(string input)
         {
             if (input.StartsWith("&", StringComparison.InvariantCultureIgnoreCase))
-                input = input.Substring(3);
+                input = input.Substring(1);
 
             var ret = new List<AiWithValue>();
             BarcodeData a = new BarcodeData(input, null);

@@ -30,15 +30,15 @@ namespace EvteNix
 
         public static string BCW_UPCA(string bc, bool bTrimSpaces)
         {
-            if (!IsNumeric(bc))
-            {
-                return "";
-            }
-
-            if (bTrimSpaces)
+            if (bTrimSpaces && bc != null)
             {
                 string nowTrimmed = bc.Trim();
                 bc = nowTrimmed;
+            }
+
+            if (!IsNumeric(bc))
+            {
+                return "";
             }
 
             string ean12 = "";
@@ -108,15 +108,15 @@ namespace EvteNix
 
         public static string BCW_EAN13(string bc, bool bTrimSpaces)
         {
-            if (!IsNumeric(bc))
-            {
-                return "";
-            }
-
-            if (bTrimSpaces)
+            if (bTrimSpaces && bc != null)
             {
                 string nowTrimmed = bc.Trim();
                 bc = nowTrimmed;
+            }
+
+            if (!IsNumeric(bc))
+            {
+                return "";
             }
 
             string ean12 = "";
@@ -182,15 +182,15 @@ namespace EvteNix
 
         public static string BCW_UPCE(string bc, bool bTrimSpaces)
         {
-            if (!IsNumeric(bc))
-            {
-                return "";
-            }
-
-            if (bTrimSpaces)
+            if (bTrimSpaces && bc != null)
             {
                 string nowTrimmed = bc.Trim();
                 bc = nowTrimmed;
+            }
+
+            if (!IsNumeric(bc))
+            {
+                return "";
             }
 
             string ean7 = "";
@@ -271,15 +271,15 @@ namespace EvteNix
 
         public static string BCW_EAN8(string bc, bool bTrimSpaces)
         {
-            if (!IsNumeric(bc))
-            {
-                return "";
-            }
-
-            if (bTrimSpaces)
+            if (bTrimSpaces && bc != null)
             {
                 string nowTrimmed = bc.Trim();
                 bc = nowTrimmed;
+            }
+
+            if (!IsNumeric(bc))
+            {
+                return "";
             }
 
             string ean12 = "";
@@ -396,7 +396,7 @@ namespace EvteNix
                     map = map.Substring(d*2, 2);
                     break;
                 case 5:
-                    map = "000110110001101000111110000100001000110010";
+                    map = "00111010110110101110100111100111100101011011011010";
                     int sum = 0;
                     for (int i = 1; i <= 5; i++)
                     {
@@ -422,7 +422,8 @@ namespace EvteNix
                     ? GetChar(UPC_EaddlEncodadd, bc.Substring(num3, 1))
                     : GetChar(UPC_EaddlEncodcd, bc.Substring(num3, 1));
 
-                ret += "0";
+                if (num3 < length2 - 1)
+                    ret += "0";
                 num3++;
             }
             return ret;

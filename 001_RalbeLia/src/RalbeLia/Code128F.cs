@@ -255,7 +255,7 @@ namespace RalbeLia
                     // Can not use simpler method, have to encode the char "in A" like this
                     int val = EncodeCharInA(c);
 
-                    patternConstruct.Append(C128ToBars((char)val));
+                    patternConstruct.Append((char)EncodeValueIntoFont(val));
                     totalSum += val * thisCharNumInContext;
                     thisCharNumInContext++;
                 }
@@ -273,7 +273,7 @@ namespace RalbeLia
 
             // Add string representation of that number
             // to the string->font to the string building
-            patternConstruct.Append(C128ToBars((char)totalSum));
+            patternConstruct.Append((char)EncodeValueIntoFont(totalSum));
             patternConstruct.Append((char)EncodeValueIntoFont(StopValue));
 
             return patternConstruct.ToString();
@@ -299,7 +299,7 @@ namespace RalbeLia
 
             // Add string representation of that number
             // to the string->font to the string building
-            patternConstruct.Append(C128ToBars((char)totalSum));
+            patternConstruct.Append((char)EncodeValueIntoFont(totalSum));
 
             patternConstruct.Append((char)EncodeValueIntoFont(StopValue));
 
@@ -362,7 +362,7 @@ namespace RalbeLia
 
             totalSum %= 103;
 
-            patternConstruct.Append(C128ToBars((char)totalSum));
+            patternConstruct.Append((char)EncodeValueIntoFont(totalSum));
 
             patternConstruct.Append((char)EncodeValueIntoFont(StopValue));
 
