@@ -608,7 +608,7 @@ namespace EvteNix
         private List<int> ReplaceSpecialChars(string inputText)
         {
             var obj = new List<int>();
-            var matches = Regex.Matches(inputText, "\\^\\d\\d\\d|\\^~|\\^`|\\^x|\\^c|\\^t|\\^q|\\^d|\\^\\^",
+            var matches = Regex.Matches(inputText, "\\^\\d\\d\\d|\\^~|\\^`|\\^x\\d\\d\\d|\\^c\\d{6}|\\^t|\\^q\\d{9}|\\^d|\\^\\^|\\^F[1-4]|.",
                 RegexOptions.IgnoreCase);
 
             foreach (Match match in matches)
@@ -698,6 +698,7 @@ namespace EvteNix
             int code;
             switch (chars)
             {
+                case "^":
                 case "^^":
                 case "^~":
                     code = 94;
@@ -719,7 +720,7 @@ namespace EvteNix
                     code = 1004;
                     break;
                 default:
-                    if (!int.TryParse(chars.Substring(1, 3), out code))
+                    if (!int.TryParse(chars.Substring(chars.Length - 3), out code))
                         code = -1;
                     break;
             }

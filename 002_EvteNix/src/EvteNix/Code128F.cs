@@ -181,7 +181,7 @@ namespace EvteNix
           dataCount += 98 * dataPlace++;
 
           int val = EncodeCharInA(cAscii);
-          sb.Append(C128ToBars((char)(val)));
+          sb.Append((char)EncodeValueIntoFont(val));
           dataCount += val * dataPlace;
           dataPlace++;
         }
@@ -195,7 +195,7 @@ namespace EvteNix
       }
 
       dataCount %= 103;
-      sb.Append(C128ToBars((char)(dataCount)));
+      sb.Append((char)EncodeValueIntoFont(dataCount));
 
       sb.Append((char)EncodeValueIntoFont(106));
 
@@ -222,7 +222,7 @@ namespace EvteNix
       }
 
       dataCount %= 103;
-      sb.Append(C128ToBars((char)(dataCount)));
+      sb.Append((char)EncodeValueIntoFont(dataCount));
 
       sb.Append((char)EncodeValueIntoFont(106));
 
@@ -275,7 +275,7 @@ namespace EvteNix
       }
       dataCount %= 103;
 
-      sb.Append(C128ToBars((char)(dataCount)));
+      sb.Append((char)EncodeValueIntoFont(dataCount));
 
       sb.Append((char)EncodeValueIntoFont(106));
 

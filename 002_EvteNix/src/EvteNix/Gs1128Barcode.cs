@@ -67,7 +67,7 @@ namespace EvteNix
         private List<AiWithValue> AddCheckDigits(string input)
         {
             List<AiWithValue> aiWithValues;
-            if (input.StartsWith("2"))
+            if (input.StartsWith("("))
             {
                 aiWithValues = ConvertFromParenths(input);
             }
@@ -170,7 +170,7 @@ namespace EvteNix
         {
             List<AiWithValue> aiWithValues = new List<AiWithValue>();
 
-            MatchCollection matches = Regex.Matches(input, @"\((\d*)\)([^\)]*)");
+            MatchCollection matches = Regex.Matches(input, @"\((?<ai>\d*)\)(?<txt>[^\(]*)");
 
             int lengthAll = 0;
             foreach (Match match in matches)
@@ -199,7 +199,7 @@ namespace EvteNix
         {
             if (input.StartsWith("«", StringComparison.InvariantCultureIgnoreCase))
             {
-                input = input.Substring(3);
+                input = input.Substring(1);
             }
 
             List<AiWithValue> aiWithValues = new List<AiWithValue>();
@@ -318,7 +318,7 @@ namespace EvteNix
                 }
                 else
                 {
-                    format = format + "2" + placeholders.Substring(0, aiWithValue.Ai.Length) + StringResolver.ResolveString("", 58216) + separator + placeholders.Substring(0, aiWithValue.Value.Length);
+                    format = format + "(" + placeholders.Substring(0, aiWithValue.Ai.Length) + StringResolver.ResolveString("", 58216) + separator + placeholders.Substring(0, aiWithValue.Value.Length);
                 }
 
                 if (multiLine && i != aiWithValues.Count - 1)

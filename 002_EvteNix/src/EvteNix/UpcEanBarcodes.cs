@@ -110,7 +110,7 @@ namespace EvteNix
             for (int i = 6; i < 11; i++)
                 sTemp += GetChar(CHARSET_D, bc.Substring(i, 1));
 
-            sTemp += GetChar(CHARSET_E, bc.Substring(11, 1));
+            sTemp += GetChar(CHARSET_H, bc.Substring(11, 1));
             sTemp += BAR5;
             sTemp += BAR2;
             sTemp += GetChar(CHARSET_A, bc.Substring(11, 1));
@@ -473,7 +473,7 @@ namespace EvteNix
                     sTemp += GetChar(CHARSET_B, s.Substring(i, 1));
                 }
 
-                if (i < iLen)
+                if (i < iLen - 1)
                     sTemp += BAR4;
             }
 
@@ -577,14 +577,11 @@ namespace EvteNix
             {
                 case UpcEanBarcodeType.Ean13:
                     pTable =
-                        "000000001010011001101000110010111010100010011010010010011010010010" +
-                        "110010101100011011000110101010011010100110100110100101010110011010" +
-                        "010101100110110101100101011010011010010101010011100110101100101001" +
-                        "110100101100101101100101100";
+                        "000000001011001101001110010011011001011100010101010110011010";
                     break;
                 case UpcEanBarcodeType.UpcE:
                     pTable =
-                        "000000001010011001101000101011001100101001101001001101001011001010";
+                        "111000110100110010110001101100100110100011101010101001100101";
                     break;
                 default:
                     return "";
