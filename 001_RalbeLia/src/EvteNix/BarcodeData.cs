@@ -230,7 +230,7 @@ namespace EvteNix
         private List<int> ReplaceSpecialChars(string inputText)
         {
             var result = new List<int>();
-            foreach (Match match in Regex.Matches(inputText, @"<\d{1,3}>|<SAP>|<EPC>|\\x1b<|<FN1>|<EOT>|<E00>|<M05>|<M06>", RegexOptions.IgnoreCase))
+            foreach (Match match in Regex.Matches(inputText, @"<\d{1,3}>|<SAP>|<EPC>|\\x1b<|<FN1>|<EOT>|<E00>|<M05>|<M06>|.", RegexOptions.IgnoreCase))
             {
                 if (string.IsNullOrEmpty(match.Value))
                     continue;
