@@ -11,16 +11,16 @@ namespace EvteNix
     private BarcodeData mBarcodeData;
     private Code128Subset mSubset;
 
-    private const char AUTO_FONT_CHAR = 'g';
-    private const char A_FONT_CHAR = 'h';
-    private const char B_FONT_CHAR = 'i';
+    private const char START_A_FONT_CHAR = 'g';
+    private const char START_B_FONT_CHAR = 'h';
+    private const char START_C_FONT_CHAR = 'i';
     private const char STOP_FONT_CHAR = 'j';
 
     private enum Subset
     {
-      Auto,
-      SubsetA,
-      SubsetB
+      A,
+      B,
+      C
     }
 
     public string Encode(string input, Code128Subset subset)
@@ -114,7 +114,7 @@ namespace EvteNix
     private static bool IsValidAuto(IEnumerable<int> input)
     {
       foreach (int num in input)
-        if (num < 0 || num > 127 && (num != 1001 && num != 1002 && num != 1003 && num != 1004))
+        if (num < 0 || num > 127 && (num != BarcodeData.Fnc1 && num != BarcodeData.Fnc2 && num != BarcodeData.Fnc3 && num != BarcodeData.Fnc4))
           return false;
 
       return true;
@@ -123,7 +123,7 @@ namespace EvteNix
     private static bool IsValidA(IEnumerable<int> input)
     {
       foreach (int num in input)
-        if (num < 0 || num > 95 && (num != 1001 && num != 1002 && num != 1003 && num != 1004))
+        if (num < 0 || num > 95 && (num != BarcodeData.Fnc1 && num != BarcodeData.Fnc2 && num != BarcodeData.Fnc3 && num != BarcodeData.Fnc4))
           return false;
 
       return true;
@@ -132,7 +132,7 @@ namespace EvteNix
     private static bool IsValidB(IEnumerable<int> input)
     {
       foreach (int num in input)
-        if (num < 0 || num > 127 && (num != 1001 && num != 1002 && num != 1003 && num != 1004))
+        if (num < 0 || num > 127 && (num != BarcodeData.Fnc1 && num != BarcodeData.Fnc2 && num != BarcodeData.Fnc3 && num != BarcodeData.Fnc4))
           return false;
 
       return true;
@@ -145,7 +145,7 @@ namespace EvteNix
       {
         if (num >= 48 && num <= 57)
           digitCount++;
-        else if (num == 1001)
+        else if (num == BarcodeData.Fnc1)
         {
           if (MyMath.IsOdd(digitCount))
             return false;
@@ -188,7 +188,7 @@ namespace EvteNix
         else
         {
           int val = EncodeCharInB(cAscii);
-          sb.Append((char)EncodeValueIntoFont((ushort)val));
+          sb.Append((char)EncodeValueIntoFont(val));
           dataCount += val * dataPlace;
           dataPlace++;
         }
@@ -216,7 +216,7 @@ namespace EvteNix
       foreach (int cAscii in input)
       {
         int val = EncodeCharInA(cAscii);
-        sb.Append((char)EncodeValueIntoFont((ushort)val));
+        sb.Append((char)EncodeValueIntoFont(val));
         dataCount += val * dataPlace;
         dataPlace++;
       }
@@ -246,9 +246,9 @@ namespace EvteNix
       {
         if (lookingForFirstChar)
         {
-          if (input[i] == 1001)
+          if (input[i] == BarcodeData.Fnc1)
           {
-            sum = 1001;
+            sum = BarcodeData.Fnc1;
             hasCharForEncoding = true;
           }
           else
@@ -265,7 +265,7 @@ namespace EvteNix
         if (hasCharForEncoding)
         {
           int val = EncodeTwoCharsInC(sum);
-          sb.Append((char)EncodeValueIntoFont((ushort)val));
+          sb.Append((char)EncodeValueIntoFont(val));
           dataCount += val * cycle;
           cycle++;
 
@@ -288,14 +288,14 @@ namespace EvteNix
       Subset subset = DetermineStartSubset(input);
       switch (subset)
       {
-        case Subset.Auto:
-          pattern.Append(AUTO_FONT_CHAR);
+        case Subset.A:
+          pattern.Append(START_A_FONT_CHAR);
           break;
-        case Subset.SubsetA:
-          pattern.Append(A_FONT_CHAR);
+        case Subset.B:
+          pattern.Append(START_B_FONT_CHAR);
           break;
-        case Subset.SubsetB:
-          pattern.Append(B_FONT_CHAR);
+        case Subset.C:
+          pattern.Append(START_C_FONT_CHAR);
           break;
       }
 
@@ -303,15 +303,15 @@ namespace EvteNix
       while (count < input.Count)
       {
         List<int> contents = input.GetRange(count, input.Count - count);
-        if (subset == Subset.SubsetB)
+        if (subset == Subset.C)
         {
           int consecutiveDigitCount = CountConsecutiveDigitsOrFnc1AsOneDigit(contents);
           int processed = 0;
           for (int i = 0; i < consecutiveDigitCount; i++)
           {
-            if (contents[i] == 1001)
+            if (contents[i] == BarcodeData.Fnc1)
             {
-              pattern.Append(EncodeTwoCharsInC(1001));
+              pattern.Append(EncodeTwoCharsInC(BarcodeData.Fnc1));
               processed++;
             }
             else if (i + 1 < consecutiveDigitCount)
@@ -337,11 +337,11 @@ namespace EvteNix
             pattern.Append(GetSubsetSwitchChar(subset));
           }
         }
-        else if (subset == Subset.Auto)
+        else if (subset == Subset.A)
         {
           if (CountConsecutiveDigitsOrFnc1(contents) >= 4)
           {
-            subset = Subset.SubsetB;
+            subset = Subset.C;
             pattern.Append(GetSubsetSwitchChar(subset));
           }
           else if (CountSubsetBExclusiveChars(contents) == 1)
@@ -352,7 +352,7 @@ namespace EvteNix
           }
           else if (CountSubsetBExclusiveChars(contents) > 1)
           {
-            subset = Subset.SubsetA;
+            subset = Subset.B;
             pattern.Append(GetSubsetSwitchChar(subset));
           }
           else
@@ -361,12 +361,12 @@ namespace EvteNix
             count++;
           }
         }
-        else if (subset == Subset.SubsetA)
+        else if (subset == Subset.B)
         {
           int consecutiveDigitCount = CountConsecutiveDigitsOrFnc1(contents);
           if (consecutiveDigitCount >= 4)
           {
-            subset = Subset.SubsetB;
+            subset = Subset.C;
             pattern.Append(GetSubsetSwitchChar(subset));
           }
           else if (CountSubsetAExclusiveChars(contents) == 1)
@@ -377,7 +377,7 @@ namespace EvteNix
           }
           else if (CountSubsetAExclusiveChars(contents) > 1)
           {
-            subset = Subset.Auto;
+            subset = Subset.A;
             pattern.Append(GetSubsetSwitchChar(subset));
           }
           else
@@ -412,7 +412,7 @@ namespace EvteNix
       {
         if (num >= 48 && num <= 57)
           count++;
-        else if (num == 1001)
+        else if (num == BarcodeData.Fnc1)
         {
           if (MyMath.IsEven(count))
             count += 2;
@@ -437,7 +437,7 @@ namespace EvteNix
           count++;
           oddDigitCount++;
         }
-        else if (num == 1001)
+        else if (num == BarcodeData.Fnc1)
         {
           if (MyMath.IsEven(oddDigitCount))
           {
@@ -460,11 +460,11 @@ namespace EvteNix
       switch (digitsAndFnc1)
       {
         case 2:
-          return Subset.SubsetB;
+          return Subset.C;
 
         default:
           if (digitsAndFnc1 >= 4)
-            return Subset.SubsetB;
+            return Subset.C;
 
           bool subsetBAppears = false;
           foreach (int charsAscii in input)
@@ -473,10 +473,10 @@ namespace EvteNix
               subsetBAppears = true;
 
             if (!subsetBAppears && IsSubsetAExclusive(charsAscii))
-              return Subset.Auto;
+              return Subset.A;
           }
 
-          return Subset.SubsetA;
+          return Subset.B;
       }
     }
 
@@ -484,11 +484,11 @@ namespace EvteNix
     {
       switch (subset)
       {
-        case Subset.Auto:
+        case Subset.A:
           return 'e';
-        case Subset.SubsetA:
+        case Subset.B:
           return 'd';
-        case Subset.SubsetB:
+        case Subset.C:
           return 'c';
         default:
           throw new ArgumentException("subset");
@@ -507,10 +507,10 @@ namespace EvteNix
       if (charAsAscii >= 0 && charAsAscii <= 31) 
         return (char)(charAsAscii + 64);
 
-      if (charAsAscii == 1001) return 'f';
-      if (charAsAscii == 1002) return 'a';
-      if (charAsAscii == 1003) return '`';
-      if (charAsAscii == 1004) return 'e';
+      if (charAsAscii == BarcodeData.Fnc1) return 'f';
+      if (charAsAscii == BarcodeData.Fnc2) return 'a';
+      if (charAsAscii == BarcodeData.Fnc3) return '`';
+      if (charAsAscii == BarcodeData.Fnc4) return 'e';
       
       throw new ArgumentException("trying to encode a char that should have been covered already");
     }
@@ -520,10 +520,10 @@ namespace EvteNix
       if (charAsAscii >= 32 && charAsAscii <= 127)
         return (char)(charAsAscii - 32);
 
-      if (charAsAscii == 1001) return 'f';
-      if (charAsAscii == 1002) return 'a';
-      if (charAsAscii == 1003) return '`';
-      if (charAsAscii == 1004) return 'd';
+      if (charAsAscii == BarcodeData.Fnc1) return 'f';
+      if (charAsAscii == BarcodeData.Fnc2) return 'a';
+      if (charAsAscii == BarcodeData.Fnc3) return '`';
+      if (charAsAscii == BarcodeData.Fnc4) return 'd';
 
       throw new ArgumentException("trying to encode a char that should have been covered already");
     }
@@ -531,7 +531,7 @@ namespace EvteNix
     private static char EncodeTwoCharsInC(int twoDigits)
     {
       if (twoDigits >= 0 && twoDigits <= 99) return (char)twoDigits;
-      if (twoDigits == 1001) return 'f';
+      if (twoDigits == BarcodeData.Fnc1) return 'f';
 
       throw new ArgumentException("should pass FNC1 or a two digit number");
     }
