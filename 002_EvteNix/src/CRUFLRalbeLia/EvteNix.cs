@@ -22,57 +22,57 @@ namespace CRUFLRalbeLia
             }
         }
 
-        readonly Code128F g = new Code128F();
-        readonly Gs1128 h = new Gs1128();
+        readonly Code128F code128 = new Code128F();
+        readonly Gs1128 gs1128 = new Gs1128();
 
         public string Code128Auto(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.Auto);
+            return code128.Encode(strBarcode, Code128Subset.Auto);
         }
 
         public string Code128A(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.SubsetA);
+            return code128.Encode(strBarcode, Code128Subset.SubsetA);
         }
 
         public string Code128B(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.SubsetB);
+            return code128.Encode(strBarcode, Code128Subset.SubsetB);
         }
 
         public string Code128C(string strBarcode)
         {
-            return g.Encode(strBarcode, Code128Subset.SubsetC);
+            return code128.Encode(strBarcode, Code128Subset.SubsetC);
         }
 
         public string GS1128(string str)
         {
-            return h.EncodeBarcode(str);
+            return gs1128.EncodeBarcode(str);
         }
 
         public string GS1128FormatText(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces);
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces);
         }
 
         public string GS1128FormatText2(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses);
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses);
         }
 
         public string GS1128FormatText3(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour);
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour);
         }
 
         public string GS1128FormatText4(string strBarcode)
         {
-            return h.EncodeText(strBarcode, Gs1AiTextFormat.None);
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.None);
         }
 
         public string GS1128FormatTextCustom(string strBarcode, string stringFormat)
         {
-            return h.EncodeText(strBarcode, stringFormat);
+            return gs1128.EncodeText(strBarcode, stringFormat);
         }
 
         public string Mod10(string strBarcode)
@@ -218,19 +218,12 @@ namespace EvteNix
         {
             get
             {
-                int ai = Ai;
+                if (Ai <= 9)
+                {
+                    return "0" + Ai;
+                }
 
-                string result;
-                if (ai <= 9)
-                {
-                     result = "0" + Ai;
-                }
-                else
-                {
-                    int ai1 = Ai;
-                    result = ai1.ToString();
-                }
-                return result;
+                return Ai.ToString();
             }
         }
 
@@ -343,11 +336,9 @@ namespace EvteNix
             else if (ai > 99)
                 normalizedAi = ai / 10;
             bool matchFound = false;
-            int[] array = RalbeLia.Gs1AppIdentifiers.PredefinedLengthIdentifiers;
-            for (int index = 0; index < array.Length; ++index)
+            foreach (int predefinedAi in RalbeLia.Gs1AppIdentifiers.PredefinedLengthIdentifiers)
             {
-                int supportedCode = array[index];
-                if (supportedCode == normalizedAi)
+                if (predefinedAi == normalizedAi)
                 {
                     matchFound = true;
                     break;
@@ -572,8 +563,7 @@ namespace EvteNix
 
         public int GetAtAsDigit(int position)
         {
-            int ai = TheInts[position] - 48;
-            return ai;
+            return TheInts[position] - 48;
         }
 
         public int GetLength()
@@ -607,7 +597,7 @@ namespace EvteNix
 
         private List<int> ReplaceSpecialChars(string inputText)
         {
-            var obj = new List<int>();
+            var result = new List<int>();
             var matches = Regex.Matches(inputText, "\\^\\d\\d\\d|\\^~|\\^`|\\^x\\d\\d\\d|\\^c\\d{6}|\\^t|\\^q\\d{9}|\\^d|\\^\\^|\\^F[1-4]|.",
                 RegexOptions.IgnoreCase);
 
@@ -616,11 +606,11 @@ namespace EvteNix
                 if (string.IsNullOrEmpty(match.Value)) continue;
                 if (match.Value.StartsWith("^c", true, CultureInfo.InvariantCulture))
                 {
-                    int a;
-                    if (int.TryParse(match.Value.Substring(2, 6), out a))
+                    int eci;
+                    if (int.TryParse(match.Value.Substring(2, 6), out eci))
                     {
-                        obj.Add(2001);
-                        obj.Add(a);
+                        result.Add(EciMarker);
+                        result.Add(eci);
                         ContainsEci = true;
                     }
 
@@ -630,23 +620,23 @@ namespace EvteNix
                 if (match.Value.StartsWith("^q", true, CultureInfo.InvariantCulture))
                 {
                     ContainsStructuredAppend = true;
-                    obj.Add(2002);
-                    int a;
-                    if (int.TryParse(match.Value.Substring(2, 2), out a))
+                    result.Add(StructuredAppendMarker);
+                    int newSymbolSize;
+                    if (int.TryParse(match.Value.Substring(2, 2), out newSymbolSize))
                     {
-                        obj.Add(a);
+                        result.Add(newSymbolSize);
                     }
 
-                    int a2;
-                    if (int.TryParse(match.Value.Substring(4, 2), out a2))
+                    int id;
+                    if (int.TryParse(match.Value.Substring(4, 2), out id))
                     {
-                        obj.Add(a2);
+                        result.Add(id);
                     }
 
-                    int a3;
-                    if (int.TryParse(match.Value.Substring(6, 5), out a3))
+                    int messageId;
+                    if (int.TryParse(match.Value.Substring(6, 5), out messageId))
                     {
-                        obj.Add(a3);
+                        result.Add(messageId);
                     }
 
                     continue;
@@ -654,29 +644,29 @@ namespace EvteNix
 
                 if (match.Value.Equals("^d", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    obj.Add(2005);
+                    result.Add(Macro05Marker);
                     ContainsMacroChar = true;
                     continue;
                 }
 
                 if (match.Value.Equals("^t", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    obj.Add(2006);
+                    result.Add(Macro06Marker);
                     ContainsMacroChar = true;
                     continue;
                 }
 
                 if (match.Value.Equals("^`", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    obj.Add(2003);
+                    result.Add(ReaderProgrammingMarker);
                     ContainsReaderProgrammingChar = true;
                     continue;
                 }
 
-                obj.Add(SpecialCharToInt(match.Value));
+                result.Add(SpecialCharToInt(match.Value));
             }
 
-            return obj;
+            return result;
         }
 
         private string GetReadableCharsOnly(IEnumerable<int> input)
@@ -705,19 +695,19 @@ namespace EvteNix
                     break;
                 case "^f1":
                 case "^F1":
-                    code = 1001;
+                    code = Fnc1;
                     break;
                 case "^f2":
                 case "^F2":
-                    code = 1002;
+                    code = Fnc2;
                     break;
                 case "^f3":
                 case "^F3":
-                    code = 1003;
+                    code = Fnc3;
                     break;
                 case "^f4":
                 case "^F4":
-                    code = 1004;
+                    code = Fnc4;
                     break;
                 default:
                     if (!int.TryParse(chars.Substring(chars.Length - 3), out code))
