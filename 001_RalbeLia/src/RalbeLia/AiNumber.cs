@@ -90,29 +90,29 @@ namespace RalbeLia
 
             // Reduces the identifier to its first two digits before the lookup: 3103 -> 31, 241 ->
             // 24, and 17 stays 17.
-            int temp = ai;
+            int normalizedAi = ai;
             if (ai > 999)
             {
-                temp = ai / 100;
+                normalizedAi = ai / 100;
             }
             else if (ai > 99)
             {
-                temp = ai / 10;
+                normalizedAi = ai / 10;
             }
 
-            bool apparentlyIsPredefinedLength = false;
-            foreach (int v in Gs1AppIdentifiers.PredefinedLengthIdentifiers)
+            bool isPredefinedLength = false;
+            foreach (int predefinedAi in Gs1AppIdentifiers.PredefinedLengthIdentifiers)
             {
-                if (v.Equals(temp))
+                if (predefinedAi == normalizedAi)
                 {
-                    apparentlyIsPredefinedLength = true;
+                    isPredefinedLength = true;
                     break;
                 }
             }
 
             // FNC1 is required unless that two-digit prefix is in
             // Gs1AppIdentifiers.PredefinedLengthIdentifiers.
-            _mustUseFnc1 = !apparentlyIsPredefinedLength;
+            _mustUseFnc1 = !isPredefinedLength;
 
             _checkDigitPosition = checkDigitPos;
             // A check digit position of 0 or less means no check digit.

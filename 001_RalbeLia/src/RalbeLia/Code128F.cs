@@ -30,17 +30,16 @@ namespace RalbeLia
         private const int StartBValue = 104;
         private const int StartCValue = 105;
         private const int StopValue = 106;
-        private const int C128SubsetCharSetAValue = 98; // Shift
+        private const int ShiftValue = 98;
 
         private const int MinDigitsInC128 = 4;
 
         /// <summary>
-        /// 'c', 'd' and 'e' are values 99, 100 and 101. Despite the names, GetSubsetSwitchChar also
-        /// emits them to switch from A to B or from B to A.
+        /// 'c', 'd' and 'e' are values 99, 100 and 101, the Code C, Code B and Code A symbols.
         /// </summary>
-        private const char SwitchCSubsetFromAorB = 'c';
-        private const char SwitchBSubsetFromC = 'd';
-        private const char SwitchASubsetFromC = 'e';
+        private const char SwitchToSubsetC = 'c';
+        private const char SwitchToSubsetB = 'd';
+        private const char SwitchToSubsetA = 'e';
 
         private const char SpecialCharF1 = 'f';
         private const char SpecialCharF2 = 'a';
@@ -248,8 +247,8 @@ namespace RalbeLia
                 // weight position of its own, so the shifted character is weighted one higher.
                 if (IsSubsetAExclusive(c))
                 {
-                    patternConstruct.Append((char)EncodeValueIntoFont(C128SubsetCharSetAValue));
-                    totalSum += C128SubsetCharSetAValue * thisCharNumInContext;
+                    patternConstruct.Append((char)EncodeValueIntoFont(ShiftValue));
+                    totalSum += ShiftValue * thisCharNumInContext;
                     thisCharNumInContext++;
 
                     // Can not use simpler method, have to encode the char "in A" like this
@@ -516,9 +515,9 @@ namespace RalbeLia
             // 'A' (value 33) gives 104*1 + 33*1 = 137, and 137 % 103 = 34.
             for (int i = 0; i < result.Length; i++)
             {
-                int tempIndex = (i == 0) ? 1 : i;
+                int weight = (i == 0) ? 1 : i;
 
-                sum += result[i] * tempIndex;
+                sum += result[i] * weight;
             }
             sum = sum % 103;
             // The check value is appended as a raw value from 0 to 102. The loop below turns every
@@ -526,10 +525,8 @@ namespace RalbeLia
             result.Append((char) sum);
             result.Append(Stop);
 
-            var temp = result.ToString();
-
             var finalPattern = "";
-            foreach(char c in temp)
+            foreach(char c in result.ToString())
             {
                 finalPattern += ((char)EncodeValueIntoFont(c)).ToString();
             }
@@ -664,11 +661,11 @@ namespace RalbeLia
             switch (subset)
             {
                 case Subset.A:
-                    return SwitchASubsetFromC;
+                    return SwitchToSubsetA;
                 case Subset.B:
-                    return SwitchBSubsetFromC;
+                    return SwitchToSubsetB;
                 case Subset.C:
-                    return SwitchCSubsetFromAorB;
+                    return SwitchToSubsetC;
                 default:
                     throw new ArgumentException("Invalid subset");
             }

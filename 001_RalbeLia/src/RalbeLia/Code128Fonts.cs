@@ -42,8 +42,8 @@ namespace RalbeLia
         /// </summary>
         public String GS1128(String str)
         {
-            Gs1128 code128 = new Gs1128();
-            return code128.EncodeBarcode(str);
+            Gs1128 gs1128 = new Gs1128();
+            return gs1128.EncodeBarcode(str);
         }
 
         /// <summary>
@@ -52,26 +52,26 @@ namespace RalbeLia
         /// </summary>
         public String GS1128FormatText(String strBarcode)
         {
-            Gs1128 code128 = new Gs1128();
-            return code128.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces);
+            Gs1128 gs1128 = new Gs1128();
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.ParenthesesAndSpaces);
         }
 
         public String GS1128FormatText2(String strBarcode)
         {
-            Gs1128 code128 = new Gs1128();
-            return code128.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses);
+            Gs1128 gs1128 = new Gs1128();
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.Parentheses);
         }
 
         public String GS1128FormatText3(String strBarcode)
         {
-            Gs1128 code128 = new Gs1128();
-            return code128.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour);
+            Gs1128 gs1128 = new Gs1128();
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.GroupByFour);
         }
 
         public String GS1128FormatText4(String strBarcode)
         {
-            Gs1128 code128 = new Gs1128();
-            return code128.EncodeText(strBarcode, Gs1AiTextFormat.None);
+            Gs1128 gs1128 = new Gs1128();
+            return gs1128.EncodeText(strBarcode, Gs1AiTextFormat.None);
         }
 
         /// <summary>
@@ -79,8 +79,8 @@ namespace RalbeLia
         /// </summary>
         public String GS1128FormatTextCustom(String strBarcode, String stringFormat)
         {
-            Gs1128 code128 = new Gs1128();
-            return code128.EncodeText(strBarcode, stringFormat);
+            Gs1128 gs1128 = new Gs1128();
+            return gs1128.EncodeText(strBarcode, stringFormat);
         }
 
         /// <summary>

@@ -28,10 +28,8 @@ namespace RalbeLia
             // null result there becomes an empty field list in ConvertToCode128InputString.
             string strEncode = ConvertToCode128InputString(AddCheckDigits(input));
 
-            Code128F Code128Provider = new Code128F();
-            string strEncodedText = Code128Provider.Encode(strEncode, Code128Subset.Auto);
-
-            return strEncodedText;
+            Code128F code128 = new Code128F();
+            return code128.Encode(strEncode, Code128Subset.Auto);
         }
 
         /// <summary>
@@ -56,9 +54,7 @@ namespace RalbeLia
             // The layout is built from the values after the check digit is inserted, so each "?"
             // run matches the final value length.
             string strFormat = GetFormatNew(vAiWithValues, textFormat);
-            string strEncodedText = SetDisplayTextFormat(strEncode, strFormat);
-
-            return strEncodedText;
+            return SetDisplayTextFormat(strEncode, strFormat);
         }
 
         /// <summary>
@@ -80,9 +76,7 @@ namespace RalbeLia
             }
 
             string strEncode = ConvertToCode128InputString(vAiWithValues);
-            string strEncodedText = SetDisplayTextFormat(strEncode, customFormat);
-
-            return strEncodedText;
+            return SetDisplayTextFormat(strEncode, customFormat);
         }
 
         /// <summary>
@@ -351,7 +345,7 @@ namespace RalbeLia
                 // end of the input.
                 if (aiNumber.Value.MustUseFnc1)
                 {
-                    while(i < inputSize && barcodeData.TheInts[i++] != 1001 /* FNC1 */)
+                    while(i < inputSize && barcodeData.TheInts[i++] != BarcodeData.SpecialCharF1)
                     {
                         ++dataSize;
                     }
@@ -385,18 +379,18 @@ namespace RalbeLia
         /// Merges the display text with the format. Formatting stops when the text runs out, and
         /// any text left over after the format ends is appended without formatting.
         /// </summary>
-        private string SetDisplayTextFormat(string inputkk, string format)
+        private string SetDisplayTextFormat(string code128Input, string format)
         {
-            BarcodeData barcodeInput = new BarcodeData(inputkk);
+            BarcodeData barcodeInput = new BarcodeData(code128Input);
             string dispText = barcodeInput.DisplayText;
 
             int textSize = dispText.Length;
             int textIdx = 0;
             string newText = "";
 
-            for(int idx2 = 0; idx2 < format.Length; ++idx2)
+            for(int formatIdx = 0; formatIdx < format.Length; ++formatIdx)
             {
-                char formChar = format[idx2];
+                char formChar = format[formatIdx];
 
                 if(textIdx >= textSize)
                 {
@@ -428,7 +422,7 @@ namespace RalbeLia
         private string GetFormatNew(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat)
         {
             // This covers at most 100 characters. A longer AI or value would make Substring throw.
-            const string equals = "????????????????????????????????????????????????????????????????????????????????????????????????????";
+            const string questionMarks = "????????????????????????????????????????????????????????????????????????????????????????????????????";
             string separator = "";
 
             switch (textFormat)
@@ -468,7 +462,7 @@ namespace RalbeLia
                 }
                 else
                 {
-                    format += "(" + equals.Substring(0, aiWithVal.Ai.Length) + ")" + separator + equals.Substring(0, aiWithVal.Value.Length);
+                    format += "(" + questionMarks.Substring(0, aiWithVal.Ai.Length) + ")" + separator + questionMarks.Substring(0, aiWithVal.Value.Length);
                 }
             }
 

@@ -8,7 +8,7 @@ namespace RalbeLia
     /// </summary>
     static class Gs1AppIdentifiers
     {
-        // The FND1 character separates fields when there are two or more variable length fields.
+        // The FNC1 character separates fields when there are two or more variable length fields.
         // In Code 128 this character is FNC 1.
         public static readonly int[] PredefinedLengthIdentifiers = { 0, 1, 2, 3, 4, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 31, 32, 33, 34, 35, 36, 41 };
 

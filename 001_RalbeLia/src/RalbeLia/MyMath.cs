@@ -18,7 +18,7 @@ namespace RalbeLia
         }
 
         /// <summary>
-        /// Test if number is add.
+        /// Test if number is odd.
         /// </summary>
         /// <param name="number"></param>
         /// <returns></returns>
@@ -51,7 +51,7 @@ namespace RalbeLia
 		}
 
 		/// <summary>
-		/// Test if asciiValie can be converted to char.
+		/// Test if asciiValue can be converted to char.
 		/// Actually this method just checks if this char is in charsToCheck string.
 		/// </summary>
 		/// <param name="asciiValue"></param>
