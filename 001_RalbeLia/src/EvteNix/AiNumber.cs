@@ -13,7 +13,7 @@ namespace EvteNix
         private readonly int minLengthText;
         private readonly int maxLengthText;
         private readonly bool addDigitToAi;
-        private readonly bool requires9DigitToAi;
+        private readonly bool mustUseFnc1;
         private readonly bool requiresCheckDigit;
         private readonly int checkDigitPosition;
 
@@ -40,7 +40,7 @@ namespace EvteNix
         /// </summary>
         public bool AddDigitToAi => addDigitToAi;
 
-        public bool MustUseFnc1 => requires9DigitToAi;
+        public bool MustUseFnc1 => mustUseFnc1;
 
         public bool RequiresCheckDigit => requiresCheckDigit;
 
@@ -71,21 +71,21 @@ namespace EvteNix
             this.dataContent = dataContent;
             this.dataTitle = dataTitle;
             this.addDigitToAi = addDigitToAi;
-            var aiLength = ai;
+            var normalizedAi = ai;
             if (ai > 999)
-                aiLength = ai / 100; // Ai is 4 digits 
+                normalizedAi = ai / 100; // Ai is 4 digits 
             else if (ai > 99)
-                aiLength = ai / 10; // Ai is trippledigit
-            var set = false;
-            foreach (var specialAi in Gs1AppIdentifiers.SpecialAppIdentifiers)
+                normalizedAi = ai / 10; // Ai is trippledigit
+            var isPredefinedLength = false;
+            foreach (var predefinedAi in Gs1AppIdentifiers.PredefinedLengthIdentifiers)
             {
-                if (specialAi.Equals(aiLength))
+                if (predefinedAi == normalizedAi)
                 {
-                    set = true;
+                    isPredefinedLength = true;
                     break;
                 }
             }
-            requires9DigitToAi = !set;
+            mustUseFnc1 = !isPredefinedLength;
             this.checkDigitPosition = checkDigitPos;
             requiresCheckDigit = checkDigitPos > 0;
         }

@@ -30,11 +30,11 @@ namespace EvteNix
         /// <summary>
         /// Special Character indicating a renlalia macro 05
         /// </summary>
-        public const int Wiz05 = 2005;
+        public const int Macro05Char = 2005;
         /// <summary>
         /// Special Character indicating a renlalia macro 06
         /// </summary>
-        public const int Wiz06 = 2006;
+        public const int Macro06Char = 2006;
         private bool containsEci;
         private bool containsStructuredAppend;
         private bool containsMacroChar;
@@ -272,12 +272,12 @@ namespace EvteNix
                 }
                 else if (match.Value.Equals(@"<M05>", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    result.Add(Wiz05);
+                    result.Add(Macro05Char);
                     ContainsMacroChar = true;
                 }
                 else if (match.Value.Equals(@"<M06>", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    result.Add(Wiz06);
+                    result.Add(Macro06Char);
                     ContainsMacroChar = true;
                 }
                 else if (match.Value.Equals(@"<EOT>", StringComparison.InvariantCultureIgnoreCase))

@@ -117,14 +117,14 @@ namespace EvteNix
 		{
 			foreach (int currAscii in input)
 			{
-				if (true == (currAscii >= 0 && currAscii <= 127))
+				if (currAscii >= 0 && currAscii <= 127)
 				{
 					continue; //Char is either in A or B subset 
 				}
-				else if (currAscii == 1001 || //FNC1 
-									currAscii == 1002 || //FNC2 
-									currAscii == 1003 || //FNC3 
-									currAscii == 1004) //FNC4
+				else if (currAscii == BarcodeData.Fnc1Char ||
+									currAscii == BarcodeData.Fnc2Char ||
+									currAscii == BarcodeData.Fnc3Char ||
+									currAscii == BarcodeData.Fnc4Char)
 				{
 					continue; //Char is either in A or B subset 
 				}
@@ -140,14 +140,14 @@ namespace EvteNix
 		{
 			foreach (int currAscii in input)
 			{
-				if (true == (currAscii >= 0 && currAscii <= 95))
+				if (currAscii >= 0 && currAscii <= 95)
 				{
 					continue; //Char is in A subset 
 				}
-				else if (currAscii == 1001 || //FNC1 
-									currAscii == 1002 || //FNC2 
-									currAscii == 1003 || //FNC3 
-									currAscii == 1004) //FNC4
+				else if (currAscii == BarcodeData.Fnc1Char ||
+									currAscii == BarcodeData.Fnc2Char ||
+									currAscii == BarcodeData.Fnc3Char ||
+									currAscii == BarcodeData.Fnc4Char)
 				{
 					continue; //Char is in A subset 
 				}
@@ -162,14 +162,14 @@ namespace EvteNix
 		{
 			foreach (int currAscii in input)
 			{
-				if (true == (currAscii >= 0 && currAscii <= 127))
+				if (currAscii >= 0 && currAscii <= 127)
 				{
 					continue; //Char is either in A or B subset 
 				}
-				else if (currAscii == 1001 || //FNC1 
-									currAscii == 1002 || //FNC2 
-									currAscii == 1003 || //FNC3 
-									currAscii == 1004) //FNC4
+				else if (currAscii == BarcodeData.Fnc1Char ||
+									currAscii == BarcodeData.Fnc2Char ||
+									currAscii == BarcodeData.Fnc3Char ||
+									currAscii == BarcodeData.Fnc4Char)
 				{
 					continue; //Char is either in A or B subset 
 				}
@@ -189,7 +189,7 @@ namespace EvteNix
 				{
 					consecCount++;
 				}
-				else if (currAscii == 1001) //FNC1 
+				else if (currAscii == BarcodeData.Fnc1Char)
 				{
 					if (MyMath.IsOdd(consecCount))
 					{
@@ -212,22 +212,21 @@ namespace EvteNix
 			int count = 1;
 			foreach (int currVal in input)
 			{
-				int theVal = currVal;
-				if (IsSubsetAExclusive(theVal))
+				if (IsSubsetAExclusive(currVal))
 				{
 					theData.Append((char)EncodeValueIntoFont(0x62));
 					theSum += 0x62 * (count);
 					count++;
-					int encodedCharInA = EncodeCharInA(theVal);
+					int encodedCharInA = EncodeCharInA(currVal);
 					theData.Append((char)EncodeValueIntoFont(encodedCharInA));
 					theSum += encodedCharInA * (count);
 					count++;
 				}
 				else
 				{
-					int encodedVal = EncodeCharInB(theVal);
+					int encodedVal = EncodeCharInB(currVal);
 
-					theData.Append((char)EncodeValueIntoFont((char)encodedVal));
+					theData.Append((char)EncodeValueIntoFont(encodedVal));
 					theSum += encodedVal * (count);
 					count++;
 				}
@@ -246,7 +245,7 @@ namespace EvteNix
 			foreach (int currVal in input)
 			{
 				int encodedVal = EncodeCharInA(currVal);
-				theData.Append((char)EncodeValueIntoFont((char)encodedVal));
+				theData.Append((char)EncodeValueIntoFont(encodedVal));
 				theSum += encodedVal * (count);
 				count++;
 			}
@@ -269,9 +268,9 @@ namespace EvteNix
 			{
 				if (isFirst)
 				{
-					if (input[i] == 1001)
+					if (input[i] == BarcodeData.Fnc1Char)
 					{
-						theValue = 1001;
+						theValue = BarcodeData.Fnc1Char;
 						isValid = true;
 					}
 					else
@@ -289,7 +288,7 @@ namespace EvteNix
 				if (isValid)
 				{
 					int encodedVal = EncodeTwoCharsInC(theValue);
-					theData.Append((char)EncodeValueIntoFont((char) encodedVal));
+					theData.Append((char)EncodeValueIntoFont(encodedVal));
 					theSum += encodedVal*(theCount);
 					theCount++;
 					isValid = false;
@@ -332,9 +331,9 @@ namespace EvteNix
 					for (int i = 0; i < digitsCount; i++)
 					{
 						var digit = inputRemainingChars[i];
-						if (digit == 1001) // FNC1
+						if (digit == BarcodeData.Fnc1Char)
 						{
-							theData.Append(EncodeTwoCharsInC(1001));
+							theData.Append(EncodeTwoCharsInC(BarcodeData.Fnc1Char));
 							digitsCounter += 1;
 						}
 						else
@@ -425,7 +424,7 @@ namespace EvteNix
 				theSum += theData[i] * (i == 0 ? 1 : i);
 			}
 			theSum %= 103;
-			theData.Append((char)(theSum));
+			theData.Append((char)theSum);
 			theData.Append(C128_STOP_SYM);
 			string output = theData.ToString();
 
@@ -446,7 +445,7 @@ namespace EvteNix
 				{
 					counter++;
 				}
-				else if (currValue == 1001) //FNC1 
+				else if (currValue == BarcodeData.Fnc1Char)
 				{
 					if (MyMath.IsEven(counter))
 					{
@@ -479,7 +478,7 @@ namespace EvteNix
 							continue;
 						}
 
-					case 1001: //FNC1 
+					case BarcodeData.Fnc1Char:
 						{
 							if (MyMath.IsEven(digitCounter))
 							{
@@ -552,28 +551,28 @@ namespace EvteNix
 		private static char EncodeCharInA(int charAsAscii)
 		{
 			//Space(0x20 hex) - _(0x5F hex) maps at ASCII 0 - 63
-			if (charAsAscii >= (char)0x20 && charAsAscii <= 0x5F)
+			if (charAsAscii >= 0x20 && charAsAscii <= 0x5F)
 			{
 				return (char)(charAsAscii - 32);
 			}
 			//NUL(0 dec) - US(0x1F hex) maps at ASCII 64 - 95
-			if (charAsAscii >= (char)0 && charAsAscii <= 0x1F)
+			if (charAsAscii >= 0 && charAsAscii <= 0x1F)
 			{
 				return (char)(charAsAscii + 64);
 			}
-			if (charAsAscii == 1001) //FNC1 
+			if (charAsAscii == BarcodeData.Fnc1Char)
 			{
 				return 'f';
 			}
-			if (charAsAscii == 1002) //FNC2 
+			if (charAsAscii == BarcodeData.Fnc2Char)
 			{
 				return 'a';
 			}
-			if (charAsAscii == 1003) //FNC3 
+			if (charAsAscii == BarcodeData.Fnc3Char)
 			{
 				return '`';
 			}
-			if (charAsAscii == 1004) //FNC4 
+			if (charAsAscii == BarcodeData.Fnc4Char)
 			{
 				return 'e';
 			}
@@ -582,23 +581,23 @@ namespace EvteNix
 		private static char EncodeCharInB(int charAsAscii)
 		{
 			//Space(0x20 hex) - DEL(0x7F hex) maps at ASCII 0 - 95
-			if (charAsAscii >= (char)0x20 && charAsAscii <= 0x7F)
+			if (charAsAscii >= 0x20 && charAsAscii <= 0x7F)
 			{
 				return (char)(charAsAscii - 32);
 			}
-			if (charAsAscii == 1001) //FNC1 
+			if (charAsAscii == BarcodeData.Fnc1Char)
 			{
 				return 'f';
 			}
-			if (charAsAscii == 1002) //FNC2 
+			if (charAsAscii == BarcodeData.Fnc2Char)
 			{
 				return 'a';
 			}
-			if (charAsAscii == 1003) //FNC3 
+			if (charAsAscii == BarcodeData.Fnc3Char)
 			{
 				return '`';
 			}
-			if (charAsAscii == 1004) //FNC4 
+			if (charAsAscii == BarcodeData.Fnc4Char)
 			{
 				return 'd';
 			}
@@ -612,7 +611,7 @@ namespace EvteNix
 			{
 				return (char)twoDigits;
 			}
-			if (twoDigits == 1001) //FNC1 
+			if (twoDigits == BarcodeData.Fnc1Char)
 			{
 				return 'f';
 			}

@@ -52,12 +52,12 @@ namespace EvteNix
             if (aiWithValues == null)
                 return "";
 
-            string inputkk = ConvertToCode128InputString(aiWithValues);
+            string code128Input = ConvertToCode128InputString(aiWithValues);
 
             // Get a new formatted value for the display text
             string format = GetFormatNew(aiWithValues, textFormat, multiLine);
 
-            return SetDisplayTextFormat(inputkk, format);
+            return SetDisplayTextFormat(code128Input, format);
         }
 
         public string EncodeText(string input, string customFormat)
@@ -70,9 +70,9 @@ namespace EvteNix
             if (aiWithValues == null)
                 return "";
 
-            string inputkk = ConvertToCode128InputString(aiWithValues);
+            string code128Input = ConvertToCode128InputString(aiWithValues);
 
-            return SetDisplayTextFormat(inputkk, customFormat);
+            return SetDisplayTextFormat(code128Input, customFormat);
         }
 
         #endregion
@@ -208,28 +208,26 @@ namespace EvteNix
                 input = input.Substring(1);
 
             var ret = new List<AiWithValue>();
-            BarcodeData a = new BarcodeData(input, null);
+            BarcodeData barcodeData = new BarcodeData(input, null);
 
-            int inputLength = a.TheInts.Count;
+            int inputLength = barcodeData.TheInts.Count;
             int pos = 0;
 
             while (pos < inputLength)
             {
-                int p2 = pos + 2;
-                int p3 = inputLength;
-                if (p2 >= p3)
+                if (pos + 2 >= inputLength)
                     return null;
 
-                int ai = (a.TheInts[pos++] - '0') * 10 + a.TheInts[pos++] - '0';
+                int ai = (barcodeData.TheInts[pos++] - '0') * 10 + barcodeData.TheInts[pos++] - '0';
                 AiNumber? theAi = Gs1AppIdentifiers.FindAi(ai);
                 if (!theAi.HasValue && pos + 1 < inputLength)
                 {
-                    ai = ai * 10 + a.TheInts[pos++] - '0';
+                    ai = ai * 10 + barcodeData.TheInts[pos++] - '0';
                     theAi = Gs1AppIdentifiers.FindAi(ai);
                 }
                 if (!theAi.HasValue && pos + 1 < inputLength)
                 {
-                    ai = ai * 10 + a.TheInts[pos++] - '0';
+                    ai = ai * 10 + barcodeData.TheInts[pos++] - '0';
                     theAi = Gs1AppIdentifiers.FindAi(ai);
                 }
 
@@ -241,7 +239,7 @@ namespace EvteNix
                 int indexCopy = pos;
                 if (theAi.Value.MustUseFnc1)
                 {
-                    while (pos < inputLength && a.TheInts[pos++] != 1001)
+                    while (pos < inputLength && barcodeData.TheInts[pos++] != BarcodeData.Fnc1Char)
                         thisMax++;
                 }
                 else
@@ -254,7 +252,7 @@ namespace EvteNix
                 {
                     if (indexCopy + thisMax > inputLength)
                         return null;
-                    value += ((char)a.TheInts[indx]).ToString();
+                    value += ((char)barcodeData.TheInts[indx]).ToString();
                 }
 
                 AiWithValue newAi = new AiWithValue(theAi.Value.AiAsText, value);
@@ -264,12 +262,12 @@ namespace EvteNix
             return ret;
         }
 
-        private string SetDisplayTextFormat(string inputkk, string format)
+        private string SetDisplayTextFormat(string code128Input, string format)
         {
-            BarcodeData iNomData = new BarcodeData(inputkk, null);
+            BarcodeData barcodeData = new BarcodeData(code128Input, null);
 
-            string cas = iNomData.DisplayText;
-            int casLength = cas.Length;
+            string displayText = barcodeData.DisplayText;
+            int displayLength = displayText.Length;
 
             // Fill each '?' in the format with the next display character
             int pos = 0;
@@ -277,17 +275,17 @@ namespace EvteNix
             for (int i = 0; i < format.Length; i++)
             {
                 char formatChar = format[i];
-                if (pos >= casLength)
+                if (pos >= displayLength)
                     break;
                 if (formatChar == '?')
-                    result += cas[pos++].ToString();
+                    result += displayText[pos++].ToString();
                 else
                     result += formatChar.ToString();
             }
 
             // Append whatever the format had no room for
-            if (pos < casLength)
-                result += cas.Substring(pos);
+            if (pos < displayLength)
+                result += displayText.Substring(pos);
 
             return result;
         }

@@ -4,8 +4,8 @@ namespace EvteNix
 {
     internal class ITFF
     {
-        const char Code128sStartA = (char) 205;
-        const char Code128sStop = (char) 206;
+        const char ItfStart = (char) 205;
+        const char ItfStop = (char) 206;
 
         public string Encode(string input)
         {
@@ -15,9 +15,7 @@ namespace EvteNix
             }
             // create stringbuilder to store building string
             var encode = new StringBuilder();
-            const char starta = (char) 205;
-            encode.Append(starta);
-            const char stop = (char) 206;
+            encode.Append(ItfStart);
 
             // Make sure the string is even in length by pre appending a 0
             while (input.Length%2 > 0)
@@ -50,7 +48,7 @@ namespace EvteNix
                 encode.Append((char)c);
             }
             // then add stop character
-            encode.Append(stop);
+            encode.Append(ItfStop);
 
             // return the final string
             return encode.ToString();

@@ -8,12 +8,12 @@ namespace EvteNix
 
         public static bool IsEven(int number)
         {
-            return (number%2 == 0 ? true : false);
+            return number%2 == 0;
         }
 
         public static bool IsOdd(int number)
         {
-            return (number%2 != 0 ? true : false);
+            return number%2 != 0;
         }
 
         public static int ToDigit(char character)

@@ -32,8 +32,7 @@ namespace EvteNix
         {
             if (bTrimSpaces && bc != null)
             {
-                string nowTrimmed = bc.Trim();
-                bc = nowTrimmed;
+                bc = bc.Trim();
             }
 
             if (!IsNumeric(bc))
@@ -110,8 +109,7 @@ namespace EvteNix
         {
             if (bTrimSpaces && bc != null)
             {
-                string nowTrimmed = bc.Trim();
-                bc = nowTrimmed;
+                bc = bc.Trim();
             }
 
             if (!IsNumeric(bc))
@@ -184,8 +182,7 @@ namespace EvteNix
         {
             if (bTrimSpaces && bc != null)
             {
-                string nowTrimmed = bc.Trim();
-                bc = nowTrimmed;
+                bc = bc.Trim();
             }
 
             if (!IsNumeric(bc))
@@ -273,8 +270,7 @@ namespace EvteNix
         {
             if (bTrimSpaces && bc != null)
             {
-                string nowTrimmed = bc.Trim();
-                bc = nowTrimmed;
+                bc = bc.Trim();
             }
 
             if (!IsNumeric(bc))
@@ -526,8 +522,7 @@ namespace EvteNix
 
         private static string GetChar(string c, string digit)
         {
-            var v = Convert.ToInt32(digit);
-            return c.Substring(v, 1);
+            return c.Substring(Convert.ToInt32(digit), 1);
         }
 
         private static Boolean IsNumeric(string str)
