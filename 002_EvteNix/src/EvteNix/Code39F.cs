@@ -14,11 +14,11 @@ namespace EvteNix
                 return "";
             }
 
-            bool isCode39 = false;
+            bool surrounded = false;
             if (s.StartsWith(":") && s.EndsWith(":") && s.Length > 2)
             {
                 s = s.Substring(1, s.Length - 2);
-                isCode39 = true;
+                surrounded = true;
             }
             long sum = 0;
             for (int i = 0; i < s.Length; i++)
@@ -30,7 +30,7 @@ namespace EvteNix
             }
             s += CharsCode39.Substring((int)(sum % 43), 1);
 
-            return isCode39
+            return surrounded
                 ? ":" + s.Replace(":", "::") + ":"
                 : "/" + s.Replace(":", "::") + "/";
         }
@@ -43,11 +43,11 @@ namespace EvteNix
                 return "";
             }
 
-            bool isCode39 = false;
+            bool surrounded = false;
             if (s.StartsWith(":") && s.EndsWith(":") && s.Length > 2)
             {
                 s = s.Substring(1, s.Length - 2);
-                isCode39 = true;
+                surrounded = true;
             }
             for (int i = 0; i < s.Length; i++)
             {
@@ -55,7 +55,7 @@ namespace EvteNix
                     return "";
             }
 
-            return isCode39
+            return surrounded
                 ? ":" + s.Replace(":", "::") + ":"
                 : "/" + s.Replace(":", "::") + "/";
         }

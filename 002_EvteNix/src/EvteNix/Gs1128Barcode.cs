@@ -225,25 +225,25 @@ namespace EvteNix
                 if (!aiNumber.HasValue) return null;
 
                 string val = "";
-                int multiSeconds = 0;
+                int dataSize = 0;
 
                 int aiValPos = i;
                 if (aiNumber.Value.MustUseFnc1)
                 {
-                    while (i < len && barcodeData.TheInts[i++] != 1001)
+                    while (i < len && barcodeData.TheInts[i++] != BarcodeData.Fnc1)
                     {
-                        multiSeconds++;
+                        dataSize++;
                     }
                 }
                 else
                 {
-                    multiSeconds = aiNumber.Value.MaxLengthNumeric + aiNumber.Value.MaxLengthText;
-                    i += multiSeconds;
+                    dataSize = aiNumber.Value.MaxLengthNumeric + aiNumber.Value.MaxLengthText;
+                    i += dataSize;
                 }
 
-                for (int j = aiValPos; j < aiValPos + multiSeconds; j++)
+                for (int j = aiValPos; j < aiValPos + dataSize; j++)
                 {
-                    if (aiValPos + multiSeconds > len) return null;
+                    if (aiValPos + dataSize > len) return null;
                     val += ((char)barcodeData.TheInts[j]).ToString();
                 }
                 var aiWithValue = new AiWithValue(aiNumber.Value.AiAsText, val);
@@ -255,9 +255,9 @@ namespace EvteNix
         }
 
         #region Display Text Formatting
-        private string SetDisplayTextFormat(string inputkk, string format)
+        private string SetDisplayTextFormat(string code128Input, string format)
         {
-            string input = new BarcodeData(inputkk, null).DisplayText;
+            string input = new BarcodeData(code128Input, null).DisplayText;
 
             int len = input.Length;
             var s = "";

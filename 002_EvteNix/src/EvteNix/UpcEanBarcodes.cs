@@ -607,10 +607,8 @@ namespace EvteNix
 
             for (int i = 0; i < str.Length; i++)
             {
-                string loopVal = str.Substring(i, 1);
-
                 int parsedValue;
-                if (!Int32.TryParse(loopVal, out parsedValue))
+                if (!Int32.TryParse(str.Substring(i, 1), out parsedValue))
                 {
                     return false;
                 }
