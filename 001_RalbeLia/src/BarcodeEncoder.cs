@@ -4,7 +4,7 @@
 /// </summary>
 internal static class BarcodeEncoder
 {
-    public static string EncodeEan13WithAddOn(string data, bool trim)
+    public static string EncodeUpcAWithAddOn(string data, bool trim)
     {
         if (trim && data != null)
             data = data.Trim();
@@ -18,7 +18,7 @@ internal static class BarcodeEncoder
         {
             case 11:
             case 12:
-                digits = data.Substring(0, 11) + CalculateCheckDigit(Symbology.Ean13, data.Substring(0, 11));
+                digits = data.Substring(0, 11) + CalculateCheckDigit(Symbology.UpcA, data.Substring(0, 11));
                 addOn = "";
                 break;
             case 7:
@@ -26,18 +26,18 @@ internal static class BarcodeEncoder
                 // A 7 digit compressed code is expanded first, so the check digit is computed over
                 // the expanded form.
                 digits = ExpandUpcE(data.Substring(0, 7));
-                digits = digits + CalculateCheckDigit(Symbology.Ean13, digits);
+                digits = digits + CalculateCheckDigit(Symbology.UpcA, digits);
                 break;
             case 13:
             case 14:
-                digits = data.Substring(0, 11) + CalculateCheckDigit(Symbology.Ean13, data.Substring(0, 11));
+                digits = data.Substring(0, 11) + CalculateCheckDigit(Symbology.UpcA, data.Substring(0, 11));
                 // The add-on is taken from the end of the data, so the characters between the main
                 // digits and the add-on are ignored.
                 addOn = EncodeAddOn(data.Substring(data.Length - 2));
                 break;
             case 16:
             case 17:
-                digits = data.Substring(0, 11) + CalculateCheckDigit(Symbology.Ean13, data.Substring(0, 11));
+                digits = data.Substring(0, 11) + CalculateCheckDigit(Symbology.UpcA, data.Substring(0, 11));
                 addOn = EncodeAddOn(data.Substring(data.Length - 5));
                 break;
             default:
@@ -61,7 +61,7 @@ internal static class BarcodeEncoder
         return result;
     }
 
-    public static string EncodeUpcAWithAddOn(string data, bool trim)
+    public static string EncodeEan13WithAddOn(string data, bool trim)
     {
         if (trim && data != null)
             data = data.Trim();
@@ -73,17 +73,17 @@ internal static class BarcodeEncoder
         {
             case 12:
             case 13:
-                digits = data.Substring(0, 12) + CalculateCheckDigit(Symbology.UpcA, data.Substring(0, 12));
+                digits = data.Substring(0, 12) + CalculateCheckDigit(Symbology.Ean13, data.Substring(0, 12));
                 addOn = "";
                 break;
             case 14:
             case 15:
-                digits = data.Substring(0, 12) + CalculateCheckDigit(Symbology.UpcA, data.Substring(0, 12));
+                digits = data.Substring(0, 12) + CalculateCheckDigit(Symbology.Ean13, data.Substring(0, 12));
                 addOn = EncodeAddOn(data.Substring(data.Length - 2));
                 break;
             case 17:
             case 18:
-                digits = data.Substring(0, 12) + CalculateCheckDigit(Symbology.UpcA, data.Substring(0, 12));
+                digits = data.Substring(0, 12) + CalculateCheckDigit(Symbology.Ean13, data.Substring(0, 12));
                 addOn = EncodeAddOn(data.Substring(data.Length - 5));
                 break;
             default:
@@ -94,7 +94,7 @@ internal static class BarcodeEncoder
         // The first digit is never drawn as a bar here. It picks the row of left-half parities.
         int pattern = System.Convert.ToInt32(digits.Substring(0, 1));
         for (int i = 1; i <= 6; i++)
-            if (GetParity(Symbology.UpcA, i, pattern) == ResourceStrings.LookupString(27097))
+            if (GetParity(Symbology.Ean13, i, pattern) == ResourceStrings.LookupString(27097))
                 result = result + MapDigit(ResourceStrings.LookupString(27062), digits.Substring(i, 1));
             else
                 result = result + MapDigit(ResourceStrings.LookupString(27103), digits.Substring(i, 1));
@@ -295,7 +295,7 @@ internal static class BarcodeEncoder
         int length = 0;
         switch (symbology)
         {
-            case Symbology.Ean13:
+            case Symbology.UpcA:
                 length = 11;
                 break;
             case Symbology.UpcE:
@@ -304,7 +304,7 @@ internal static class BarcodeEncoder
                 digits = ExpandUpcE(digits);
                 length = 11;
                 break;
-            case Symbology.UpcA:
+            case Symbology.Ean13:
                 length = 12;
                 break;
             case Symbology.Ean8:
@@ -316,7 +316,7 @@ internal static class BarcodeEncoder
         // shorter one throws.
         for (int i = length - 1; i >= 0; i--)
             if ((length - i) % 2 == 0)
-                sum += 1L * System.Convert.ToInt64(digits.Substring(i, 1));
+                sum += System.Convert.ToInt64(digits.Substring(i, 1));
             else
                 sum += 3L * System.Convert.ToInt64(digits.Substring(i, 1));
         long check = 10L - sum % 10L;
@@ -329,7 +329,7 @@ internal static class BarcodeEncoder
     {
         switch (symbology)
         {
-            case Symbology.UpcA:
+            case Symbology.Ean13:
                 // Each row is six parity characters. The pattern (0 to 9) picks the row, and the
                 // position (1 to 6) picks the character within it.
                 return ResourceStrings.LookupString(26700).Substring(pattern * 6, 6).Substring(position - 1, 1);
@@ -369,9 +369,9 @@ internal static class BarcodeEncoder
 
     private enum Symbology
     {
-        Ean13 = 1,
+        UpcA = 1,
         UpcE,
-        UpcA,
+        Ean13,
         Ean8
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.ComponentModel;
+using EvteNix;
 
 /// <summary>
 /// Holds per-call state in fields, so one instance must not encode two strings at the same time.
@@ -10,7 +11,7 @@ using System.ComponentModel;
 internal class Code128Encoder 
 {
     private SymbolSequence m_BarcodeData;                            // Barcode data
-    private Algorithm m_alg;                                // Code set algorithm
+    private Code128Subset m_subset;                         // Code set algorithm
 
     /// <summary>
     /// Start, stop and code-switch characters in the Auto path are raw characters that become
@@ -21,10 +22,10 @@ internal class Code128Encoder
     private const char StartCodeC = 'i';
     private const char StopCode = 'j';
 
-    public String Encode(String barcodeData, Algorithm alg)
+    public String Encode(String barcodeData, Code128Subset subset)
     {
         m_BarcodeData = new SymbolSequence(barcodeData);
-        m_alg = alg;
+        m_subset = subset;
 
         if (!Generate())
         {
@@ -40,16 +41,13 @@ internal class Code128Encoder
     /// </summary>
     private static int ConvertValue(int val)
     {
-        for (int index = 1; index <= 94; index++)
+        if (val >= 1 && val <= 94)
         {
-            if (val == (int)index)
-            {
-                return index + 32;
-            }
+            return val + 32;
         }
         if (val >= 95 && val <= 99)
         {
-            return (int)val + 132;
+            return val + 132;
         }
 
         switch (val)
@@ -61,7 +59,7 @@ internal class Code128Encoder
             case 103: return 203;
             case 104: return 204;
             case 105: return 205;
-            case 106: return 206;			// FNC1
+            case 106: return 206;			// Stop
             default:
                 return -1;
         }
@@ -72,15 +70,15 @@ internal class Code128Encoder
         if (0 == m_BarcodeData.GetCount())
             return false;
 
-        switch (m_alg)
+        switch (m_subset)
         {
-            case Algorithm.A:
+            case Code128Subset.A:
                 return GenerateA(m_BarcodeData.Symbols);
-            case Algorithm.B:
+            case Code128Subset.B:
                 return GenerateB(m_BarcodeData.Symbols);
-            case Algorithm.C:
+            case Code128Subset.C:
                 return GenerateC(m_BarcodeData.Symbols);
-            case Algorithm.Auto:
+            case Code128Subset.Auto:
                 return GenerateAuto(m_BarcodeData.Symbols);
             default:
                 throw new System.ComponentModel.InvalidEnumArgumentException(ResourceStrings.LookupString(18802));
@@ -89,15 +87,15 @@ internal class Code128Encoder
 
     private String Output()
     {
-        switch (m_alg)
+        switch (m_subset)
         {
-            case Algorithm.A:
+            case Code128Subset.A:
                 return OutputA(m_BarcodeData.Symbols);
-            case Algorithm.B:
+            case Code128Subset.B:
                 return OutputB(m_BarcodeData.Symbols);
-            case Algorithm.C:
+            case Code128Subset.C:
                 return OutputC(m_BarcodeData.Symbols);
-            case Algorithm.Auto:
+            case Code128Subset.Auto:
                 return OutputAuto(m_BarcodeData.Symbols);
             default:
                 throw new System.ComponentModel.InvalidEnumArgumentException(ResourceStrings.LookupString(18808));
@@ -172,7 +170,7 @@ internal class Code128Encoder
             }
             else if (val == SymbolSequence.Fnc1)
             {
-                if (ModuloTen.HasUnpairedDigit(cnt))
+                if (MyMath.IsOdd(cnt))
                     return false;
                 cnt = 0;
             }
@@ -182,7 +180,7 @@ internal class Code128Encoder
             }
         }
 
-        return ModuloTen.HasDigitPairs(cnt);
+        return MyMath.IsEven(cnt);
     }
 
     /// <summary>
@@ -299,13 +297,13 @@ internal class Code128Encoder
                 else
                 {
                     // First digit of a pair, weighted by ten: "47" gives 4*10 + 7 = 47.
-                    chk = (ModuloTen.DigitValue((char)values[k]) * 10);
+                    chk = (MyMath.ToDigit((char)values[k]) * 10);
                 }
                 proc = false;
             }
             else
             {
-                chk += ModuloTen.DigitValue((char)values[k]);
+                chk += MyMath.ToDigit((char)values[k]);
                 proc2 = true;
             }
 
@@ -484,7 +482,7 @@ internal class Code128Encoder
                 {
                     // An FNC1 after an even digit run keeps the run going and counts as two so it
                     // matches the space a digit pair takes; after an odd run the count stops.
-                    if (ModuloTen.HasDigitPairs(count))
+                    if (MyMath.IsEven(count))
                     {
                         count += 2;
                         continue;
@@ -510,7 +508,7 @@ internal class Code128Encoder
             {
                 if (val == SymbolSequence.Fnc1)
                 {
-                    if (ModuloTen.HasDigitPairs(tempCount))
+                    if (MyMath.IsEven(tempCount))
                     {
                         count++;
                         tempCount = 0;

@@ -100,12 +100,12 @@ internal class SymbolSequence
     }
 
     /// <summary>
-    /// Source is only replaced when processFnc is true, so a later append still builds on the
+    /// Source is only replaced when updateSource is true, so a later append still builds on the
     /// previous source string.
     /// </summary>
-    private void GetData(String barcodeData, bool processFnc)
+    private void GetData(String barcodeData, bool updateSource)
     {
-        if (processFnc)
+        if (updateSource)
         {
             Source = barcodeData;
         }
@@ -242,10 +242,11 @@ internal class SymbolSequence
     }
 
     /// <summary>
-    /// With f false, Source keeps its old value while Symbols and Text follow the new string.
+    /// With updateSource false, Source keeps its old value while Symbols and Text follow the new
+    /// string.
     /// </summary>
-    public void SetSource(String s, bool f)
+    public void SetSource(String s, bool updateSource)
     {
-        GetData(s, f);
+        GetData(s, updateSource);
     }
 }

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 ///     0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%
 /// </summary>
-internal static class Code93Encoder
+internal static class Code39Encoder
 {
 	private const string ValidCharacters = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
 
@@ -16,13 +16,13 @@ internal static class Code93Encoder
 		if(string.IsNullOrEmpty(s))
 			return "";
 
-		bool esc = false;
+		bool surrounded = false;
 		// Input wrapped in the marker at both ends, with something between, is unwrapped here. Its
 		// output gets the same markers back instead of the start and stop characters.
 		if(s.StartsWith(ResourceStrings.LookupString(19052)) && s.EndsWith(ResourceStrings.LookupString(19052)) && s.Length > 2)
 		{
 			s = s.Substring(1, s.Length - 2);
-			esc = true;
+			surrounded = true;
 		}
 
 		// A long keeps the running sum of table positions from overflowing on very long input.
@@ -42,7 +42,7 @@ internal static class Code93Encoder
 		// 21, so entry 21 is appended.
 		var code = s + ResourceStrings.LookupString(19058).Substring((int)(checksum % 43), 1);
 
-		if(esc)
+		if(surrounded)
 			return ResourceStrings.LookupString(19052) + code.Replace(ResourceStrings.LookupString(19102), ResourceStrings.LookupString(19100)) + ResourceStrings.LookupString(19052);
 
 		return ResourceStrings.LookupString(19106) + code.Replace(ResourceStrings.LookupString(19102), ResourceStrings.LookupString(19100)) + ResourceStrings.LookupString(19104);
@@ -58,11 +58,11 @@ internal static class Code93Encoder
 		if(string.IsNullOrEmpty(s))
 			return "";
 
-		bool esc = false;
+		bool surrounded = false;
 		if(s.StartsWith(ResourceStrings.LookupString(19052)) && s.EndsWith(ResourceStrings.LookupString(19052)) && s.Length > 2)
 		{
 			s = s.Substring(1, s.Length - 2);
-			esc = true;
+			surrounded = true;
 		}
 
 		for(int i = 0; i < s.Length; i++)
@@ -73,7 +73,7 @@ internal static class Code93Encoder
 				return "";
 		}
 
-		if(esc)
+		if(surrounded)
 			return ResourceStrings.LookupString(19052) + s.Replace(ResourceStrings.LookupString(19102), ResourceStrings.LookupString(19100)) + ResourceStrings.LookupString(19052);
 
 		return ResourceStrings.LookupString(19106) + s.Replace(ResourceStrings.LookupString(19102), ResourceStrings.LookupString(19100)) + ResourceStrings.LookupString(19104);
