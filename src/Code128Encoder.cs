@@ -215,8 +215,8 @@ internal class Code128Encoder
         // Checksum starts with the Start B value (104) at weight 1; each later symbol is weighted
         // by its position.
         int checksum = 104;
-        StringBuilder cs = new StringBuilder();
-        StringBuilder encodedString = cs.Append((char)ConvertValue(104));
+        StringBuilder encodedString = new StringBuilder();
+        encodedString.Append((char)ConvertValue(104));
 
         int i = 1;
         foreach (int value in values)
@@ -252,8 +252,8 @@ internal class Code128Encoder
     private static string OutputA(IEnumerable<int> values)
     {
         int checksum = 103;
-        StringBuilder cs = new StringBuilder();
-        StringBuilder encodedString = cs.Append((char)ConvertValue(103));
+        StringBuilder encodedString = new StringBuilder();
+        encodedString.Append((char)ConvertValue(103));
 
         int i = 1;
         foreach (int value in values)
@@ -274,47 +274,47 @@ internal class Code128Encoder
     private static string OutputC(List<int> values)
     {
         int checksum = 105;
-        StringBuilder cs = new StringBuilder();
-        StringBuilder encodedString = cs.Append((char)ConvertValue(105));
+        StringBuilder encodedString = new StringBuilder();
+        encodedString.Append((char)ConvertValue(105));
 
         int count = values.Count;
         int i = 1;
-        int chk = 0;
-        bool proc = true;
-        bool proc2 = false;
+        int twoDigits = 0;
+        bool firstDigit = true;
+        bool digitsFound = false;
 
         // Consumes digits two at a time; FNC1 is emitted alone only when it comes at the start of
         // a pair, which GenerateC guarantees.
         for (int k = 0; k < count; k++)
         {
-            if (proc)
+            if (firstDigit)
             {
                 if (values[k] == SymbolSequence.Fnc1)
                 {
-                    chk = SymbolSequence.Fnc1;
-                    proc2 = true;
+                    twoDigits = SymbolSequence.Fnc1;
+                    digitsFound = true;
                 }
                 else
                 {
                     // First digit of a pair, weighted by ten: "47" gives 4*10 + 7 = 47.
-                    chk = (MyMath.ToDigit((char)values[k]) * 10);
+                    twoDigits = (MyMath.ToDigit((char)values[k]) * 10);
                 }
-                proc = false;
+                firstDigit = false;
             }
             else
             {
-                chk += MyMath.ToDigit((char)values[k]);
-                proc2 = true;
+                twoDigits += MyMath.ToDigit((char)values[k]);
+                digitsFound = true;
             }
 
-            if (proc2)
+            if (digitsFound)
             {
-                int val = ToCodeC(chk);
+                int val = ToCodeC(twoDigits);
                 encodedString.Append((char)ConvertValue(val));
                 checksum += val * i;
                 i += 1;
-                proc2 = false;
-                proc = true;
+                digitsFound = false;
+                firstDigit = true;
             }
         }
         checksum %= 103;
