@@ -2,7 +2,7 @@ internal sealed class FnvHasher
 {
     internal static uint ComputeHash(string text)
     {
-        uint hash = default(uint);
+        uint hash = 0;
         // A null input hashes to 0.
         if (text != null)
         {

@@ -12,8 +12,8 @@ namespace EvteNix
             UpcEanBarcodeTypeEan8,
         } ;
 
-        const string UPC_EaddlEncodadd = "ABCDEFGHIJ";
-        const string UPC_EaddlEncodcd = "abcdefghij";
+        const string UPC_Ean_ENCODING_ODD = "ABCDEFGHIJ";
+        const string UPC_Ean_ENCODING_EVEN = "abcdefghij";
         const string UPC_Ean_ENCODING = "0123456789";
         const string UPC_Ean_STARTSTOP = "!\"#$%&'()*";
         const string UPC_Ean_SEPERATOR = "QRSTUVWXYZ";
@@ -43,8 +43,7 @@ namespace EvteNix
             string ean12 = "";
             string sAddOn = "";
 
-            int length = bc.Length;
-            switch (length)
+            switch (bc.Length)
             {
                 case 11:
                 case 12:
@@ -78,11 +77,11 @@ namespace EvteNix
 
             // Starting quiet zone
             string ret = (GetChar(UPC_Ean_ENCODING, ean12.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP +
-                                  GetChar(UPC_EaddlEncodadd, ean12.Substring(0, 1)));
+                                  GetChar(UPC_Ean_ENCODING_ODD, ean12.Substring(0, 1)));
             for (int i = 1; i < 6; i++)
             {
                 // UPC-A left character encoding
-                ret += GetChar(UPC_EaddlEncodadd, ean12.Substring(i, 1));
+                ret += GetChar(UPC_Ean_ENCODING_ODD, ean12.Substring(i, 1));
             }
 
             // UPC-A seperator
@@ -90,7 +89,7 @@ namespace EvteNix
             for (int i = 6; i < 11; i++)
             {
                 // Right character encoding
-                ret += GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+                ret += GetChar(UPC_Ean_ENCODING_EVEN, ean12.Substring(i, 1));
             }
             ret += GetChar(UPC_Ean_CHECK, ean12.Substring(11, 1));
             ret += UPC_Ean_STARTSTOP;
@@ -117,28 +116,27 @@ namespace EvteNix
                 return "";
             }
 
-            string ean12 = "";
+            string ean13 = "";
             string sAddOn = "";
 
-            int length = bc.Length;
-            switch (length)
+            switch (bc.Length)
             {
                 case 12:
                 case 13:
                     // Accept EAN13 minus checkdigit
-                    ean12 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
+                    ean13 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
                     sAddOn = "";
                     break;
                 case 14:
                 case 15:
                     // Account for 2-Digit Add-on
-                    ean12 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
+                    ean13 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
                     sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 17:
                 case 18:
                     // Account for 5-Digit Add-on
-                    ean12 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
+                    ean13 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, bc.Substring(0, 12));
                     sAddOn = AddOn(bc.Substring(bc.Length - 5));
                     break;
                 default:
@@ -146,18 +144,18 @@ namespace EvteNix
             }
 
             // Starting quiet zone
-            string ret = GetChar(UPC_Ean_ENCODING, ean12.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
-            int d = Convert.ToInt32(ean12.Substring(0, 1));
+            string ret = GetChar(UPC_Ean_ENCODING, ean13.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
+            int d = Convert.ToInt32(ean13.Substring(0, 1));
             for (int i = 1; i <= 6; i++)
             {
                 // EAN-13 left character encoding
                 if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, i, d) == "0")
                 {
-                    ret += GetChar(UPC_EaddlEncodadd, ean12.Substring(i, 1));
+                    ret += GetChar(UPC_Ean_ENCODING_ODD, ean13.Substring(i, 1));
                 }
                 else
                 {
-                    ret += GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+                    ret += GetChar(UPC_Ean_ENCODING_EVEN, ean13.Substring(i, 1));
                 }
             }
 
@@ -166,7 +164,7 @@ namespace EvteNix
             for (int i = 7; i < 13; i++)
             {
                 // Right character encoding
-                ret = ret + GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+                ret = ret + GetChar(UPC_Ean_ENCODING_EVEN, ean13.Substring(i, 1));
             }
             ret += UPC_Ean_STARTSTOP;
 
@@ -190,20 +188,19 @@ namespace EvteNix
                 return "";
             }
 
-            string ean7 = "";
+            string upce = "";
             string sAddOn = "";
 
-            int length = bc.Length;
-            switch (length)
+            switch (bc.Length)
             {
                 case 6: // Accept UPC-E minus checkdigit
-                    ean7 = "0" + bc + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc);
+                    upce = "0" + bc + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc);
                     break;
                 case 7:
                 case 8:
                     if (bc.Substring(0, 1) == "0")
                     {
-                        ean7 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
+                        upce = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
                     }
                     else
                     {
@@ -214,7 +211,7 @@ namespace EvteNix
                 case 10:
                     if (bc.Substring(0, 1) == "0")
                     {
-                        ean7 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
+                        upce = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
                     }
                     else
                     {
@@ -226,7 +223,7 @@ namespace EvteNix
                 case 13:
                     if (bc.Substring(0, 1) == "0")
                     {
-                        ean7 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
+                        upce = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, bc.Substring(0, 7));
                     }
                     else
                     {
@@ -239,23 +236,23 @@ namespace EvteNix
             }
 
             // Starting quiet zone
-            string ret = GetChar(UPC_Ean_ENCODING, ean7.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
-            int d = Convert.ToInt32(ean7.Substring(7, 1));
+            string ret = GetChar(UPC_Ean_ENCODING, upce.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
+            int d = Convert.ToInt32(upce.Substring(7, 1));
             for (int i = 1; i <= 6; i++)
             {
                 // UPC-E left character encoding
                 if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, i, d) == "0")
                 {
-                    ret += GetChar(UPC_EaddlEncodadd, ean7.Substring(i, 1));
+                    ret += GetChar(UPC_Ean_ENCODING_ODD, upce.Substring(i, 1));
                 }
                 else
                 {
-                    ret += GetChar(UPC_EaddlEncodcd, ean7.Substring(i, 1));
+                    ret += GetChar(UPC_Ean_ENCODING_EVEN, upce.Substring(i, 1));
                 }
             }
 
             // UPC-E stop
-            ret = ret + UPC_Ean_CHECK + UPC_Ean_LEFT_QUIET_ZONE + GetChar(UPC_Ean_ENCODING, ean7.Substring(7, 1));
+            ret = ret + UPC_Ean_CHECK + UPC_Ean_LEFT_QUIET_ZONE + GetChar(UPC_Ean_ENCODING, upce.Substring(7, 1));
 
             //end quiet zone
             if (sAddOn.Length > 0)
@@ -278,27 +275,26 @@ namespace EvteNix
                 return "";
             }
 
-            string ean12 = "";
+            string ean8 = "";
             string sAddOn = "";
 
-            int length = bc.Length;
-            switch (length)
+            switch (bc.Length)
             {
                 case 7:
                 case 8:
                     // Accept EAN8 minus checkdigit
-                    ean12 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
+                    ean8 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
                     break;
                 case 9:
                 case 10:
-                    ean12 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
+                    ean8 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
 
                     // Account for 2-Digit Add-on
                     sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 12:
                 case 13:
-                    ean12 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
+                    ean8 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeEan8, bc.Substring(0, 7));
 
                     //Account for 5-Digit Add-on
                     sAddOn = AddOn(bc.Substring(bc.Length - 5));
@@ -312,14 +308,14 @@ namespace EvteNix
             for (int i = 0; i < 4; i++)
             {
                 // EAN-8 left character encoding
-                ret += GetChar(UPC_EaddlEncodadd, ean12.Substring(i, 1));
+                ret += GetChar(UPC_Ean_ENCODING_ODD, ean8.Substring(i, 1));
             }
 
             // EAN-8 seperator
             ret += UPC_Ean_SEPERATOR;
             for (int i = 4; i < 8; i++)
             {
-                ret += GetChar(UPC_EaddlEncodcd, ean12.Substring(i, 1));
+                ret += GetChar(UPC_Ean_ENCODING_EVEN, ean8.Substring(i, 1));
             } 
             ret += UPC_Ean_STARTSTOP;
 
@@ -337,9 +333,8 @@ namespace EvteNix
             {
                 return "";
             }
-            string ret = "0";
-            int length = s.Length;
-            switch (length)
+            string numberSystem = "0";
+            switch (s.Length)
             {
                 case 6:
                     s = "0" + s;
@@ -351,28 +346,28 @@ namespace EvteNix
                     return "";
             }
             var i = Convert.ToInt32(s.Substring(6, 1));
-            string ret2;
+            string upca;
             if (i >= 0 && i <= 2)
             {
-                ret2 = ret + s.Substring(1, 2) + i + "0000" + s.Substring(3, 3);
+                upca = numberSystem + s.Substring(1, 2) + i + "0000" + s.Substring(3, 3);
             }
             else if (i == 3)
             {
-                ret2 = ret + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
+                upca = numberSystem + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
             }
             else if (i == 4)
             {
-                ret2 = ret + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
+                upca = numberSystem + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
             }
             else if (i >= 5 && i <= 9)
             {
-                ret2 = ret + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
+                upca = numberSystem + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
             }
             else
             {
                 return "";
             }
-            return ret2;
+            return upca;
         }
 
         private static string AddOn(string bc)
@@ -382,14 +377,13 @@ namespace EvteNix
                 return "";
             }
 
-            int length = bc.Length;
             string map;
-            switch (length)
+            switch (bc.Length)
             {
                 case 2:
                     map = "011001101001110011";
-                    int d = Convert.ToInt32(bc)%4;
-                    map = map.Substring(d*2, 2);
+                    int pairIndex = Convert.ToInt32(bc)%4;
+                    map = map.Substring(pairIndex*2, 2);
                     break;
                 case 5:
                     map = "00111010110110101110100111100111100101011011011010";
@@ -403,24 +397,24 @@ namespace EvteNix
                         }
                         sum = sum + weightFactor*Convert.ToInt32(bc.Substring(i - 1, 1));
                     }
-                    int d2 = sum%10*5;
-                    map = map.Substring(d2, 5);
+                    int patternStart = sum%10*5;
+                    map = map.Substring(patternStart, 5);
                     break;
                 default:
                     return "";
             }
             string ret = UPC_Ean_STARTSTOP;
-            int length2 = map.Length;
-            int num3 = 0;
-            while (num3 < length2)
+            int length = map.Length;
+            int position = 0;
+            while (position < length)
             {
-                ret += map.Substring(num3, 1) == "1"
-                    ? GetChar(UPC_EaddlEncodadd, bc.Substring(num3, 1))
-                    : GetChar(UPC_EaddlEncodcd, bc.Substring(num3, 1));
+                ret += map.Substring(position, 1) == "1"
+                    ? GetChar(UPC_Ean_ENCODING_ODD, bc.Substring(position, 1))
+                    : GetChar(UPC_Ean_ENCODING_EVEN, bc.Substring(position, 1));
 
-                if (num3 < length2 - 1)
+                if (position < length - 1)
                     ret += "0";
-                num3++;
+                position++;
             }
             return ret;
         }
@@ -431,8 +425,7 @@ namespace EvteNix
             {
                 return "";
             }
-            int length = c.Length;
-            switch (length)
+            switch (c.Length)
             {
                 case 13:
                     c = c.Substring(3, 9);
@@ -445,8 +438,8 @@ namespace EvteNix
             {
                 sum += i*Convert.ToInt32(c.Substring(i - 1, 1));
             }
-            long num3 = sum%11L;
-            return num3 == 10L ? c + "X" : c + num3;
+            long remainder = sum%11L;
+            return remainder == 10L ? c + "X" : c + remainder;
         }
 
         private static string CheckDigit(UpcEanBarcodeType symbology, string c)
@@ -456,31 +449,31 @@ namespace EvteNix
                 return "";
             }
 
-            int types;
+            int digitCount;
 
             switch (symbology)
             {
                 case UpcEanBarcodeType.UpcEanBarcodeTypeUpca:
-                    types = 11;
+                    digitCount = 11;
                     break;
                 case UpcEanBarcodeType.UpcEanBarcodeTypeUpce:
                     c = UPCEtoUPCA(c);
-                    types = 11;
+                    digitCount = 11;
                     break;
                 case UpcEanBarcodeType.UpcEanBarcodeTypeEan13:
-                    types = 12;
+                    digitCount = 12;
                     break;
                 case UpcEanBarcodeType.UpcEanBarcodeTypeEan8:
-                    types = 7;
+                    digitCount = 7;
                     break;
                 default:
-                    types = 0;
+                    digitCount = 0;
                     break;
             }
             long sum = 0;
-            for (int i = types - 1; i >= 0; i--)
+            for (int i = digitCount - 1; i >= 0; i--)
             {
-                if ((types - i)%2 == 0)
+                if ((digitCount - i)%2 == 0)
                 {
                     sum += Convert.ToInt64(c.Substring(i, 1));
                 }

@@ -79,30 +79,30 @@ namespace RalbeLia
 
             // The first digit appears twice: as a human-readable glyph outside the guard and as a
             // long bar glyph inside it.
-            string bc2 = GetChar(digitsOnly, c.Substring(0, 1));
-            bc2 += THREE_SPACES;
-            bc2 += bar;
-            bc2 += GetChar(charsetALong, c.Substring(0, 1));
+            string encoded = GetChar(digitsOnly, c.Substring(0, 1));
+            encoded += THREE_SPACES;
+            encoded += bar;
+            encoded += GetChar(charsetALong, c.Substring(0, 1));
 
             for (int i = 1; i < 6; i++)
-                bc2 += GetChar(charsetA, c.Substring(i, 1));
+                encoded += GetChar(charsetA, c.Substring(i, 1));
 
-            bc2 += SPACE + bar + SPACE;
+            encoded += SPACE + bar + SPACE;
 
             for (int i = 6; i < 11; i++)
-                bc2 += GetChar(charsetC, c.Substring(i, 1));
+                encoded += GetChar(charsetC, c.Substring(i, 1));
 
             // The check digit uses the long-bar set on the right, mirroring the first digit on the
             // left.
-            bc2 += GetChar(charsetCLong, c.Substring(11, 1));
-            bc2 += bar;
-            bc2 += THREE_SPACES;
-            bc2 += GetChar(digitsOnly, c.Substring(11, 1));
+            encoded += GetChar(charsetCLong, c.Substring(11, 1));
+            encoded += bar;
+            encoded += THREE_SPACES;
+            encoded += GetChar(digitsOnly, c.Substring(11, 1));
 
             if (e.Length > 0)
-                bc2 += THREE_SPACES + e;
+                encoded += THREE_SPACES + e;
 
-            return bc2;
+            return encoded;
         }
 
         public static string BCW_EAN13(string bc, bool bTrimSpaces)
@@ -137,9 +137,9 @@ namespace RalbeLia
                     return "";
             }
 
-            string bc2 = GetChar(digitsOnly, c.Substring(0, 1));
-            bc2 += THREE_SPACES;
-            bc2 += bar;
+            string encoded = GetChar(digitsOnly, c.Substring(0, 1));
+            encoded += THREE_SPACES;
+            encoded += bar;
             // The leading EAN-13 digit is not drawn as bars; it selects the A/B parity pattern for
             // the six left-hand digits.
             int d = System.Convert.ToInt32(c.Substring(0, 1));
@@ -148,25 +148,25 @@ namespace RalbeLia
             {
                 if (GetParity(UpcEanBarcodeType.SYMB_EAN13, i, d) == "A")
                 {
-                    bc2 += GetChar(charsetA, c.Substring(i, 1));
+                    encoded += GetChar(charsetA, c.Substring(i, 1));
                 }
                 else
                 {
-                    bc2 += GetChar(charsetB, c.Substring(i, 1));
+                    encoded += GetChar(charsetB, c.Substring(i, 1));
                 }
             }
 
-            bc2 += SPACE + bar + SPACE;
+            encoded += SPACE + bar + SPACE;
 
             for (int i = 7; i < 13; i++)
-                bc2 += GetChar(charsetC, c.Substring(i, 1));
+                encoded += GetChar(charsetC, c.Substring(i, 1));
 
-            bc2 += bar;
+            encoded += bar;
 
             if (e.Length > 0)
-                bc2 += SEVEN_SPACES + e;
+                encoded += SEVEN_SPACES + e;
 
-            return bc2;
+            return encoded;
         }
 
         /// <summary>
@@ -216,9 +216,9 @@ namespace RalbeLia
                     return "";
             }
 
-            string bc2 = GetChar(digitsOnly, c.Substring(0, 1));
-            bc2 += THREE_SPACES;
-            bc2 += bar;
+            string encoded = GetChar(digitsOnly, c.Substring(0, 1));
+            encoded += THREE_SPACES;
+            encoded += bar;
             // For UPC-E the check digit, not the first digit, selects the parity pattern of the
             // six data digits.
             int d = System.Convert.ToInt32(c.Substring(7, 1));
@@ -227,23 +227,23 @@ namespace RalbeLia
             {
                 if (GetParity(UpcEanBarcodeType.SYMB_UPCE, i, d) == "A")
                 {
-                    bc2 += GetChar(charsetA, c.Substring(i, 1));
+                    encoded += GetChar(charsetA, c.Substring(i, 1));
                 }
                 else
                 {
-                    bc2 += GetChar(charsetB, c.Substring(i, 1));
+                    encoded += GetChar(charsetB, c.Substring(i, 1));
                 }
             }
 
             // UPC-E has no centre guard; the space plus triple bar forms its right guard.
-            bc2 += SPACE + TRIPLE_BAR;
-            bc2 += THREE_SPACES;
-            bc2 += GetChar(digitsOnly, c.Substring(7, 1));
+            encoded += SPACE + TRIPLE_BAR;
+            encoded += THREE_SPACES;
+            encoded += GetChar(digitsOnly, c.Substring(7, 1));
 
             if (e.Length > 0)
-                bc2 += THREE_SPACES + e;
+                encoded += THREE_SPACES + e;
 
-            return bc2;
+            return encoded;
         }
 
         public static string BCW_EAN8(string bc, bool bTrimSpaces)
@@ -279,22 +279,22 @@ namespace RalbeLia
 
             // EAN-8 uses set A on the left and set C on the right only, with no parity choice and
             // no outer digit glyphs.
-            string bc2 = bar;
+            string encoded = bar;
 
             for (int i = 0; i < 4; i++)
-                bc2 += GetChar(charsetA, c.Substring(i, 1));
+                encoded += GetChar(charsetA, c.Substring(i, 1));
 
-            bc2 += SPACE + bar + SPACE;
+            encoded += SPACE + bar + SPACE;
 
             for (int i = 4; i < 8; i++)
-                bc2 += GetChar(charsetC, c.Substring(i, 1));
+                encoded += GetChar(charsetC, c.Substring(i, 1));
 
-            bc2 += bar;
+            encoded += bar;
 
             if (e.Length > 0)
-                bc2 += SEVEN_SPACES + e;
+                encoded += SEVEN_SPACES + e;
 
-            return bc2;
+            return encoded;
         }
 
         /// <summary>
@@ -356,40 +356,40 @@ namespace RalbeLia
                     supplement = "AAABBABB";
                     // Two-digit add-ons pick one of four A/B pairs by value mod 4; 34 gives 2,
                     // selecting "BA".
-                    int temp2 = System.Convert.ToInt32(bc) % 4;
+                    int pairIndex = System.Convert.ToInt32(bc) % 4;
                     supplementLength = 2;
-                    supplement = supplement.Substring(temp2 * supplementLength, supplementLength);
+                    supplement = supplement.Substring(pairIndex * supplementLength, supplementLength);
                     break;
                 case 5:
                     supplement = "BBAAABABAABAABABAAABABBAAAABBAAAABBABABAABAABAABAB";
-                    int temp5 = 0;
+                    int weightedSum = 0;
                     for (int j = 1; j <= 5; j++)
                     {
                         // Positions 1, 3 and 5 weigh 3 and positions 2 and 4 weigh 9; the sum mod
                         // 10 selects one of ten 5-letter patterns.
                         int multiplier = j % 2 == 0 ? 9 : 3;
-                        temp5 += multiplier * System.Convert.ToInt32(bc.Substring(j - 1, 1));
+                        weightedSum += multiplier * System.Convert.ToInt32(bc.Substring(j - 1, 1));
                     }
-                    int p = temp5 % 10 * 5;
+                    int p = weightedSum % 10 * 5;
                     supplement = supplement.Substring(p, 5);
                     break;
                 default:
                     return "";
             }
 
-            string bc1 = LEFT_GUARD;
+            string encoded = LEFT_GUARD;
             int len = supplement.Length;
             for (int j = 0; j < len; j++)
             {
                 if (supplement.Substring(j, 1) == "A")
-                    bc1 += GetChar(charsetASupp, bc.Substring(j, 1));
+                    encoded += GetChar(charsetASupp, bc.Substring(j, 1));
                 else
-                    bc1 += GetChar(charsetBSupp, bc.Substring(j, 1));
+                    encoded += GetChar(charsetBSupp, bc.Substring(j, 1));
                 if (j < len - 1)
-                    bc1 += SEPARATOR;
+                    encoded += SEPARATOR;
             }
 
-            return bc1;
+            return encoded;
         }
 
         private static string EAN13ToISBN(string c)
@@ -402,11 +402,11 @@ namespace RalbeLia
             // Takes the nine digits after the 3-digit prefix and appends a mod-11 check character,
             // X standing for 10.
             string e = c.Substring(3, 9);
-            long temp = 0;
+            long weightedSum = 0;
             for (int i = 1; i <= 9; i++)
-                temp += (long)i * System.Convert.ToInt32(e.Substring(i - 1, 1));
+                weightedSum += (long)i * System.Convert.ToInt32(e.Substring(i - 1, 1));
 
-            long rem = temp % 11;
+            long rem = weightedSum % 11;
             if (rem == 10)
                 return e + "X";
             else
@@ -442,19 +442,19 @@ namespace RalbeLia
                     break;
             }
 
-            long temp = 0;
+            long weightedSum = 0;
 
             for (int j = cLen - 1; j >= 0; j--)
             {
                 if ((cLen - j) % 2 == 0)
-                    temp += System.Convert.ToInt64(c.Substring(j, 1));
+                    weightedSum += System.Convert.ToInt64(c.Substring(j, 1));
                 else
-                    temp += 3L * System.Convert.ToInt64(c.Substring(j, 1));
+                    weightedSum += 3L * System.Convert.ToInt64(c.Substring(j, 1));
             }
 
             // A total of 57 gives 10 minus 7, that is 3; a total ending in 0 gives 10, which is
             // folded to 0.
-            long rem = 10L - (temp % 10L);
+            long rem = 10L - (weightedSum % 10L);
             if (rem == 10)
                 rem = 0;
 
@@ -463,14 +463,14 @@ namespace RalbeLia
 
         private static string GetParity(UpcEanBarcodeType symbology, int position, int codeVal)
         {
-            string tempStr;
+            string parityTable;
             switch (symbology)
             {
                 case UpcEanBarcodeType.SYMB_UPCE:
-                    tempStr = "BBBAAABBABAABBAABABBAAABBABBAABAABBABAAABBBABABABABAABBAABAB";
+                    parityTable = "BBBAAABBABAABBAABABBAAABBABBAABAABBABAAABBBABABABABAABBAABAB";
                     break;
                 case UpcEanBarcodeType.SYMB_EAN13:
-                    tempStr = "AAAAAAAABABBAABBABAABBBAABAABBABBAABABBBAAABABABABABBAABBABA";
+                    parityTable = "AAAAAAAABABBAABBABAABBBAABAABBABBAABABBBAAABABABABABBAABBABA";
                     break;
                 default:
                     return "";
@@ -478,7 +478,7 @@ namespace RalbeLia
 
             // Each table holds ten 6-letter patterns indexed by the selecting digit, then by
             // position 1 to 6.
-            return tempStr.Substring(codeVal * 6, 6).Substring(position - 1, 1);
+            return parityTable.Substring(codeVal * 6, 6).Substring(position - 1, 1);
         }
 
         /// <summary>
