@@ -214,9 +214,9 @@ internal class Code128Encoder
     {
         // Checksum starts with the Start B value (104) at weight 1; each later symbol is weighted
         // by its position.
-        int checksum = 104;
+        int checksum = StartCodeB;
         StringBuilder encodedString = new StringBuilder();
-        encodedString.Append((char)ConvertValue(104));
+        encodedString.Append((char)ConvertValue(StartCodeB));
 
         int i = 1;
         foreach (int value in values)
@@ -244,16 +244,16 @@ internal class Code128Encoder
 
         // The check value, like every other symbol, is one font character.
         encodedString.Append((char)ConvertValue(checksum));
-        encodedString.Append((char)ConvertValue(106));
+        encodedString.Append((char)ConvertValue(StopCode));
 
         return encodedString.ToString();
     }
 
     private static string OutputA(IEnumerable<int> values)
     {
-        int checksum = 103;
+        int checksum = StartCodeA;
         StringBuilder encodedString = new StringBuilder();
-        encodedString.Append((char)ConvertValue(103));
+        encodedString.Append((char)ConvertValue(StartCodeA));
 
         int i = 1;
         foreach (int value in values)
@@ -266,16 +266,16 @@ internal class Code128Encoder
         checksum %= 103;
 
         encodedString.Append((char)ConvertValue(checksum));
-        encodedString.Append((char)ConvertValue(106));
+        encodedString.Append((char)ConvertValue(StopCode));
 
         return encodedString.ToString();
     }
 
     private static string OutputC(List<int> values)
     {
-        int checksum = 105;
+        int checksum = StartCodeC;
         StringBuilder encodedString = new StringBuilder();
-        encodedString.Append((char)ConvertValue(105));
+        encodedString.Append((char)ConvertValue(StartCodeC));
 
         int count = values.Count;
         int i = 1;
@@ -320,7 +320,7 @@ internal class Code128Encoder
         checksum %= 103;
 
         encodedString.Append((char)ConvertValue(checksum));
-        encodedString.Append((char)ConvertValue(106));
+        encodedString.Append((char)ConvertValue(StopCode));
 
         return encodedString.ToString();
     }
@@ -496,22 +496,22 @@ internal class Code128Encoder
 
     private static int CountCodeCRun(List<int> barcodeData)
     {
-        int count = 0, tempCount = 0;
+        int count = 0, digitsSinceFnc1 = 0;
         foreach (var val in barcodeData)
         {
             if (val >= '0' && val <= '9')
             {
                 count++;
-                tempCount++;
+                digitsSinceFnc1++;
             }
             else
             {
                 if (val == SymbolSequence.Fnc1)
                 {
-                    if (MyMath.IsEven(tempCount))
+                    if (MyMath.IsEven(digitsSinceFnc1))
                     {
                         count++;
-                        tempCount = 0;
+                        digitsSinceFnc1 = 0;
                         continue;
                     }
                 }

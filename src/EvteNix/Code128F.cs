@@ -429,20 +429,20 @@ namespace EvteNix
     private static int CountConsecutiveDigitsOrFnc1AsOneDigit(List<int> input)
     {
       int count = 0;
-      int oddDigitCount = 0;
+      int digitsSinceFnc1 = 0;
       foreach (int num in input)
       {
         if (num >= 48 && num <= 57)
         {
           count++;
-          oddDigitCount++;
+          digitsSinceFnc1++;
         }
         else if (num == BarcodeData.Fnc1)
         {
-          if (MyMath.IsEven(oddDigitCount))
+          if (MyMath.IsEven(digitsSinceFnc1))
           {
             count++;
-            oddDigitCount = 0;
+            digitsSinceFnc1 = 0;
           }
           else
             return count;
@@ -591,22 +591,22 @@ namespace EvteNix
 
     private static string C128ToBars(char value)
     {
-      int dataLoc = (value) * 6;
-      string tempPat = "";
+      int dataLoc = value * 6;
+      string pattern = "";
       const string DATA_STR = "212222233222232112111111221121211212211211121121111212";
 
       for (int j = 0; j < 6; j++)
       {
-        int num;
+        int width;
 
         if (j % 2 == 0)
-          num = (DATA_STR[dataLoc + j] - '0' - 1) + 180;
+          width = (DATA_STR[dataLoc + j] - '0' - 1) + 180;
         else
-          num = (DATA_STR[dataLoc + j] - '0' - 1) + 184;
+          width = (DATA_STR[dataLoc + j] - '0' - 1) + 184;
 
-        tempPat = tempPat + Convert.ToChar(num);
+        pattern = pattern + Convert.ToChar(width);
       }
-      return tempPat;
+      return pattern;
     }
 
     #endregion smaller helper methods

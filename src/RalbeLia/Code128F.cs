@@ -574,30 +574,30 @@ namespace RalbeLia
         }
         /// <summary>
         /// Same scan as above, but each FNC1 counts once, because in C it becomes a single symbol
-        /// value. numON is the number of digits since the last FNC1. Example: "12^F134" gives 5.
+        /// value. Example: "12^F134" gives 5.
         /// </summary>
         private static int CountConsecutiveDigitsOrFnc1AsOneDigit(System.Collections.Generic.List<int> input)
         {
             var result = 0;
-            var numON = 0;
+            var digitsSinceFnc1 = 0;
             foreach (int n in input)
             {
                 if (n >= 48 && n <= 57)
                 {
                     result++; // Non "special", so count it...
-                    numON++;  //   and say that we have one more "n" in "n-n-n-FNC-FNC-xx"
+                    digitsSinceFnc1++;  //   and say that we have one more "n" in "n-n-n-FNC-FNC-xx"
                 }
                 else
                 {
                     if (n == BarcodeData.SpecialCharF1)
                     {
-                        if (MyMath.IsEven(numON))
+                        if (MyMath.IsEven(digitsSinceFnc1))
                         {
                             // Except only count one (starter) of the FNCs 
                             // for example "n-n-n-fnc-fnc-n" counts as 5, not 6
                             // This ensures we do not accidentally switch to C and just use FN1s all over the place
                             result++;
-                            numON = 0;
+                            digitsSinceFnc1 = 0;
                         }
                         else
                         {
