@@ -159,20 +159,20 @@ internal class Code128Encoder
     /// </summary>
     private static bool GenerateC(IEnumerable<int> values)
     {
-        int cnt = 0;
+        int digitsSinceFnc1 = 0;
         foreach (int val in values)
         {
-            // cnt counts digits since the last FNC1; every run must be even, e.g. "12^FNC134"
+            // Every run of digits between FNC1s must be even, e.g. "12^FNC134"
             // passes and "123" fails.
             if (val >= '0' && val <= '9')
             {
-                cnt++;
+                digitsSinceFnc1++;
             }
             else if (val == SymbolSequence.Fnc1)
             {
-                if (MyMath.IsOdd(cnt))
+                if (MyMath.IsOdd(digitsSinceFnc1))
                     return false;
-                cnt = 0;
+                digitsSinceFnc1 = 0;
             }
             else
             {
@@ -180,7 +180,7 @@ internal class Code128Encoder
             }
         }
 
-        return MyMath.IsEven(cnt);
+        return MyMath.IsEven(digitsSinceFnc1);
     }
 
     /// <summary>

@@ -138,7 +138,7 @@ namespace CRUFLRalbeLia
 
         public string Code39Check(string strBarcode)
         {
-            return global::EvteNix.Code39F.Code39check(strBarcode);
+            return global::EvteNix.Code39F.Code39Check(strBarcode);
         }
     }
 
@@ -531,13 +531,13 @@ namespace EvteNix
             {
                 var bytes = CharacterEncoding.GetBytes(input);
                 string output = "";
-                foreach (var bytesOfB in bytes)
+                foreach (var byteValue in bytes)
                 {
-                    if (bytesOfB < 32 || bytesOfB > 126)
-                        output += "^x" + bytesOfB.ToString().PadLeft(3, '0');
+                    if (byteValue < 32 || byteValue > 126)
+                        output += "^x" + byteValue.ToString().PadLeft(3, '0');
                     else
                     {
-                        output += ((char) bytesOfB).ToString();
+                        output += ((char) byteValue).ToString();
                     }
                 }
 

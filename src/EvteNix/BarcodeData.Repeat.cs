@@ -150,12 +150,12 @@ namespace EvteNix
             {
                 var bytes = CharacterEncoding.GetBytes(input);
                 var sb = "";
-                foreach (var byt in bytes)
+                foreach (var byteValue in bytes)
                 {
-                    if (byt < 32 || byt > 126)
-                        sb += "<" + byt.ToString().PadLeft(3, '0');
+                    if (byteValue < 32 || byteValue > 126)
+                        sb += "<" + byteValue.ToString().PadLeft(3, '0');
                     else
-                        sb += ((char)byt)
+                        sb += ((char)byteValue)
                             .ToString();
                 }
 

@@ -7,7 +7,7 @@ namespace EvteNix
         private const string CharsCode39 = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
 
         /// <returns>s with appended checksum and start and end character. Or an empty string if s is not valid</returns>
-        public static string Code39check(string s)
+        public static string Code39Check(string s)
         {
             if (string.IsNullOrEmpty(s))
             {

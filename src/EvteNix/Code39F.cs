@@ -7,7 +7,7 @@ namespace EvteNix
     {
         private const string Code39Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
 
-        public static string Code39check(string s)
+        public static string Code39Check(string s)
         {
             if (string.IsNullOrEmpty(s))
                 return "";

@@ -55,7 +55,7 @@ namespace EvteNix
             string code128Input = ConvertToCode128InputString(aiWithValues);
 
             // Get a new formatted value for the display text
-            string format = GetFormatNew(aiWithValues, textFormat, multiLine);
+            string format = GetFormat(aiWithValues, textFormat, multiLine);
 
             return SetDisplayTextFormat(code128Input, format);
         }
@@ -165,13 +165,13 @@ namespace EvteNix
             int total = 0;
             for (int i = len - 1; i >= 0; i--)
             {
-                int thenum = input[i] - '0';
-                if (thenum < 0 || thenum > 9)
+                int digit = input[i] - '0';
+                if (digit < 0 || digit > 9)
                     return "";
                 if ((len - i) % 2 == 0)
-                    total += thenum;
+                    total += digit;
                 else
-                    total += 3 * thenum;
+                    total += 3 * digit;
                 total %= 10;
             }
             int checkDigit = 10 - total;
@@ -290,7 +290,7 @@ namespace EvteNix
             return result;
         }
 
-        private string GetFormatNew(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat, bool multiLine = false)
+        private string GetFormat(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat, bool multiLine = false)
         {
             string sep = "";
             switch (textFormat)

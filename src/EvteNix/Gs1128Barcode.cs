@@ -43,7 +43,7 @@ namespace EvteNix
                 return "";
             }
             var barcodeString = ConvertToCode128InputString(aiWithValues);
-            var format = GetFormatNew(aiWithValues, textFormat, multiLine);         
+            var format = GetFormat(aiWithValues, textFormat, multiLine);         
             return SetDisplayTextFormat(barcodeString, format);
         }
 
@@ -279,7 +279,7 @@ namespace EvteNix
             return s;
         }
 
-        private string GetFormatNew(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat, bool multiLine = false)
+        private string GetFormat(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat, bool multiLine = false)
         {
             string separator = "";
             switch (textFormat)

@@ -97,27 +97,27 @@ namespace EvteNix
                     return "";
             }
 
-            string sTemp = GetChar(CHARSET_A, bc.Substring(0, 1));
-            sTemp += BAR2;
-            sTemp += BAR5;
-            sTemp += GetChar(CHARSET_G, bc.Substring(0, 1));
+            string encoded = GetChar(CHARSET_A, bc.Substring(0, 1));
+            encoded += BAR2;
+            encoded += BAR5;
+            encoded += GetChar(CHARSET_G, bc.Substring(0, 1));
 
             for (int i = 1; i < 6; i++)
-                sTemp += GetChar(CHARSET_C, bc.Substring(i, 1));
+                encoded += GetChar(CHARSET_C, bc.Substring(i, 1));
 
-            sTemp += BAR3;
+            encoded += BAR3;
 
             for (int i = 6; i < 11; i++)
-                sTemp += GetChar(CHARSET_D, bc.Substring(i, 1));
+                encoded += GetChar(CHARSET_D, bc.Substring(i, 1));
 
-            sTemp += GetChar(CHARSET_H, bc.Substring(11, 1));
-            sTemp += BAR5;
-            sTemp += BAR2;
-            sTemp += GetChar(CHARSET_A, bc.Substring(11, 1));
+            encoded += GetChar(CHARSET_H, bc.Substring(11, 1));
+            encoded += BAR5;
+            encoded += BAR2;
+            encoded += GetChar(CHARSET_A, bc.Substring(11, 1));
             if (addon.Length > 0)
-                sTemp = sTemp + BAR2 + addon;
+                encoded = encoded + BAR2 + addon;
 
-            return sTemp;
+            return encoded;
         }
 
         /// <summary>
@@ -172,29 +172,29 @@ namespace EvteNix
                     return "";
             }
 
-            string sTemp = GetChar(CHARSET_A, bc.Substring(0, 1));
-            sTemp += BAR2;
-            sTemp += BAR5;
+            string encoded = GetChar(CHARSET_A, bc.Substring(0, 1));
+            encoded += BAR2;
+            encoded += BAR5;
 
             int nCharValue = Convert.ToInt32(bc.Substring(0, 1));
             for (int i = 1; i <= 6; i++)
             {
                 if (GetParity(UpcEanBarcodeType.Ean13, i, nCharValue) == "0")
-                    sTemp += GetChar(CHARSET_C, bc.Substring(i, 1));
+                    encoded += GetChar(CHARSET_C, bc.Substring(i, 1));
                 else
-                    sTemp += GetChar(CHARSET_E, bc.Substring(i, 1));
+                    encoded += GetChar(CHARSET_E, bc.Substring(i, 1));
             }
 
-            sTemp += BAR3;
+            encoded += BAR3;
 
             for (int i = 7; i < 13; i++)
-                sTemp += GetChar(CHARSET_D, bc.Substring(i, 1));
+                encoded += GetChar(CHARSET_D, bc.Substring(i, 1));
 
-            sTemp += BAR5;
+            encoded += BAR5;
             if (addon.Length > 0)
-                sTemp = sTemp + BAR4 + addon;
+                encoded = encoded + BAR4 + addon;
 
-            return sTemp;
+            return encoded;
         }
 
         /// <summary>
@@ -273,25 +273,25 @@ namespace EvteNix
                     return "";
             }
 
-            string sTemp = GetChar(CHARSET_A, s.Substring(0, 1));
-            sTemp += BAR2;
-            sTemp += BAR5;
+            string encoded = GetChar(CHARSET_A, s.Substring(0, 1));
+            encoded += BAR2;
+            encoded += BAR5;
             int nCharValue = Convert.ToInt32(s.Substring(7, 1));
             for (int i = 1; i <= 6; i++)
             {
                 if (GetParity(UpcEanBarcodeType.UpcE, i, nCharValue) == "0")
-                    sTemp += GetChar(CHARSET_C, s.Substring(i, 1));
+                    encoded += GetChar(CHARSET_C, s.Substring(i, 1));
                 else
-                    sTemp += GetChar(CHARSET_E, s.Substring(i, 1));
+                    encoded += GetChar(CHARSET_E, s.Substring(i, 1));
             }
 
-            sTemp += BAR1;
-            sTemp += BAR2;
-            sTemp += GetChar(CHARSET_A, s.Substring(7, 1));
+            encoded += BAR1;
+            encoded += BAR2;
+            encoded += GetChar(CHARSET_A, s.Substring(7, 1));
             if (s.Length > 8)
-                sTemp = sTemp + BAR2 + s.Substring(8);
+                encoded = encoded + BAR2 + s.Substring(8);
 
-            return sTemp;
+            return encoded;
         }
 
         /// <summary>
@@ -344,19 +344,19 @@ namespace EvteNix
                     return "";
             }
 
-            string sTemp = BAR5;
+            string encoded = BAR5;
             for (int i = 0; i < 4; i++)
-                sTemp += GetChar(CHARSET_C, s.Substring(i, 1));
+                encoded += GetChar(CHARSET_C, s.Substring(i, 1));
 
-            sTemp += BAR3;
+            encoded += BAR3;
             for (int i = 4; i < 8; i++)
-                sTemp += GetChar(CHARSET_D, s.Substring(i, 1));
+                encoded += GetChar(CHARSET_D, s.Substring(i, 1));
 
-            sTemp += BAR5;
+            encoded += BAR5;
             if (addon.Length > 0)
-                sTemp = sTemp + BAR4 + addon;
+                encoded = encoded + BAR4 + addon;
 
-            return sTemp;
+            return encoded;
         }
 
         //
@@ -459,25 +459,25 @@ namespace EvteNix
                     return "";
             }
 
-            string sTemp = BAR3;
+            string encoded = BAR3;
 
             int iLen = parity.Length;
             for (int i = 0; i < iLen; i++)
             {
                 if (parity.Substring(i, 1) == "0")
                 {
-                    sTemp += GetChar(CHARSET_F, s.Substring(i, 1));
+                    encoded += GetChar(CHARSET_F, s.Substring(i, 1));
                 }
                 else
                 {
-                    sTemp += GetChar(CHARSET_B, s.Substring(i, 1));
+                    encoded += GetChar(CHARSET_B, s.Substring(i, 1));
                 }
 
                 if (i < iLen - 1)
-                    sTemp += BAR4;
+                    encoded += BAR4;
             }
 
-            return sTemp;
+            return encoded;
         }
 
         #endregion

@@ -14,7 +14,7 @@ namespace RalbeLia
 
 		public String Code39Check(String strBarcode)
 		{
-			return EvteNix.Code39F.Code39check(strBarcode);
+			return EvteNix.Code39F.Code39Check(strBarcode);
 		}
 	}
 }

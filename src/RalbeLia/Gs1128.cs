@@ -53,7 +53,7 @@ namespace RalbeLia
             string strEncode = ConvertToCode128InputString(vAiWithValues);
             // The layout is built from the values after the check digit is inserted, so each "?"
             // run matches the final value length.
-            string strFormat = GetFormatNew(vAiWithValues, textFormat);
+            string strFormat = GetFormat(vAiWithValues, textFormat);
             return SetDisplayTextFormat(strEncode, strFormat);
         }
 
@@ -419,7 +419,7 @@ namespace RalbeLia
         /// Builds the "?" layout for each AI. None gives an empty format, which shows the plain
         /// display text. GroupByFour ignores the fields and groups the characters into fours.
         /// </summary>
-        private string GetFormatNew(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat)
+        private string GetFormat(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat)
         {
             // This covers at most 100 characters. A longer AI or value would make Substring throw.
             const string questionMarks = "????????????????????????????????????????????????????????????????????????????????????????????????????";
