@@ -40,7 +40,7 @@ namespace EvteNix
                 return "";
             }
 
-            string ean12 = "";
+            string upca = "";
             string sAddOn = "";
 
             switch (bc.Length)
@@ -48,25 +48,25 @@ namespace EvteNix
                 case 11:
                 case 12:
                     // Accept UPCA minus checkdigit
-                    ean12 = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
+                    upca = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
                     sAddOn = "";
                     break;
                 case 7:
                 case 8:
                     // Convert to UPCA
-                    ean12 = UPCEtoUPCA(bc.Substring(0, 7));
-                    ean12 += CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, ean12);
+                    upca = UPCEtoUPCA(bc.Substring(0, 7));
+                    upca += CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, upca);
                     break;
                 case 13:
                 case 14:
-                    ean12 = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
+                    upca = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
 
                     // Account for 2-Digit Add-on
                     sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 16:
                 case 17:
-                    ean12 = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
+                    upca = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.UpcEanBarcodeTypeUpca, bc.Substring(0, 11));
 
                     // Account for 5-Digit Add-on
                     sAddOn = AddOn(bc.Substring(bc.Length - 5));
@@ -76,32 +76,32 @@ namespace EvteNix
             }
 
             // Starting quiet zone
-            string ret = (GetChar(UPC_Ean_ENCODING, ean12.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP +
-                                  GetChar(UPC_Ean_ENCODING_ODD, ean12.Substring(0, 1)));
+            string encoded = (GetChar(UPC_Ean_ENCODING, upca.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP +
+                                  GetChar(UPC_Ean_ENCODING_ODD, upca.Substring(0, 1)));
             for (int i = 1; i < 6; i++)
             {
                 // UPC-A left character encoding
-                ret += GetChar(UPC_Ean_ENCODING_ODD, ean12.Substring(i, 1));
+                encoded += GetChar(UPC_Ean_ENCODING_ODD, upca.Substring(i, 1));
             }
 
             // UPC-A seperator
-            ret += UPC_Ean_SEPERATOR;
+            encoded += UPC_Ean_SEPERATOR;
             for (int i = 6; i < 11; i++)
             {
                 // Right character encoding
-                ret += GetChar(UPC_Ean_ENCODING_EVEN, ean12.Substring(i, 1));
+                encoded += GetChar(UPC_Ean_ENCODING_EVEN, upca.Substring(i, 1));
             }
-            ret += GetChar(UPC_Ean_CHECK, ean12.Substring(11, 1));
-            ret += UPC_Ean_STARTSTOP;
-            ret += UPC_Ean_LEFT_QUIET_ZONE;
-            ret += GetChar(UPC_Ean_ENCODING, ean12.Substring(11, 1));
+            encoded += GetChar(UPC_Ean_CHECK, upca.Substring(11, 1));
+            encoded += UPC_Ean_STARTSTOP;
+            encoded += UPC_Ean_LEFT_QUIET_ZONE;
+            encoded += GetChar(UPC_Ean_ENCODING, upca.Substring(11, 1));
 
             //end quiet zone
             if (sAddOn.Length > 0)
             {
-                ret = ret + UPC_Ean_LEFT_QUIET_ZONE + sAddOn;
+                encoded = encoded + UPC_Ean_LEFT_QUIET_ZONE + sAddOn;
             }
-            return ret;
+            return encoded;
         }
 
         public static string BCW_EAN13(string bc, bool bTrimSpaces)
@@ -144,36 +144,36 @@ namespace EvteNix
             }
 
             // Starting quiet zone
-            string ret = GetChar(UPC_Ean_ENCODING, ean13.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
-            int d = Convert.ToInt32(ean13.Substring(0, 1));
+            string encoded = GetChar(UPC_Ean_ENCODING, ean13.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
+            int parityDigit = Convert.ToInt32(ean13.Substring(0, 1));
             for (int i = 1; i <= 6; i++)
             {
                 // EAN-13 left character encoding
-                if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, i, d) == "0")
+                if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeEan13, i, parityDigit) == "0")
                 {
-                    ret += GetChar(UPC_Ean_ENCODING_ODD, ean13.Substring(i, 1));
+                    encoded += GetChar(UPC_Ean_ENCODING_ODD, ean13.Substring(i, 1));
                 }
                 else
                 {
-                    ret += GetChar(UPC_Ean_ENCODING_EVEN, ean13.Substring(i, 1));
+                    encoded += GetChar(UPC_Ean_ENCODING_EVEN, ean13.Substring(i, 1));
                 }
             }
 
             // EAN-13 seperator
-            ret += UPC_Ean_SEPERATOR;
+            encoded += UPC_Ean_SEPERATOR;
             for (int i = 7; i < 13; i++)
             {
                 // Right character encoding
-                ret = ret + GetChar(UPC_Ean_ENCODING_EVEN, ean13.Substring(i, 1));
+                encoded = encoded + GetChar(UPC_Ean_ENCODING_EVEN, ean13.Substring(i, 1));
             }
-            ret += UPC_Ean_STARTSTOP;
+            encoded += UPC_Ean_STARTSTOP;
 
             //end quiet zone
             if (sAddOn.Length > 0)
             {
-                ret = ret + UPC_Ean_RIGHT_QUIET_ZONE_EAN13 + sAddOn;
+                encoded = encoded + UPC_Ean_RIGHT_QUIET_ZONE_EAN13 + sAddOn;
             }
-            return ret;
+            return encoded;
         }
 
         public static string BCW_UPCE(string bc, bool bTrimSpaces)
@@ -236,31 +236,31 @@ namespace EvteNix
             }
 
             // Starting quiet zone
-            string ret = GetChar(UPC_Ean_ENCODING, upce.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
-            int d = Convert.ToInt32(upce.Substring(7, 1));
+            string encoded = GetChar(UPC_Ean_ENCODING, upce.Substring(0, 1)) + UPC_Ean_LEFT_QUIET_ZONE + UPC_Ean_STARTSTOP;
+            int parityDigit = Convert.ToInt32(upce.Substring(7, 1));
             for (int i = 1; i <= 6; i++)
             {
                 // UPC-E left character encoding
-                if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, i, d) == "0")
+                if (GetParity(UpcEanBarcodeType.UpcEanBarcodeTypeUpce, i, parityDigit) == "0")
                 {
-                    ret += GetChar(UPC_Ean_ENCODING_ODD, upce.Substring(i, 1));
+                    encoded += GetChar(UPC_Ean_ENCODING_ODD, upce.Substring(i, 1));
                 }
                 else
                 {
-                    ret += GetChar(UPC_Ean_ENCODING_EVEN, upce.Substring(i, 1));
+                    encoded += GetChar(UPC_Ean_ENCODING_EVEN, upce.Substring(i, 1));
                 }
             }
 
             // UPC-E stop
-            ret = ret + UPC_Ean_CHECK + UPC_Ean_LEFT_QUIET_ZONE + GetChar(UPC_Ean_ENCODING, upce.Substring(7, 1));
+            encoded = encoded + UPC_Ean_CHECK + UPC_Ean_LEFT_QUIET_ZONE + GetChar(UPC_Ean_ENCODING, upce.Substring(7, 1));
 
             //end quiet zone
             if (sAddOn.Length > 0)
             {
-                ret = ret + UPC_Ean_LEFT_QUIET_ZONE + sAddOn;
+                encoded = encoded + UPC_Ean_LEFT_QUIET_ZONE + sAddOn;
             }
 
-            return ret;
+            return encoded;
         }
 
         public static string BCW_EAN8(string bc, bool bTrimSpaces)
@@ -304,27 +304,27 @@ namespace EvteNix
             }
 
             // Starting quiet zone
-            string ret = UPC_Ean_STARTSTOP;
+            string encoded = UPC_Ean_STARTSTOP;
             for (int i = 0; i < 4; i++)
             {
                 // EAN-8 left character encoding
-                ret += GetChar(UPC_Ean_ENCODING_ODD, ean8.Substring(i, 1));
+                encoded += GetChar(UPC_Ean_ENCODING_ODD, ean8.Substring(i, 1));
             }
 
             // EAN-8 seperator
-            ret += UPC_Ean_SEPERATOR;
+            encoded += UPC_Ean_SEPERATOR;
             for (int i = 4; i < 8; i++)
             {
-                ret += GetChar(UPC_Ean_ENCODING_EVEN, ean8.Substring(i, 1));
+                encoded += GetChar(UPC_Ean_ENCODING_EVEN, ean8.Substring(i, 1));
             } 
-            ret += UPC_Ean_STARTSTOP;
+            encoded += UPC_Ean_STARTSTOP;
 
             //end quiet zone
             if (sAddOn.Length > 0)
             {
-                ret = ret + UPC_Ean_RIGHT_QUIET_ZONE_EAN8 + sAddOn;
+                encoded = encoded + UPC_Ean_RIGHT_QUIET_ZONE_EAN8 + sAddOn;
             }
-            return ret;
+            return encoded;
         }
 
         private static string UPCEtoUPCA(string s)
@@ -345,21 +345,21 @@ namespace EvteNix
                 default:
                     return "";
             }
-            var i = Convert.ToInt32(s.Substring(6, 1));
+            var lastDigit = Convert.ToInt32(s.Substring(6, 1));
             string upca;
-            if (i >= 0 && i <= 2)
+            if (lastDigit >= 0 && lastDigit <= 2)
             {
-                upca = numberSystem + s.Substring(1, 2) + i + "0000" + s.Substring(3, 3);
+                upca = numberSystem + s.Substring(1, 2) + lastDigit + "0000" + s.Substring(3, 3);
             }
-            else if (i == 3)
+            else if (lastDigit == 3)
             {
                 upca = numberSystem + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
             }
-            else if (i == 4)
+            else if (lastDigit == 4)
             {
                 upca = numberSystem + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
             }
-            else if (i >= 5 && i <= 9)
+            else if (lastDigit >= 5 && lastDigit <= 9)
             {
                 upca = numberSystem + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
             }
@@ -403,20 +403,20 @@ namespace EvteNix
                 default:
                     return "";
             }
-            string ret = UPC_Ean_STARTSTOP;
+            string encoded = UPC_Ean_STARTSTOP;
             int length = map.Length;
             int position = 0;
             while (position < length)
             {
-                ret += map.Substring(position, 1) == "1"
+                encoded += map.Substring(position, 1) == "1"
                     ? GetChar(UPC_Ean_ENCODING_ODD, bc.Substring(position, 1))
                     : GetChar(UPC_Ean_ENCODING_EVEN, bc.Substring(position, 1));
 
                 if (position < length - 1)
-                    ret += "0";
+                    encoded += "0";
                 position++;
             }
-            return ret;
+            return encoded;
         }
 
         private static string EAN13ToISBN(string c)

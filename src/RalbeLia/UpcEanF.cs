@@ -44,34 +44,34 @@ namespace RalbeLia
             if (!IsNumeric(bc))
                 return "";
 
-            string c = "";
-            string e = "";
+            string upca = "";
+            string sAddOn = "";
 
             switch (bc.Length)
             {
                 case 11:
                 case 12:
-                    c = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.SYMB_UPCA, bc.Substring(0, 11));
-                    e = "";
+                    upca = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.SYMB_UPCA, bc.Substring(0, 11));
+                    sAddOn = "";
                     break;
                 case 7:
                 case 8:
                     // A 7- or 8-digit input is treated as UPC-E and expanded to the 11-digit UPC-A
                     // body before the check digit is appended.
-                    c = UPCEtoUPCA(bc.Substring(0, 7));
-                    c += CheckDigit(UpcEanBarcodeType.SYMB_UPCA, c);
+                    upca = UPCEtoUPCA(bc.Substring(0, 7));
+                    upca += CheckDigit(UpcEanBarcodeType.SYMB_UPCA, upca);
                     break;
                 case 13:
                 case 14:
-                    c = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.SYMB_UPCA, bc.Substring(0, 11));
+                    upca = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.SYMB_UPCA, bc.Substring(0, 11));
                     // The add-on is taken from the end, so for 13 digits the last two form the
                     // supplement while the first 11 form the body.
-                    e = AddOn(bc.Substring(bc.Length - 2));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 16:
                 case 17:
-                    c = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.SYMB_UPCA, bc.Substring(0, 11));
-                    e = AddOn(bc.Substring(bc.Length - 5));
+                    upca = bc.Substring(0, 11) + CheckDigit(UpcEanBarcodeType.SYMB_UPCA, bc.Substring(0, 11));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
                     break;
                 default:
                     return "";
@@ -79,28 +79,28 @@ namespace RalbeLia
 
             // The first digit appears twice: as a human-readable glyph outside the guard and as a
             // long bar glyph inside it.
-            string encoded = GetChar(digitsOnly, c.Substring(0, 1));
+            string encoded = GetChar(digitsOnly, upca.Substring(0, 1));
             encoded += THREE_SPACES;
             encoded += bar;
-            encoded += GetChar(charsetALong, c.Substring(0, 1));
+            encoded += GetChar(charsetALong, upca.Substring(0, 1));
 
             for (int i = 1; i < 6; i++)
-                encoded += GetChar(charsetA, c.Substring(i, 1));
+                encoded += GetChar(charsetA, upca.Substring(i, 1));
 
             encoded += SPACE + bar + SPACE;
 
             for (int i = 6; i < 11; i++)
-                encoded += GetChar(charsetC, c.Substring(i, 1));
+                encoded += GetChar(charsetC, upca.Substring(i, 1));
 
             // The check digit uses the long-bar set on the right, mirroring the first digit on the
             // left.
-            encoded += GetChar(charsetCLong, c.Substring(11, 1));
+            encoded += GetChar(charsetCLong, upca.Substring(11, 1));
             encoded += bar;
             encoded += THREE_SPACES;
-            encoded += GetChar(digitsOnly, c.Substring(11, 1));
+            encoded += GetChar(digitsOnly, upca.Substring(11, 1));
 
-            if (e.Length > 0)
-                encoded += THREE_SPACES + e;
+            if (sAddOn.Length > 0)
+                encoded += THREE_SPACES + sAddOn;
 
             return encoded;
         }
@@ -113,58 +113,58 @@ namespace RalbeLia
             if (!IsNumeric(bc))
                 return "";
 
-            string c = "";
-            string e = "";
+            string ean13 = "";
+            string sAddOn = "";
 
             switch (bc.Length)
             {
                 case 12:
                 case 13:
-                    c = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.SYMB_EAN13, bc.Substring(0, 12));
-                    e = "";
+                    ean13 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.SYMB_EAN13, bc.Substring(0, 12));
+                    sAddOn = "";
                     break;
                 case 14:
                 case 15:
-                    c = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.SYMB_EAN13, bc.Substring(0, 12));
-                    e = AddOn(bc.Substring(bc.Length - 2));
+                    ean13 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.SYMB_EAN13, bc.Substring(0, 12));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 17:
                 case 18:
-                    c = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.SYMB_EAN13, bc.Substring(0, 12));
-                    e = AddOn(bc.Substring(bc.Length - 5));
+                    ean13 = bc.Substring(0, 12) + CheckDigit(UpcEanBarcodeType.SYMB_EAN13, bc.Substring(0, 12));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
                     break;
                 default:
                     return "";
             }
 
-            string encoded = GetChar(digitsOnly, c.Substring(0, 1));
+            string encoded = GetChar(digitsOnly, ean13.Substring(0, 1));
             encoded += THREE_SPACES;
             encoded += bar;
             // The leading EAN-13 digit is not drawn as bars; it selects the A/B parity pattern for
             // the six left-hand digits.
-            int d = System.Convert.ToInt32(c.Substring(0, 1));
+            int parityDigit = System.Convert.ToInt32(ean13.Substring(0, 1));
 
             for (int i = 1; i <= 6; i++)
             {
-                if (GetParity(UpcEanBarcodeType.SYMB_EAN13, i, d) == "A")
+                if (GetParity(UpcEanBarcodeType.SYMB_EAN13, i, parityDigit) == "A")
                 {
-                    encoded += GetChar(charsetA, c.Substring(i, 1));
+                    encoded += GetChar(charsetA, ean13.Substring(i, 1));
                 }
                 else
                 {
-                    encoded += GetChar(charsetB, c.Substring(i, 1));
+                    encoded += GetChar(charsetB, ean13.Substring(i, 1));
                 }
             }
 
             encoded += SPACE + bar + SPACE;
 
             for (int i = 7; i < 13; i++)
-                encoded += GetChar(charsetC, c.Substring(i, 1));
+                encoded += GetChar(charsetC, ean13.Substring(i, 1));
 
             encoded += bar;
 
-            if (e.Length > 0)
-                encoded += SEVEN_SPACES + e;
+            if (sAddOn.Length > 0)
+                encoded += SEVEN_SPACES + sAddOn;
 
             return encoded;
         }
@@ -181,67 +181,67 @@ namespace RalbeLia
             if (!IsNumeric(bc))
                 return "";
 
-            string c = "";
-            string e = "";
+            string upce = "";
+            string sAddOn = "";
 
             switch (bc.Length)
             {
                 case 6:
-                    c = "0" + bc + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc);
+                    upce = "0" + bc + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc);
                     break;
                 case 7:
                 case 8:
                     if (bc.Substring(0, 1) == "0")
-                        c = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc.Substring(0, 7));
+                        upce = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc.Substring(0, 7));
                     else
                         return "";
                     break;
                 case 9:
                 case 10:
                     if (bc.Substring(0, 1) == "0")
-                        c = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc.Substring(0, 7));
+                        upce = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc.Substring(0, 7));
                     else
                         return "";
-                    e = AddOn(bc.Substring(bc.Length - 2));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 12:
                 case 13:
                     if (bc.Substring(0, 1) == "0")
-                        c = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc.Substring(0, 7));
+                        upce = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_UPCE, bc.Substring(0, 7));
                     else
                         return "";
-                    e = AddOn(bc.Substring(bc.Length - 5));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
                     break;
                 default:
                     return "";
             }
 
-            string encoded = GetChar(digitsOnly, c.Substring(0, 1));
+            string encoded = GetChar(digitsOnly, upce.Substring(0, 1));
             encoded += THREE_SPACES;
             encoded += bar;
             // For UPC-E the check digit, not the first digit, selects the parity pattern of the
             // six data digits.
-            int d = System.Convert.ToInt32(c.Substring(7, 1));
+            int parityDigit = System.Convert.ToInt32(upce.Substring(7, 1));
 
             for (int i = 1; i <= 6; i++)
             {
-                if (GetParity(UpcEanBarcodeType.SYMB_UPCE, i, d) == "A")
+                if (GetParity(UpcEanBarcodeType.SYMB_UPCE, i, parityDigit) == "A")
                 {
-                    encoded += GetChar(charsetA, c.Substring(i, 1));
+                    encoded += GetChar(charsetA, upce.Substring(i, 1));
                 }
                 else
                 {
-                    encoded += GetChar(charsetB, c.Substring(i, 1));
+                    encoded += GetChar(charsetB, upce.Substring(i, 1));
                 }
             }
 
             // UPC-E has no centre guard; the space plus triple bar forms its right guard.
             encoded += SPACE + TRIPLE_BAR;
             encoded += THREE_SPACES;
-            encoded += GetChar(digitsOnly, c.Substring(7, 1));
+            encoded += GetChar(digitsOnly, upce.Substring(7, 1));
 
-            if (e.Length > 0)
-                encoded += THREE_SPACES + e;
+            if (sAddOn.Length > 0)
+                encoded += THREE_SPACES + sAddOn;
 
             return encoded;
         }
@@ -254,24 +254,24 @@ namespace RalbeLia
             if (!IsNumeric(bc))
                 return "";
 
-            string c = "";
-            string e = "";
+            string ean8 = "";
+            string sAddOn = "";
 
             switch (bc.Length)
             {
                 case 7:
                 case 8:
-                    c = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_EAN8, bc.Substring(0, 7));
+                    ean8 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_EAN8, bc.Substring(0, 7));
                     break;
                 case 9:
                 case 10:
-                    c = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_EAN8, bc.Substring(0, 7));
-                    e = AddOn(bc.Substring(bc.Length - 2));
+                    ean8 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_EAN8, bc.Substring(0, 7));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 2));
                     break;
                 case 12:
                 case 13:
-                    c = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_EAN8, bc.Substring(0, 7));
-                    e = AddOn(bc.Substring(bc.Length - 5));
+                    ean8 = bc.Substring(0, 7) + CheckDigit(UpcEanBarcodeType.SYMB_EAN8, bc.Substring(0, 7));
+                    sAddOn = AddOn(bc.Substring(bc.Length - 5));
                     break;
                 default:
                     return "";
@@ -282,17 +282,17 @@ namespace RalbeLia
             string encoded = bar;
 
             for (int i = 0; i < 4; i++)
-                encoded += GetChar(charsetA, c.Substring(i, 1));
+                encoded += GetChar(charsetA, ean8.Substring(i, 1));
 
             encoded += SPACE + bar + SPACE;
 
             for (int i = 4; i < 8; i++)
-                encoded += GetChar(charsetC, c.Substring(i, 1));
+                encoded += GetChar(charsetC, ean8.Substring(i, 1));
 
             encoded += bar;
 
-            if (e.Length > 0)
-                encoded += SEVEN_SPACES + e;
+            if (sAddOn.Length > 0)
+                encoded += SEVEN_SPACES + sAddOn;
 
             return encoded;
         }
@@ -306,7 +306,7 @@ namespace RalbeLia
             if (!IsNumeric(s))
                 return "";
 
-            const string c = "0";
+            const string numberSystem = "0";
             switch (s.Length)
             {
                 case 6:
@@ -319,23 +319,23 @@ namespace RalbeLia
                     return "";
             }
 
-            int d = System.Convert.ToInt32(s.Substring(6, 1));
-            string bc = "";
+            int lastDigit = System.Convert.ToInt32(s.Substring(6, 1));
+            string upca = "";
 
             // Last digit 0 to 2 is the third manufacturer digit; 1234 with 0 gives 0120000034x as
             // the first 11 digits.
-            if (d >= 0 && d <= 2)
-                bc = c + s.Substring(1, 2) + d + "0000" + s.Substring(3, 3);
-            else if (d == 3)
-                bc = c + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
-            else if (d == 4)
-                bc = c + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
-            else if (d >= 5 && d <= 9)
-                bc = c + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
+            if (lastDigit >= 0 && lastDigit <= 2)
+                upca = numberSystem + s.Substring(1, 2) + lastDigit + "0000" + s.Substring(3, 3);
+            else if (lastDigit == 3)
+                upca = numberSystem + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
+            else if (lastDigit == 4)
+                upca = numberSystem + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
+            else if (lastDigit >= 5 && lastDigit <= 9)
+                upca = numberSystem + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
             else
                 return "";
 
-            return bc;
+            return upca;
         }
 
         /// <summary>
@@ -401,16 +401,16 @@ namespace RalbeLia
 
             // Takes the nine digits after the 3-digit prefix and appends a mod-11 check character,
             // X standing for 10.
-            string e = c.Substring(3, 9);
+            string isbn = c.Substring(3, 9);
             long weightedSum = 0;
             for (int i = 1; i <= 9; i++)
-                weightedSum += (long)i * System.Convert.ToInt32(e.Substring(i - 1, 1));
+                weightedSum += (long)i * System.Convert.ToInt32(isbn.Substring(i - 1, 1));
 
             long rem = weightedSum % 11;
             if (rem == 10)
-                return e + "X";
+                return isbn + "X";
             else
-                return e + rem;
+                return isbn + rem;
         }
 
         /// <summary>
