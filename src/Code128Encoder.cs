@@ -277,7 +277,6 @@ internal class Code128Encoder
         StringBuilder encodedString = new StringBuilder();
         encodedString.Append((char)ConvertValue(StartCodeC));
 
-        int count = values.Count;
         int i = 1;
         int twoDigits = 0;
         bool firstDigit = true;
@@ -285,7 +284,7 @@ internal class Code128Encoder
 
         // Consumes digits two at a time; FNC1 is emitted alone only when it comes at the start of
         // a pair, which GenerateC guarantees.
-        for (int k = 0; k < count; k++)
+        for (int k = 0; k < values.Count; k++)
         {
             if (firstDigit)
             {

@@ -316,12 +316,11 @@ namespace RalbeLia
 
             patternConstruct.Append((char)EncodeValueIntoFont(StartCValue));
 
-            int length = input.Count;
             int thisCharNumInContext = 1;
             int twoDigits = 0;
             bool firstDigit = true;
             bool digitsFound = false;
-            for (int i = 0; i < length; i++)
+            for (int i = 0; i < input.Count; i++)
             {
                 if (firstDigit)
                 {
@@ -391,12 +390,12 @@ namespace RalbeLia
 
                 if (startSubset == Subset.C)
                 {
-                    // num counts each FNC1 once. For "12^F134" the loop below consumes 12, then
-                    // FNC1, then 34.
-                    int num = CountConsecutiveDigitsOrFnc1AsOneDigit(remaining);
+                    // consecutiveDigitCount counts each FNC1 once. For "12^F134" the loop below
+                    // consumes 12, then FNC1, then 34.
+                    int consecutiveDigitCount = CountConsecutiveDigitsOrFnc1AsOneDigit(remaining);
 
                     int consumedChars = 0;
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < consecutiveDigitCount; i++)
                     {
                         if (remaining[i] == BarcodeData.SpecialCharF1)
                         {
@@ -406,9 +405,9 @@ namespace RalbeLia
                         else
                         {
                             // A digit with no partner inside the run is left unconsumed.
-                            // consumedChars then falls short of num, and the branch below switches
-                            // subset.
-                            if (i + 1 < num) // Or will run over index
+                            // consumedChars then falls short of consecutiveDigitCount, and the branch
+                            // below switches subset.
+                            if (i + 1 < consecutiveDigitCount) // Or will run over index
                             {
                                 var twoDigits = (remaining[i]-48)*10 + (remaining[i+1] - 48);
                                 result.Append(EncodeTwoCharsInC(twoDigits));
@@ -420,12 +419,12 @@ namespace RalbeLia
 
                     index += consumedChars;
 
-                    if (consumedChars != num && index < input.Count)
+                    if (consumedChars != consecutiveDigitCount && index < input.Count)
                     {
                         // Example --
                         // Input:  1234B
                         //  1234 can be done in C, but B can not. Because odd. 
-                        //  1 Char left so consumedChars will only be 4, while num is 5
+                        //  1 Char left so consumedChars will only be 4, while consecutiveDigitCount is 5
                         int value = remaining[consumedChars];
                         // The target is chosen from the single leftover character only. A leftover
                         // digit is a run of 1, which is not enough for C, so this picks B.
@@ -436,7 +435,7 @@ namespace RalbeLia
                     {
                         // A run of zero means the next character cannot be encoded in C, so the
                         // new subset is picked from all of the remaining input.
-                        if (index < input.Count && num == 0)
+                        if (index < input.Count && consecutiveDigitCount == 0)
                         {
                             startSubset = DetermineStartSubset(input.GetRange(index, input.Count - index));
                             result.Append(GetSubsetSwitchChar(startSubset));
