@@ -182,7 +182,7 @@ namespace EvteNix
 
         private List<AiWithValue> ConvertFromParenths(string input)
         {
-            var ret = new List<AiWithValue>();
+            var aiWithValues = new List<AiWithValue>();
             MatchCollection matches = Regex.Matches(input, @"\((?<ai>[0-9]+)\)(?<value>[^\(]+)");
             int totalLen = 0;
             foreach (Match m in matches)
@@ -194,12 +194,12 @@ namespace EvteNix
                 totalLen += m.Value.Length;
                 string ai = m.Groups["ai"].Captures[0].Value;
                 string val = m.Groups["value"].Captures[0].Value;
-                ret.Add(new AiWithValue(ai, val));
+                aiWithValues.Add(new AiWithValue(ai, val));
             }
             if (totalLen != input.Length)
                 return null;
 
-            return ret;
+            return aiWithValues;
         }
 
         private List<AiWithValue> ConvertFromNormalInput(string input)
@@ -207,7 +207,7 @@ namespace EvteNix
             if (input.StartsWith("&", StringComparison.InvariantCultureIgnoreCase))
                 input = input.Substring(1);
 
-            var ret = new List<AiWithValue>();
+            var aiWithValues = new List<AiWithValue>();
             BarcodeData barcodeData = new BarcodeData(input, null);
 
             int inputLength = barcodeData.TheInts.Count;
@@ -235,31 +235,30 @@ namespace EvteNix
                     return null;
 
                 string value = "";
-                int thisMax = 0;
-                int indexCopy = pos;
+                int dataSize = 0;
+                int dataStart = pos;
                 if (theAi.Value.MustUseFnc1)
                 {
                     while (pos < inputLength && barcodeData.TheInts[pos++] != BarcodeData.Fnc1Char)
-                        thisMax++;
+                        dataSize++;
                 }
                 else
                 {
-                    thisMax = theAi.Value.MaxLengthNumeric + theAi.Value.MaxLengthText;
-                    pos += thisMax;
+                    dataSize = theAi.Value.MaxLengthNumeric + theAi.Value.MaxLengthText;
+                    pos += dataSize;
                 }
 
-                for (int indx = indexCopy; indx < indexCopy + thisMax; indx++)
+                for (int indx = dataStart; indx < dataStart + dataSize; indx++)
                 {
-                    if (indexCopy + thisMax > inputLength)
+                    if (dataStart + dataSize > inputLength)
                         return null;
                     value += ((char)barcodeData.TheInts[indx]).ToString();
                 }
 
-                AiWithValue newAi = new AiWithValue(theAi.Value.AiAsText, value);
-                ret.Add(newAi);
+                aiWithValues.Add(new AiWithValue(theAi.Value.AiAsText, value));
             }
 
-            return ret;
+            return aiWithValues;
         }
 
         private string SetDisplayTextFormat(string code128Input, string format)
@@ -292,46 +291,46 @@ namespace EvteNix
 
         private string GetFormat(List<AiWithValue> aiWithValues, Gs1AiTextFormat textFormat, bool multiLine = false)
         {
-            string sep = "";
+            string separator = "";
             switch (textFormat)
             {
                 case Gs1AiTextFormat.NoParenthesisNoSpaces:
-                    sep = "";
+                    separator = "";
                     break;
                 case Gs1AiTextFormat.Parentheses:
-                    sep = "";
+                    separator = "";
                     break;
                 case Gs1AiTextFormat.ParenthesesAndSpaces:
-                    sep = " ";
+                    separator = " ";
                     break;
                 case Gs1AiTextFormat.GroupByFour:
                     return "????-????-????-????-????-????-????-????-????-????";
             }
 
             // Make the format string (max 200 chars == 50 AIs)
-            string questions = new string('?', 200);
-            string ret = "";
+            string placeholders = new string('?', 200);
+            string format = "";
 
             for (int i = 0; i < aiWithValues.Count; i++)
             {
                 var aiWithValue = aiWithValues[i];
-                if (!string.IsNullOrEmpty(ret) && !multiLine)
-                    ret += sep;
+                if (!string.IsNullOrEmpty(format) && !multiLine)
+                    format += separator;
 
                 if (textFormat == Gs1AiTextFormat.NoParenthesisNoSpaces)
-                    ret += new string('?', aiWithValue.Ai.Length + aiWithValue.Value.Length);
+                    format += new string('?', aiWithValue.Ai.Length + aiWithValue.Value.Length);
                 else if (textFormat == Gs1AiTextFormat.ParenthesesAndSpaces && aiWithValue.Ai == "01")
-                    ret += "&GTIN-14 ";
+                    format += "&GTIN-14 ";
                 else if (textFormat == Gs1AiTextFormat.ParenthesesAndSpaces && aiWithValue.Ai == "00")
-                    ret += "&SSCC ";
+                    format += "&SSCC ";
                 else
-                    ret = ret + "(" + questions.Substring(0, aiWithValue.Ai.Length) + ")" + sep + questions.Substring(0, aiWithValue.Value.Length);
+                    format = format + "(" + placeholders.Substring(0, aiWithValue.Ai.Length) + ")" + separator + placeholders.Substring(0, aiWithValue.Value.Length);
 
                 if (multiLine && i != aiWithValues.Count - 1)
-                    ret += Environment.NewLine;
+                    format += Environment.NewLine;
             }
 
-            return ret;
+            return format;
         }
 
         #endregion

@@ -95,9 +95,7 @@ namespace RalbeLia
                 return null;
             }
 
-            int vAiSize = vAi.Count;
-
-            for(int i = 0; i < vAiSize; ++i)
+            for(int i = 0; i < vAi.Count; ++i)
             {
                 AiWithValue vAiWithVal = vAi[i];
                 AiNumber? vAiNumber = Gs1AppIdentifiers.FindAi(Convert.ToInt32(vAiWithVal.Ai));
@@ -368,8 +366,7 @@ namespace RalbeLia
                     val += ((char)barcodeData.TheInts[j]).ToString();
                 }
 
-                AiWithValue vAiWithVal = new AiWithValue(aiNumber.Value.AiAsText, val);
-                aiWithValues.Add(vAiWithVal);
+                aiWithValues.Add(new AiWithValue(aiNumber.Value.AiAsText, val));
             }
 
             return aiWithValues;
