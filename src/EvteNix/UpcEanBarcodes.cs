@@ -176,10 +176,10 @@ namespace EvteNix
             encoded += BAR2;
             encoded += BAR5;
 
-            int nCharValue = Convert.ToInt32(bc.Substring(0, 1));
+            int parityDigit = Convert.ToInt32(bc.Substring(0, 1));
             for (int i = 1; i <= 6; i++)
             {
-                if (GetParity(UpcEanBarcodeType.Ean13, i, nCharValue) == "0")
+                if (GetParity(UpcEanBarcodeType.Ean13, i, parityDigit) == "0")
                     encoded += GetChar(CHARSET_C, bc.Substring(i, 1));
                 else
                     encoded += GetChar(CHARSET_E, bc.Substring(i, 1));
@@ -276,10 +276,10 @@ namespace EvteNix
             string encoded = GetChar(CHARSET_A, s.Substring(0, 1));
             encoded += BAR2;
             encoded += BAR5;
-            int nCharValue = Convert.ToInt32(s.Substring(7, 1));
+            int parityDigit = Convert.ToInt32(s.Substring(7, 1));
             for (int i = 1; i <= 6; i++)
             {
-                if (GetParity(UpcEanBarcodeType.UpcE, i, nCharValue) == "0")
+                if (GetParity(UpcEanBarcodeType.UpcE, i, parityDigit) == "0")
                     encoded += GetChar(CHARSET_C, s.Substring(i, 1));
                 else
                     encoded += GetChar(CHARSET_E, s.Substring(i, 1));
@@ -373,7 +373,7 @@ namespace EvteNix
             if (!IsNumeric(s))
                 return "";
 
-            string left = "0";
+            string numberSystem = "0";
             switch (s.Length)
             {
                 case 6:
@@ -387,26 +387,26 @@ namespace EvteNix
                     return "";
             }
 
-            int j = Convert.ToInt32(s.Substring(6, 1));
-            string result ="";
-            if (j >= 0 && j <= 2)
+            int lastDigit = Convert.ToInt32(s.Substring(6, 1));
+            string upca ="";
+            if (lastDigit >= 0 && lastDigit <= 2)
             {
-                result = left + s.Substring(1, 2) + j.ToString() + "0000" + s.Substring(3, 3);
-            } else if (j == 3)
+                upca = numberSystem + s.Substring(1, 2) + lastDigit.ToString() + "0000" + s.Substring(3, 3);
+            } else if (lastDigit == 3)
             {
-                result = left + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
-            } else if(j == 4)
+                upca = numberSystem + s.Substring(1, 3) + "00000" + s.Substring(4, 2);
+            } else if(lastDigit == 4)
             {
-                result = left + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
-            } else if (j >= 5 && j <= 9)
+                upca = numberSystem + s.Substring(1, 4) + "00000" + s.Substring(5, 1);
+            } else if (lastDigit >= 5 && lastDigit <= 9)
             {
-                result = left + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
+                upca = numberSystem + s.Substring(1, 5) + "0000" + s.Substring(6, 1);
             } else
             {
                 return "";
             }
 
-            return result;
+            return upca;
         }
 
         #region AddOn
@@ -496,15 +496,15 @@ namespace EvteNix
 
             string isbn = c.Substring(3, 9);
 
-            long i = 0;
-            for (int ii = 1; ii <= 9; ii++)
-                i += ii*Convert.ToInt32(isbn.Substring(ii - 1, 1));
+            long weightedSum = 0;
+            for (int i = 1; i <= 9; i++)
+                weightedSum += i*Convert.ToInt32(isbn.Substring(i - 1, 1));
 
-            i %= 11;
-            if (i == 10)
+            weightedSum %= 11;
+            if (weightedSum == 10)
                 return isbn + "X";
             else
-                return isbn + i;
+                return isbn + weightedSum;
         }
 
         #endregion

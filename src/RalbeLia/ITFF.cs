@@ -29,34 +29,34 @@ namespace RalbeLia
 
             for(int i = 0; i < input.Length; i += 2)
             {
-                int n1        = input[i] - '0';
-                int n2        = input[i + 1] - '0';
+                int tens = input[i] - '0';
+                int ones = input[i + 1] - '0';
 
-                if(n1 < 0 || n1 > 9 || n2 < 0 || n2 > 9)
+                if(tens < 0 || tens > 9 || ones < 0 || ones > 9)
                 {
                     return "";
                 }
 
-                int num = 10 * n1 + n2;
+                int value = 10 * tens + ones;
                 int ch;
 
                 // Pair values map to font code points as follows: 00 becomes 232, 01-94 become
                 // 33-126, and 95-99 become 227-231. For example, 12 becomes char 44, which is ','.
-                if(num == 0)
+                if(value == 0)
                 {
                     ch = 232;
                 }
-                else if(num >= 1 && num <= 94)
+                else if(value >= 1 && value <= 94)
                 {
-                    ch = 32 + num;
+                    ch = 32 + value;
                 }
-                else if(num >= 95 && num <= 99)
+                else if(value >= 95 && value <= 99)
                 {
-                    ch = 132 + num;
+                    ch = 132 + value;
                 }
-                else if (num >= 100 && num <= 103)
+                else if (value >= 100 && value <= 103)
                 {
-                    ch = 100 + num;
+                    ch = 100 + value;
                 }
                 else
                 {
