@@ -167,37 +167,37 @@ namespace EvteNix
     {
       const int startB = 104;
 
-      int dataCount = startB;
+      int checksum = startB;
 
       var sb = new StringBuilder();
       sb.Append((char)EncodeValueIntoFont(startB));
 
-      int dataPlace = 1;
+      int weight = 1;
       foreach (int cAscii in input)
       {
         if (IsSubsetAExclusive(cAscii))
         {
           sb.Append((char)EncodeValueIntoFont(98));
-          dataCount += 98 * dataPlace++;
+          checksum += 98 * weight++;
 
           int val = EncodeCharInA(cAscii);
           sb.Append((char)EncodeValueIntoFont(val));
-          dataCount += val * dataPlace;
-          dataPlace++;
+          checksum += val * weight;
+          weight++;
         }
         else
         {
           int val = EncodeCharInB(cAscii);
           sb.Append((char)EncodeValueIntoFont(val));
-          dataCount += val * dataPlace;
-          dataPlace++;
+          checksum += val * weight;
+          weight++;
         }
       }
 
-      dataCount %= 103;
-      sb.Append((char)EncodeValueIntoFont(dataCount));
+      checksum %= 103;
+      sb.Append((char)EncodeValueIntoFont(checksum));
 
-      sb.Append((char)EncodeValueIntoFont(106));
+      sb.Append((char)EncodeValueIntoFont(STOP_FONT_CHAR));
 
       return sb.ToString();
     }
@@ -207,24 +207,24 @@ namespace EvteNix
     {
       const int startA = 103;
 
-      int dataCount = startA;
+      int checksum = startA;
 
       var sb = new StringBuilder();
       sb.Append((char)EncodeValueIntoFont(startA));
 
-      int dataPlace = 1;
+      int weight = 1;
       foreach (int cAscii in input)
       {
         int val = EncodeCharInA(cAscii);
         sb.Append((char)EncodeValueIntoFont(val));
-        dataCount += val * dataPlace;
-        dataPlace++;
+        checksum += val * weight;
+        weight++;
       }
 
-      dataCount %= 103;
-      sb.Append((char)EncodeValueIntoFont(dataCount));
+      checksum %= 103;
+      sb.Append((char)EncodeValueIntoFont(checksum));
 
-      sb.Append((char)EncodeValueIntoFont(106));
+      sb.Append((char)EncodeValueIntoFont(STOP_FONT_CHAR));
 
       return sb.ToString();
     }
@@ -233,13 +233,13 @@ namespace EvteNix
     private static string Code128C(List<int> input)
     {
       const int startC = 105;
-      int dataCount = startC;
+      int checksum = startC;
 
       var sb = new StringBuilder();
       sb.Append((char)EncodeValueIntoFont(startC));
 
-      int cycle = 1;
-      int sum = 0;
+      int weight = 1;
+      int twoDigits = 0;
       bool lookingForFirstChar = true;
       bool hasCharForEncoding = false;
       for (int i = 0; i < input.Count; i++)
@@ -248,36 +248,36 @@ namespace EvteNix
         {
           if (input[i] == BarcodeData.Fnc1)
           {
-            sum = BarcodeData.Fnc1;
+            twoDigits = BarcodeData.Fnc1;
             hasCharForEncoding = true;
           }
           else
-            sum = MyMath.ToDigit((char)input[i]) * 10;
+            twoDigits = MyMath.ToDigit((char)input[i]) * 10;
 
           lookingForFirstChar = false;
         }
         else
         {
-          sum += MyMath.ToDigit((char)input[i]);
+          twoDigits += MyMath.ToDigit((char)input[i]);
           hasCharForEncoding = true;
         }
 
         if (hasCharForEncoding)
         {
-          int val = EncodeTwoCharsInC(sum);
+          int val = EncodeTwoCharsInC(twoDigits);
           sb.Append((char)EncodeValueIntoFont(val));
-          dataCount += val * cycle;
-          cycle++;
+          checksum += val * weight;
+          weight++;
 
           hasCharForEncoding = false;
           lookingForFirstChar = true;
         }
       }
-      dataCount %= 103;
+      checksum %= 103;
 
-      sb.Append((char)EncodeValueIntoFont(dataCount));
+      sb.Append((char)EncodeValueIntoFont(checksum));
 
-      sb.Append((char)EncodeValueIntoFont(106));
+      sb.Append((char)EncodeValueIntoFont(STOP_FONT_CHAR));
 
       return sb.ToString();
     }
