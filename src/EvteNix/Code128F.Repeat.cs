@@ -206,115 +206,114 @@ namespace EvteNix
 		}
 		private string Code128B(IEnumerable<int> input)
 		{
-			int theSum = C128_START_SYM_B;
-			StringBuilder theData = new StringBuilder();
-			theData.Append((char)EncodeValueIntoFont(C128_START_SYM_B));
-			int count = 1;
+			int checksum = C128_START_SYM_B;
+			StringBuilder pattern = new StringBuilder();
+			pattern.Append((char)EncodeValueIntoFont(C128_START_SYM_B));
+			int weight = 1;
 			foreach (int currVal in input)
 			{
 				if (IsSubsetAExclusive(currVal))
 				{
-					theData.Append((char)EncodeValueIntoFont(0x62));
-					theSum += 0x62 * (count);
-					count++;
+					pattern.Append((char)EncodeValueIntoFont(0x62));
+					checksum += 0x62 * (weight);
+					weight++;
 					int encodedCharInA = EncodeCharInA(currVal);
-					theData.Append((char)EncodeValueIntoFont(encodedCharInA));
-					theSum += encodedCharInA * (count);
-					count++;
+					pattern.Append((char)EncodeValueIntoFont(encodedCharInA));
+					checksum += encodedCharInA * (weight);
+					weight++;
 				}
 				else
 				{
 					int encodedVal = EncodeCharInB(currVal);
 
-					theData.Append((char)EncodeValueIntoFont(encodedVal));
-					theSum += encodedVal * (count);
-					count++;
+					pattern.Append((char)EncodeValueIntoFont(encodedVal));
+					checksum += encodedVal * (weight);
+					weight++;
 				}
 			}
-			theSum %= 103;
-			theData.Append((char)EncodeValueIntoFont(theSum));
-			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
-			return theData.ToString();
+			checksum %= 103;
+			pattern.Append((char)EncodeValueIntoFont(checksum));
+			pattern.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
+			return pattern.ToString();
 		}
 		private static string Code128A(IEnumerable<int> input)
 		{
-			int theSum = C128_START_SYM_A;
-			StringBuilder theData = new StringBuilder();
-			theData.Append((char)EncodeValueIntoFont(C128_START_SYM_A));
-			int count = 1;
+			int checksum = C128_START_SYM_A;
+			StringBuilder pattern = new StringBuilder();
+			pattern.Append((char)EncodeValueIntoFont(C128_START_SYM_A));
+			int weight = 1;
 			foreach (int currVal in input)
 			{
 				int encodedVal = EncodeCharInA(currVal);
-				theData.Append((char)EncodeValueIntoFont(encodedVal));
-				theSum += encodedVal * (count);
-				count++;
+				pattern.Append((char)EncodeValueIntoFont(encodedVal));
+				checksum += encodedVal * (weight);
+				weight++;
 			}
-			theSum %= 103;
-			theData.Append((char)EncodeValueIntoFont(theSum));
-			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
-			return theData.ToString();
+			checksum %= 103;
+			pattern.Append((char)EncodeValueIntoFont(checksum));
+			pattern.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
+			return pattern.ToString();
 		}
 		private static string Code128C(List<int> input)
 		{
-			int theSum = C128_START_SYM_C;
-			StringBuilder theData = new StringBuilder();
-			theData.Append((char)EncodeValueIntoFont(C128_START_SYM_C));
-			int count = input.Count;
-			int theCount = 1;
-			int theValue = 0;
+			int checksum = C128_START_SYM_C;
+			StringBuilder pattern = new StringBuilder();
+			pattern.Append((char)EncodeValueIntoFont(C128_START_SYM_C));
+			int weight = 1;
+			int twoDigits = 0;
 			bool isFirst = true;
 			bool isValid = false;
-			for (int i = 0; i < count; i++)
+			for (int i = 0; i < input.Count; i++)
 			{
 				if (isFirst)
 				{
 					if (input[i] == BarcodeData.Fnc1Char)
 					{
-						theValue = BarcodeData.Fnc1Char;
+						twoDigits = BarcodeData.Fnc1Char;
 						isValid = true;
 					}
 					else
 					{
-						theValue = MyMath.ToDigit((char)input[i]) * 10;
+						twoDigits = MyMath.ToDigit((char)input[i]) * 10;
 					}
 					isFirst = false;
 				}
 				else
 				{
-					theValue += MyMath.ToDigit((char)input[i]);
+					twoDigits += MyMath.ToDigit((char)input[i]);
 					isValid = true;
 				}
 
 				if (isValid)
 				{
-					int encodedVal = EncodeTwoCharsInC(theValue);
-					theData.Append((char)EncodeValueIntoFont(encodedVal));
-					theSum += encodedVal*(theCount);
-					theCount++;
+					int encodedVal = EncodeTwoCharsInC(twoDigits);
+					pattern.Append((char)EncodeValueIntoFont(encodedVal));
+					checksum += encodedVal*(weight);
+					weight++;
 					isValid = false;
 					isFirst = true;
 				}
 			}
-			theSum %= 103;
-			theData.Append((char)EncodeValueIntoFont(theSum));
-			theData.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
-			return theData.ToString();
+			checksum %= 103;
+			pattern.Append((char)EncodeValueIntoFont(checksum));
+			pattern.Append((char)EncodeValueIntoFont(C128_STOP_SYM));
+			return pattern.ToString();
 		}
 
 		private static string Code128Auto(List<int> input)
 		{
-			StringBuilder theData = new StringBuilder();
+			StringBuilder pattern = new StringBuilder();
 			var currSubset = DetermineStartSubset(input);
 			switch (currSubset)
 			{
 				case Subset.A:
-					theData.Append(C128_START_SYM_A);
+					pattern.Append(C128_START_SYM_A);
 					break;
 				case Subset.B:
-					theData.Append(C128_START_SYM_B);
+					pattern.Append(C128_START_SYM_B);
 					break;
 				case Subset.C:
-					theData.Append(C128_START_SYM_C);
+					pattern.Append(C128_START_SYM_C);
 					break;
 			}
 			int processedChars = 0;
@@ -333,7 +332,7 @@ namespace EvteNix
 						var digit = inputRemainingChars[i];
 						if (digit == BarcodeData.Fnc1Char)
 						{
-							theData.Append(EncodeTwoCharsInC(BarcodeData.Fnc1Char));
+							pattern.Append(EncodeTwoCharsInC(BarcodeData.Fnc1Char));
 							digitsCounter += 1;
 						}
 						else
@@ -341,7 +340,7 @@ namespace EvteNix
 							if (i + 1 < digitsCount) // check if we can access next element
 							{
 								int encodedVal = ((inputRemainingChars[i] - 48)*10) + (inputRemainingChars[i + 1] - 48);
-								theData.Append(EncodeTwoCharsInC(encodedVal));
+								pattern.Append(EncodeTwoCharsInC(encodedVal));
 								i += 1; // loop will add 1 so performs effectively +2
 								digitsCounter += 2;
 							}
@@ -357,13 +356,13 @@ namespace EvteNix
 						var digit = inputRemainingChars[digitsCounter];
 						// we choose code set for this character
 						currSubset = DetermineStartSubset(new List<int> { digit });
-						theData.Append(GetSubsetSwitchChar(currSubset));
+						pattern.Append(GetSubsetSwitchChar(currSubset));
 					}
 					else if (processedChars < input.Count && digitsCount == 0)
 					{
 						// pick another subset
 						currSubset = DetermineStartSubset(input.GetRange(processedChars, input.Count - processedChars));
-						theData.Append(GetSubsetSwitchChar(currSubset));
+						pattern.Append(GetSubsetSwitchChar(currSubset));
 
 					}
 				}
@@ -372,22 +371,22 @@ namespace EvteNix
 					if (CountConsecutiveDigitsOrFnc1(inputRemainingChars) >= 4)
 					{
 						currSubset = Subset.C;
-						theData.Append(GetSubsetSwitchChar(currSubset));
+						pattern.Append(GetSubsetSwitchChar(currSubset));
 					}
 					else if (CountSubsetBExclusiveChars(inputRemainingChars) == 1)
 					{
-						theData.Append('b');
-						theData.Append(EncodeCharInB(inputRemainingChars[0]));
+						pattern.Append('b');
+						pattern.Append(EncodeCharInB(inputRemainingChars[0]));
 						processedChars += 1;
 					}
 					else if (CountSubsetBExclusiveChars(inputRemainingChars) > 1)
 					{
 						currSubset = Subset.B;
-						theData.Append(GetSubsetSwitchChar(currSubset));
+						pattern.Append(GetSubsetSwitchChar(currSubset));
 					}
 					else
 					{
-						theData.Append(EncodeCharInA(inputRemainingChars[0]));
+						pattern.Append(EncodeCharInA(inputRemainingChars[0]));
 						processedChars += 1;
 					}
 
@@ -397,43 +396,43 @@ namespace EvteNix
 					if (CountConsecutiveDigitsOrFnc1(inputRemainingChars) >= 4)
 					{
 						currSubset = Subset.C;
-						theData.Append(GetSubsetSwitchChar(currSubset));
+						pattern.Append(GetSubsetSwitchChar(currSubset));
 					}
 					else if (CountSubsetAExclusiveChars(inputRemainingChars) == 1)
 					{
-						theData.Append('b');
-						theData.Append(EncodeCharInA(inputRemainingChars[0]));
+						pattern.Append('b');
+						pattern.Append(EncodeCharInA(inputRemainingChars[0]));
 						processedChars += 1;
 					}
 					else if (CountSubsetAExclusiveChars(inputRemainingChars) > 1)
 					{
 						currSubset = Subset.A;
-						theData.Append(GetSubsetSwitchChar(currSubset));
+						pattern.Append(GetSubsetSwitchChar(currSubset));
 					}
 					else
 					{
-						theData.Append(EncodeCharInB(inputRemainingChars[0]));
+						pattern.Append(EncodeCharInB(inputRemainingChars[0]));
 						processedChars += 1;
 					}
 				}
 			}
 
-			int theSum = 0;
-			for (int i = 0; i < theData.Length; i++)
+			int checksum = 0;
+			for (int i = 0; i < pattern.Length; i++)
 			{
-				theSum += theData[i] * (i == 0 ? 1 : i);
+				checksum += pattern[i] * (i == 0 ? 1 : i);
 			}
-			theSum %= 103;
-			theData.Append((char)theSum);
-			theData.Append(C128_STOP_SYM);
-			string output = theData.ToString();
+			checksum %= 103;
+			pattern.Append((char)checksum);
+			pattern.Append(C128_STOP_SYM);
+			string output = pattern.ToString();
 
-			string theResult = "";
+			string result = "";
 			foreach (char value in output)
 			{
-				theResult += ((char)EncodeValueIntoFont(value));
+				result += ((char)EncodeValueIntoFont(value));
 			}
-			return theResult;
+			return result;
 		}
 
 		private static int CountConsecutiveDigitsOrFnc1(List<int> input)
@@ -466,7 +465,7 @@ namespace EvteNix
 		private static int CountConsecutiveDigitsOrFnc1AsOneDigit(List<int> input)
 		{
 			int counter = 0;
-			int digitCounter = 0;
+			int digitsSinceFnc1 = 0;
 			foreach (int currValue in input)
 			{
 				switch (currValue)
@@ -474,13 +473,13 @@ namespace EvteNix
 					case var value when value >= '0' && value <= '9':
 						{
 							counter++;
-							digitCounter++;
+							digitsSinceFnc1++;
 							continue;
 						}
 
 					case BarcodeData.Fnc1Char:
 						{
-							if (MyMath.IsEven(digitCounter))
+							if (MyMath.IsEven(digitsSinceFnc1))
 							{
 								counter++;
 							}
@@ -495,7 +494,7 @@ namespace EvteNix
 							return counter; //Current value breaks consecutiveness
 						}
 				}
-				digitCounter = 0;
+				digitsSinceFnc1 = 0;
 			}
 			return counter;
 		}
@@ -698,23 +697,23 @@ namespace EvteNix
 					"114113" + "114311" + "411113" + "411311" + "113141" + "114131" +
 					"311141" + "411131" + "211412" + "211214" + "211232" + "0";
 
-			string theResult = "";
+			string pattern = "";
 			for (int i = 0; i < 6; i++)
 			{
 				//Bars
-				int theValue = C128Widths[barpos + i] - '0' - 1;
+				int width = C128Widths[barpos + i] - '0' - 1;
 				if (i % 2 == 0)
 				{
 					//Black
-					theResult += ((char)(theValue + BarcodeNameNames.TheFontStartCharValue)).ToString();
+					pattern += ((char)(width + BarcodeNameNames.TheFontStartCharValue)).ToString();
 				}
 				else
 				{
 					//White
-					theResult += ((char)(theValue + BarcodeNameNames.TheFontStartSpaceValue)).ToString();
+					pattern += ((char)(width + BarcodeNameNames.TheFontStartSpaceValue)).ToString();
 				}
 			}
-			return theResult;
+			return pattern;
 		}
 	}
 }
