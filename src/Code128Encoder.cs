@@ -674,28 +674,6 @@ internal class Code128Encoder
         return val >= 96 && val <= 127;
     }
 
-    private static string GetPattern(char c)
-    {
-        int offset = c * 6;
-        string pattern = "";
-        for (int k = 0; k < 6; k++)
-        {
-            // Builds six elements from a width table entry of digits 1-4, with even positions
-            // (bars) from 180 and odd positions (spaces) from 184.
-            int width = ResourceStrings.LookupString(18921)[offset + k] - '0' - 1;
-            if (k % 2 == 0)
-            {
-                width += 180;
-            }
-            else
-            {
-                width += 184;
-            }
-            pattern += (char)width;
-        }
-        return pattern;
-    }
-
     private enum CodeSet
     {
         CodeA,

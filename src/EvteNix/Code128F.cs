@@ -589,26 +589,6 @@ namespace EvteNix
       return charAsAscii >= 96 && charAsAscii <= 127;
     }
 
-    private static string C128ToBars(char value)
-    {
-      int dataLoc = value * 6;
-      string pattern = "";
-      const string DATA_STR = "212222233222232112111111221121211212211211121121111212";
-
-      for (int j = 0; j < 6; j++)
-      {
-        int width;
-
-        if (j % 2 == 0)
-          width = (DATA_STR[dataLoc + j] - '0' - 1) + 180;
-        else
-          width = (DATA_STR[dataLoc + j] - '0' - 1) + 184;
-
-        pattern = pattern + Convert.ToChar(width);
-      }
-      return pattern;
-    }
-
     #endregion smaller helper methods
   }
 }

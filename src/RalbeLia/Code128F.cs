@@ -820,47 +820,5 @@ namespace RalbeLia
         {
             return (charAsAscii >= 96 && charAsAscii <= 127);
         }
-        /// <summary>
-        /// Expands one symbol value into six width characters read from the table. Value v reads
-        /// table digits 6v to 6v+5. A digit d becomes 179 + d at even positions (spaces) and 183 +
-        /// d at odd positions (bars).
-        /// </summary>
-        private static string C128ToBars(char value)
-        {
-            int index = value*6;
-
-            const string standardizedWidthLookup =
-                "212222222122222221121223121322131222122213" +
-                "122312132212221213221312231212112232122132" +
-                "122231113222123122123221223211221132221231" +
-                "213212223112312131311222321122321221312212" +
-                "322112322211212123212321232121111323131123" +
-                "131321112313132113132311211313231113231311" +
-                "112133112331132131113123113321133121313121" +
-                "211331231131213113213311213131311123311321" +
-                "331121312113312311332111314111221411431111" +
-                "111224111422121124121421141122141221112214" +
-                "112412122114122411142112142211241211221114" +
-                "413111241112134111111242121142121241114212" +
-                "124112124211411212421112421211212141214121" +
-                "412121111143111341131141114113114311411113" +
-                "411311113141114131311141411131211412211214" +
-                "2112322331112";
-
-            string returnValue = "";
-            for (int i = 0; i < 6; i++)
-            {
-                int barNum = standardizedWidthLookup[index + i] - '0' -1;
-
-                if (i % 2 == 0)
-                    barNum += 180; // Space
-                else
-                    barNum += 184; // Bar
-
-                returnValue += ((char)barNum);
-            }
-
-            return returnValue;
-        }
     }
 }
