@@ -370,8 +370,8 @@ namespace RalbeLia
                         int multiplier = j % 2 == 0 ? 9 : 3;
                         weightedSum += multiplier * System.Convert.ToInt32(bc.Substring(j - 1, 1));
                     }
-                    int p = weightedSum % 10 * 5;
-                    supplement = supplement.Substring(p, 5);
+                    int patternStart = weightedSum % 10 * 5;
+                    supplement = supplement.Substring(patternStart, 5);
                     break;
                 default:
                     return "";
